@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop item type with no extra fields.
+/// </summary>
+public class ARFrame : ShopItemBase {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop item type with no extra fields.
+/// </summary>
+public class GPItem : ShopItemBase
+{
+	
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial narrator that shows text through its child GameText and reports the end of the text to
+/// the owning tutorial scene.
+/// </summary>
+public class NisetamaNavi : TextEventReceiver
+{
+	TSceneBase tSceneBase;
+	protected GameText mGameText = null;
+	protected GameText gameText
+	{
+		get
+		{
+			if( mGameText == null )
+			{
+				// Includes inactive children, so the GameText is found even while it is hidden.
+				GameText[] gameText =  gameObject.transform.GetComponentsInChildren<GameText>(true);
+				if ( gameText == null ) UnityEngine.Debug.LogError( "GameTextないよ" );
+				if ( gameText.Length <= 0 ) UnityEngine.Debug.LogError( "GameTextないよ" );
+				// Takes the first GameText found; with none, this throws after the error log.
+				mGameText = gameText[0];
+			}
+			return mGameText; 
+		}
+	}
+	
+	/// <summary>
+	/// tScene must be set before the text ends, because EndText forwards to it.
+	/// </summary>
+	public void Init( string[] text, TSceneBase tScene )
+	{		
+		if (text == null) UnityEngine.Debug.LogError ("そんなテキストないよ");
+		gameText.Init(this, text);
+		gameText.Open(0);
+		tSceneBase = tScene;
+	}
+	
+	public override void EndText()
+	{
+		tSceneBase.EndText();
+	}
+	
+	public void Close()
+	{
+		gameText.Close();
+	}
+}
