@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Deprecated;
-using Schema;
 
 /// <summary>
 /// Claims achievement rewards and exchanges eggs; results are polled through shared static state,

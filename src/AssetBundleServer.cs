@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Deprecated;
-using Schema;
 
 /// <summary>
 /// Fetches the asset bundle version list and the download base URL.

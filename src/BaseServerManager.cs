@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Deprecated;
 using MiniJSON;
-using MiniJsonExtensions;
-using Schema;
 
 /// <summary>
 /// Shared polling state for simple requests; the raw response stays in mServerResString for derived

@@ -425,7 +425,7 @@ public class GlobalObject : MonoBehaviour
 
                     if (ServerResult.IsSuccess(json))
                     {
-                        ServerResMovingInfo serverRes = MiniJsonWrapper2.ToObject<ServerResMovingInfo>(json);
+                        ServerResMovingInfo serverRes = MiniJsonWrapper.ToObject<ServerResMovingInfo>(json);
 
                         if (serverRes != null)
                         {

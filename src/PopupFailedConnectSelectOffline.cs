@@ -1,4 +1,3 @@
-using GameDB;
 using UnityEngine;
 
 public class PopupFailedConnectSelectOffline : PopupController

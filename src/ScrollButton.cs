@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DG.Tweening;
 
 public class ScrollButton : MonoBehaviour
 {

@@ -117,11 +117,11 @@ public class UserAchievement
         else
         {
             // ファイルあり→jsonをパースして読み込み
-            IDictionary iDict = (IDictionary)MiniJSON2.Json.Deserialize(jsonAchievementData);
+            IDictionary iDict = (IDictionary)MiniJSON.Json.Deserialize(jsonAchievementData);
             // The save value is a JSON object whose "achievement" entry is itself a JSON string of
             // a list. Each list element is a JSON string for one Achievement, so decoding happens
             // on two levels.
-            IList iData = (IList)MiniJSON2.Json.Deserialize(iDict[SAVE_NAME_ACHIEVEMENT].ToString());
+            IList iData = (IList)MiniJSON.Json.Deserialize(iDict[SAVE_NAME_ACHIEVEMENT].ToString());
 
             for (int index = 0; index < iData.Count; index++)
             {
@@ -149,8 +149,8 @@ public class UserAchievement
         List<string> saveDataList = new List<string>();
         // Writes the same two-level layout that Init reads, but with an empty list, so the next
         // Init parses without error.
-        saveDictionary[SAVE_NAME_ACHIEVEMENT] = MiniJSON2.Json.Serialize(saveDataList);
-        string jsonData = MiniJSON2.Json.Serialize(saveDictionary);
+        saveDictionary[SAVE_NAME_ACHIEVEMENT] = MiniJSON.Json.Serialize(saveDataList);
+        string jsonData = MiniJSON.Json.Serialize(saveDictionary);
 
         globalObject.saveLoad.StrAchievement = jsonData;
     }
@@ -169,8 +169,8 @@ public class UserAchievement
 
         // 名前をつけて保存
         Dictionary<string, string> saveDictionary = new Dictionary<string, string>();
-        saveDictionary[SAVE_NAME_ACHIEVEMENT] = MiniJSON2.Json.Serialize(achievementList);
-        string jsonData = MiniJSON2.Json.Serialize(saveDictionary);
+        saveDictionary[SAVE_NAME_ACHIEVEMENT] = MiniJSON.Json.Serialize(achievementList);
+        string jsonData = MiniJSON.Json.Serialize(saveDictionary);
 
         // ユーザの実績情報がセーブ対象の文字列と違っていれば、セーブする
         // ※ユーザー情報が入ってるファイル側しか実績情報がいじられることはないので、

@@ -143,7 +143,7 @@ public class UserAnnounce : GMonoBehaviour
 		}
 		else
 		{
-			object json = MiniJSON2.Json.Deserialize(announceData);
+			object json = MiniJSON.Json.Deserialize(announceData);
 			IDictionary announceDictionary = json as IDictionary;
 			if (announceDictionary != null)
 			{
@@ -187,7 +187,7 @@ public class UserAnnounce : GMonoBehaviour
 		List<int> AnnounceList = new List<int>();
 		if (data.Contains(dicKey))
 		{
-			PerseList      = MiniJSON2.Json.Deserialize(data[dicKey].ToString()) as IList;
+			PerseList      = MiniJSON.Json.Deserialize(data[dicKey].ToString()) as IList;
 			if (PerseList != null)
 			{
 				for (int i = 0; i < PerseList.Count; i++)
@@ -208,19 +208,19 @@ public class UserAnnounce : GMonoBehaviour
 	{
 		Dictionary<string, string> m = new Dictionary<string, string>();
 		List<int> emptyList = new List<int>();
-		m["announcedCookItem"]     = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedCookWare"]     = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedRecipe"]       = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedSecretEgg"]    = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedGetItem"]      = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedSystemOpen"]   = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedLevelup"]   = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedSilverComplete"]   = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedGoldComplete"]   = MiniJSON2.Json.Serialize(emptyList);
-		m["announcedLunchBoxObject"]   = MiniJSON2.Json.Serialize(emptyList);
-		m["announceAchievementClear"]   = MiniJSON2.Json.Serialize(emptyList);
-		string json = MiniJSON2.Json.Serialize(m);
-		Load(MiniJSON2.Json.Deserialize(json) as IDictionary);
+		m["announcedCookItem"]     = MiniJSON.Json.Serialize(emptyList);
+		m["announcedCookWare"]     = MiniJSON.Json.Serialize(emptyList);
+		m["announcedRecipe"]       = MiniJSON.Json.Serialize(emptyList);
+		m["announcedSecretEgg"]    = MiniJSON.Json.Serialize(emptyList);
+		m["announcedGetItem"]      = MiniJSON.Json.Serialize(emptyList);
+		m["announcedSystemOpen"]   = MiniJSON.Json.Serialize(emptyList);
+		m["announcedLevelup"]   = MiniJSON.Json.Serialize(emptyList);
+		m["announcedSilverComplete"]   = MiniJSON.Json.Serialize(emptyList);
+		m["announcedGoldComplete"]   = MiniJSON.Json.Serialize(emptyList);
+		m["announcedLunchBoxObject"]   = MiniJSON.Json.Serialize(emptyList);
+		m["announceAchievementClear"]   = MiniJSON.Json.Serialize(emptyList);
+		string json = MiniJSON.Json.Serialize(m);
+		Load(MiniJSON.Json.Deserialize(json) as IDictionary);
 	}
 
 	/// <summary>
@@ -234,18 +234,18 @@ public class UserAnnounce : GMonoBehaviour
 						return;
 				}
 		Dictionary<string, string> m = new Dictionary<string, string>();
-		m["announcedCookItem"]     = MiniJSON2.Json.Serialize(announcedCookItemIds);
-		m["announcedCookWare"]     = MiniJSON2.Json.Serialize(reserveAnnounceCookWareIds);
-		m["announcedRecipe"]       = MiniJSON2.Json.Serialize(reserveAnnounceGetRecipeIds);
-		m["announcedSecretEgg"]    = MiniJSON2.Json.Serialize(reserveAnnounceSecretEggIds);
-		m["announcedGetItem"]      = MiniJSON2.Json.Serialize(reserveAnnounceGetItemIds);
-		m["announcedLunchBoxObject"]      = MiniJSON2.Json.Serialize(reserveAnnounceGetLunchBoxIds);
-		m["announcedSystemOpen"]   = MiniJSON2.Json.Serialize(reserveAnnounceSystemOpenIds);
-		m["announcedLevelup"]   = MiniJSON2.Json.Serialize(reserveAnnounceLevelup);
-		m["announcedSilverComplete"]   = MiniJSON2.Json.Serialize(reserveAnnounceSilverComplete);
-		m["announcedGoldComplete"]   = MiniJSON2.Json.Serialize(reserveAnnounceGoldComplete);
-		m["announceAchievementClear"]   = MiniJSON2.Json.Serialize(reserveAnnounceAchievementClear);
-		string json = MiniJSON2.Json.Serialize(m);
+		m["announcedCookItem"]     = MiniJSON.Json.Serialize(announcedCookItemIds);
+		m["announcedCookWare"]     = MiniJSON.Json.Serialize(reserveAnnounceCookWareIds);
+		m["announcedRecipe"]       = MiniJSON.Json.Serialize(reserveAnnounceGetRecipeIds);
+		m["announcedSecretEgg"]    = MiniJSON.Json.Serialize(reserveAnnounceSecretEggIds);
+		m["announcedGetItem"]      = MiniJSON.Json.Serialize(reserveAnnounceGetItemIds);
+		m["announcedLunchBoxObject"]      = MiniJSON.Json.Serialize(reserveAnnounceGetLunchBoxIds);
+		m["announcedSystemOpen"]   = MiniJSON.Json.Serialize(reserveAnnounceSystemOpenIds);
+		m["announcedLevelup"]   = MiniJSON.Json.Serialize(reserveAnnounceLevelup);
+		m["announcedSilverComplete"]   = MiniJSON.Json.Serialize(reserveAnnounceSilverComplete);
+		m["announcedGoldComplete"]   = MiniJSON.Json.Serialize(reserveAnnounceGoldComplete);
+		m["announceAchievementClear"]   = MiniJSON.Json.Serialize(reserveAnnounceAchievementClear);
+		string json = MiniJSON.Json.Serialize(m);
 		if (globalObject.saveLoad.StrAnnounce != json)
 		{
 			globalObject.saveLoad.StrAnnounce = json;

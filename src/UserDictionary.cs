@@ -97,7 +97,7 @@ public class UserDictionary : GMonoBehaviour
 			}
 			else
 			{
-				Init(MiniJSON2.Json.Deserialize(data) as Dictionary<string, object>);
+				Init(MiniJSON.Json.Deserialize(data) as Dictionary<string, object>);
 			}
 	}
 
@@ -304,7 +304,7 @@ public class UserDictionary : GMonoBehaviour
 			attr["SayIdentitySerif"] = dic[key].SayIdentitySerif;
 			d.Add(key, attr);
 		}
-		string json = MiniJSON2.Json.Serialize(d);
+		string json = MiniJSON.Json.Serialize(d);
 		return json;
 	}
 
@@ -318,7 +318,7 @@ public class UserDictionary : GMonoBehaviour
 		adult.SayIdentitySerif = new List<int>();
 		data.Add(1, adult);
 		string json = GetJSONString(data);
-		Init(MiniJSON2.Json.Deserialize(json) as Dictionary<string, object>);
+		Init(MiniJSON.Json.Deserialize(json) as Dictionary<string, object>);
 		Save(true);
 	}
 

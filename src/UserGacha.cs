@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using MiniJSON2;
+using MiniJSON;
 
 /// <summary>
 /// ガチャ結果を保持する

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON2;
+using MiniJSON;
 using System.IO;
 
 /// <summary>

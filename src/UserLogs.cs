@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using MiniJSON2;
+using MiniJSON;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Collections.Generic;
-using MiniJSON2;
+using MiniJSON;
 
 /// <summary>
 /// 新アイラベ関係のセーブデータ 
