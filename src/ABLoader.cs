@@ -276,7 +276,7 @@ public class ABLoader : MonoBehaviour {
 		if(File.Exists(file_path)) {
 			try {
 				string data = File.ReadAllText(file_path);
-				string json = ABEncrypt.DecryptString(data, "");	//HashKey使用してない
+				string json = ABEncrypt.DecryptString(data, "ENCRYPT_KEY_PLACEHOLDER");
 				mAbFileInfo = MiniJsonWrapper.ToObject<ABLoader.AbFileInfo>(json);
 				if(mAbFileInfo == null) {
 					Debug.LogWarning("ABLoader/getFileInfo/file load error!");
@@ -964,7 +964,7 @@ public class ABLoader : MonoBehaviour {
 			try {
 				byte[] bytes = File.ReadAllBytes(makeAssetBundlePath(ab_name));
 				if(ab.mIsEncrypt) {
-					bytes = ABEncrypt.Decrypt(bytes, "");
+					bytes = ABEncrypt.Decrypt(bytes, "ENCRYPT_KEY_PLACEHOLDER");
 				}
 
 				OpenList open_list = new OpenList(ab_name);
@@ -1009,7 +1009,7 @@ public class ABLoader : MonoBehaviour {
 			try {
 				byte[] bytes = File.ReadAllBytes(makeAssetBundlePath(ab_name));
 				if(ab.mIsEncrypt) {
-					bytes = ABEncrypt.Decrypt(bytes, "");
+					bytes = ABEncrypt.Decrypt(bytes, "ENCRYPT_KEY_PLACEHOLDER");
 				}
 
 				OpenList open_list = new OpenList(ab_name);

@@ -96,8 +96,8 @@ public class GameText : GMonoBehaviour {
             for (int i = 0; i < textFrame; i++) {
                 string newText = naviText.Substring(i, 1);
 
-                // A colour tag is kept whole: with "[" plus six hex digits and "]", nine
-                // characters are appended and the index jumps ahead, and "[-]" is kept as four.
+                // A colour tag is kept whole: "[" plus six hex digits and "]" (eight characters)
+                // or "[-]" is appended at once and the index jumps past it.
                 if(newText == "[") {
                     //カラーコード
                     if(
@@ -108,22 +108,22 @@ public class GameText : GMonoBehaviour {
                         _CheckColorString(naviText.Substring(i+5, 1)) &&
                         _CheckColorString(naviText.Substring(i+6, 1)) &&
                         naviText.Substring(i+7, 1) == "]"){
-                        newText = naviText.Substring(i, 9);
-                        i += 8;
+                        newText = naviText.Substring(i, 8);
+                        i += 7;
                     } else if(
                         naviText.Substring(i+1, 1) == "-" &&
                         naviText.Substring(i+2, 1) == "]") {
 
-                        newText = naviText.Substring(i, 4);
-                        i += 3;
+                        newText = naviText.Substring(i, 3);
+                        i += 2;
                     }
 
                 }
                  
                 // A literal backslash-n pair becomes a real line break instead of showing as text.
                 if (newText == "\\" && naviText.Substring(i+1, 1) == "n") {
-                    newText = naviText.Substring(i, 4).TrimEnd().Replace("\\n", "\n");
-                    i += 2;
+                    newText = "\n";
+                    i += 1;
                 }
 
                 textLabel.text = textLabel.text + newText;

@@ -121,9 +121,9 @@ public class SceneManager : GMonoBehaviour {
 		// reclaimed.
 		Resources.UnloadUnusedAssets ();
 		System.GC.Collect ();
-		// With exclusions, bundles named in the list are passed to Close, with isFlash set.
+		// With exclusions, every bundle but those named in the list is closed.
 		if (mABExcludeLists.Count != 0){
-			ABLoader.Close (mABExcludeLists , isFlash : true);
+			ABLoader.Close (mABExcludeLists , is_exclude : true);
 		}
 		else{
 			ABLoader.Close (null);			

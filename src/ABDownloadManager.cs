@@ -1,0 +1,69 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Downloads the content packs on the server's list (AssetBundleServer) through ABLoader: each bundle that is
+/// not stored at its version is requested, polled until done, and counted a failure if any download fails.
+/// Lives on Panel(88)AssetBundle beside ABLoader.
+/// </summary>
+public class ABDownloadManager : MonoBehaviour
+{
+	/// <summary>One entry of the server's bundle list.</summary>
+	public class ABVersion
+	{
+		public string ab_name;
+		public int ver;
+		public bool is_encrypt;
+		public string hash_key;
+	}
+
+	readonly List<string> mDownloading = new List<string>();
+	bool mIsFinish = true;
+	bool mIsSuccess = true;
+
+	public void StartDownload(ABVersion[] versions)
+	{
+		mDownloading.Clear();
+		mIsSuccess = true;
+		if (versions != null) {
+			foreach (ABVersion v in versions) {
+				if (ABLoader.IsExist(v.ab_name, v.ver)) continue;
+				if (ABLoader.ReqDownload(v.ab_name, v.ver, v.is_encrypt, v.hash_key)) {
+					mDownloading.Add(v.ab_name);
+				}
+			}
+		}
+		mIsFinish = mDownloading.Count == 0;
+	}
+
+	void Update()
+	{
+		if (mIsFinish) return;
+		foreach (string ab_name in mDownloading.ToArray()) {
+			if (!ABLoader.IsDoneDownload(ab_name)) continue;
+			if (!ABLoader.IsSuccessDownload(ab_name)) mIsSuccess = false;
+			ABLoader.FinishDownload(ab_name);
+			mDownloading.Remove(ab_name);
+		}
+		mIsFinish = mDownloading.Count == 0;
+	}
+
+	/// <summary>Progress of the running downloads, 0 to 1.</summary>
+	public float GetProgress()
+	{
+		if (mDownloading.Count == 0) return 1f;
+		float sum = 0f;
+		foreach (string ab_name in mDownloading) sum += ABLoader.GetProgressDownload(ab_name);
+		return sum / mDownloading.Count;
+	}
+
+	public bool IsFinishDownload()
+	{
+		return mIsFinish;
+	}
+
+	public bool IsSuccessDownload()
+	{
+		return mIsSuccess;
+	}
+}

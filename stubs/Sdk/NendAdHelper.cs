@@ -1,0 +1,14 @@
+// Stand-in for the nend ad SDK wrapper: a plain object; ads never fill, so nothing is shown.
+using UnityEngine;
+
+public class NendAdHelper : MonoBehaviour
+{
+    public static NendAdHelper Instance { get; private set; }
+    public bool initialized { get; private set; }
+    public static NendAdHelper Setup()
+    {
+        if (Instance == null) Instance = new GameObject("NendAdHelper").AddComponent<NendAdHelper>();
+        return Instance;
+    }
+    public void Init() { initialized = true; }
+}
