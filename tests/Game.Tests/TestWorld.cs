@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static scene: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh device folder for a test, and the start scene booted on it against the game server stand-in.
+/// The server is one for the test run (the game reads its address once), so each test makes its own user.
+/// </summary>
+public sealed class TestWorld : IDisposable
+{
+    public static readonly string ServerFolder = Path.Combine(Path.GetTempPath(), "game-tests", "server-" + Guid.NewGuid().ToString("N"));
+    public static readonly GameServer.Server Server = StartServer();
+    public readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    public GlobalObject Global;
+
+    public TestWorld(bool boot = true)
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Root, "device"));
+        Server.Maintenance = false;
+        if (boot) Boot();
+    }
+
+    static GameServer.Server StartServer()
+    {
+        var server = new GameServer.Server(ServerFolder);
+        server.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        return server;
+    }
+
+    /// <summary>Builds the start scene and ticks until the boot ends; asserts it reached STANDBY.</summary>
+    public GlobalObject Boot()
+    {
+        Global = World.BuildStartScene().GetComponent<GlobalObject>();
+        Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(Global));
+        return Global;
+    }
+
+    /// <summary>Ticks frames until the condition holds (HTTP answers come on other threads).</summary>
+    public static void TickUntil(Func<bool> condition, int maxFrames = 2000)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++) { Engine.Tick(); System.Threading.Thread.Sleep(1); }
+        Assert.True(condition(), "condition not reached");
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(Root, true); } catch (IOException) { }
+    }
+}
