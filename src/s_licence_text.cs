@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+public class s_licence_text : ScriptableObject
+{
+	public Record[] records;
+
+	[Serializable]
+	public class Record
+	{
+        public string Text;
+	}
+}

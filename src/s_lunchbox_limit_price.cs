@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+public class s_lunchbox_limit_price : ScriptableObject
+{
+	public Record[] records;
+
+	[Serializable]
+	public class Record
+	{
+        public int id;
+        public int limit;
+	}
+}
