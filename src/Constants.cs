@@ -259,6 +259,20 @@ public sealed class Constants {
 		OPEN_GACHA_ONE = 7,
 	}
 
+	// s_shop_list.open_id: the kind of condition that opens a shop row (User.IsConditionCheck).
+	public enum eShopOpenCategory
+	{
+		ACHIEVEMENT = 9,	// the achievement open_num is cleared
+	}
+
+	// Zoom targets of HomeMoveController.TutorialLunchBoxZoom(int flag).
+	public static class eBuildingClickScene
+	{
+		public const int ROOM = 0;		// home position, no zoom
+		public const int WIDGET = 1;		// zoom x1.8
+		public const int WIDGET_SELL = 2;	// zoom x3
+	}
+
 	public enum eTutorialFlagID
 	{
 		INVALID = -1,
@@ -472,6 +486,8 @@ public sealed class Constants {
 		LUNCHBOX_MISSION = 8,		// ランチボックスミッションクリア.
 		LUNCHBOX_FINISH = 9,		// ランチボックスが完成した.
 		SELECT_GUDETAMA_MAKE_COUNT = 10,	// 選択したタマゴを作った回数
+		RANDOM_MAKE_COUNT = 11,	// eggs made by the random pick
+		LOOK_SNS_LOOK = 12,	// the share page was looked at
 	}
 	
 	public enum eAnnounceCategory
@@ -520,6 +536,7 @@ public sealed class Constants {
 	public static string PersistentDataPath = Application.persistentDataPath;
 	public static string DataPath = PersistentDataPath + "/temp";
 	public static string AbDataPath = PersistentDataPath + "/data";
+	public static readonly string FILE_PASS = "FILE_PASS_PLACEHOLDER";	// key of the account and shop files (User)
 	
 	
 	public enum eUserAgent { UNDEFINED, EDITOR, APP_STORE, GOOGLE_PLAY, AU_MARKET }

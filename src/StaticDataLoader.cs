@@ -2235,9 +2235,9 @@ public class StaticDataLoader
 		
 		foreach( s_achievement.Record record in s_Achievement.records )
 		{
-			// Matches SECRET_EGG_CLEAR achievements whose conditions_detail equals the egg
+			// Matches MAKE_EGG_CATEGORY_COUNT achievements whose conditions_detail equals the egg
 			// category.
-			if( (int)Constants.eAchievementType.SECRET_EGG_CLEAR == record.type &&
+			if( (int)Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT == record.type &&
 				record.conditions_detail == eggCategory )
 			{
 				record_list.Add( record );
@@ -2257,8 +2257,8 @@ public class StaticDataLoader
 		
 		foreach( s_achievement.Record record in s_Achievement.records )
 		{
-			// Matches STUFF_OPEN achievements whose conditions_detail equals the foodstuff id.
-			if( record.conditions_detail == foodsutff_id && (int)Constants.eAchievementType.STUFF_OPEN == record.type  )
+			// Matches FOODSTUFF_USE_COUNT achievements whose conditions_detail equals the foodstuff id.
+			if( record.conditions_detail == foodsutff_id && (int)Constants.eAchievementType.FOODSTUFF_USE_COUNT == record.type  )
 			{
 				record_list.Add( record );
 			}
@@ -2416,7 +2416,7 @@ public class StaticDataLoader
 			if( (int)category == record.category )
 			{
 				// 指定されているofkは全返却
-				if( (globalObject.user.lunchBoxObjectIds.Contains( record.id ) || record.open_type == (int)Constants.eLUNCHBOX_OBJECT_OPEN_TYPE.SHOP ) )
+				if( (globalObject.user.lunchBoxObjectIds.Contains( record.id ) || record.open_type == (int)Constants.eLunchBoxObjectType.SHOP_PURCHASE ) )
 				{
 					lun_record.Add( record );
 				}
@@ -2454,8 +2454,8 @@ public class StaticDataLoader
 	{
 		foreach( var record in s_LunchBoxObjects.records )
 		{
-			// Only CAMPAIGN_GACHA rows are matched, and open_id holds the item id for them.
-			if( (int)Constants.eLUNCHBOX_OBJECT_OPEN_TYPE.CAMPAIGN_GACHA != record.open_type ) continue ;
+			// Only OPEN_GACHA rows are matched, and open_id holds the item id for them.
+			if( (int)Constants.eLunchBoxObjectType.OPEN_GACHA != record.open_type ) continue ;
 			
 			if( item_id == record.open_id ) return record ;
 		}
@@ -3063,9 +3063,9 @@ public class StaticDataLoader
 
 		foreach( var record in s_LunchBoxObjects.records )
 		{
-			// Both ACHIEVE and PROMOTION_SHOP rows use open_id as the achievement id here.
-			if( (int)Constants.eLUNCHBOX_OBJECT_OPEN_TYPE.ACHIEVE != record.open_type && 
-			   (int)Constants.eLUNCHBOX_OBJECT_OPEN_TYPE.PROMOTION_SHOP != record.open_type ) continue ;
+			// Both ACHIEVEMENT_CLEAR and ACHIEVEMENT_CLEAR_SHOP_PURCHASE rows use open_id as the achievement id here.
+			if( (int)Constants.eLunchBoxObjectType.ACHIEVEMENT_CLEAR != record.open_type && 
+			   (int)Constants.eLunchBoxObjectType.ACHIEVEMENT_CLEAR_SHOP_PURCHASE != record.open_type ) continue ;
 			
 			if( achievement_id == record.open_id ) return record ;
 		}
@@ -3197,7 +3197,7 @@ public class StaticDataLoader
 		foreach( var record in s_Egg.records )
 		{
 			// Only item-unlocked eggs are searched, and their open_id is the item id.
-			if( record.open_type != (int)Constants.eEGG_OPENTYPE.ITEM ) continue ;
+			if( record.open_type != (int)Constants.eEggOpenType.HAVE_ITEM ) continue ;
 
 			if( record.open_id == item_id ) return record ;
 		}

@@ -31,7 +31,7 @@ public class UserLockAchieveSecretGudeRecipe
 
         foreach (var item in recipeData)
         {
-            if (item.hidden_egg_type != Constants.EggHiddenType.ACHIEVEMENT_SECRET)
+            if (item.hidden_egg_type != (int)Constants.eHiddenRecipeType.ACHIEVEMENT_OPEN)
             {
                 continue;
             }
