@@ -199,7 +199,7 @@ public static class GDUtillity
 	public static SelectRecipeObject.eRecipeOpenState IsUnlockRecipeByRecipeId( s_cooking_recipes.Record recipe )
 	{
 		if( !IsRecipeConditionClear( recipe ) ) return SelectRecipeObject.eRecipeOpenState.LOCK;
-		if( recipe.grade > 0 && !globalObject.user.cookItemIds.Contains( (int)Constants.ITEM_ID.MANAITA_LV2 + recipe.coock_ware - 1 ) )
+		if( recipe.grade >= CookWareGradeUp.GetLevCookWare( (Constants.CookWareType)recipe.coock_ware ) )
 		{
 			return SelectRecipeObject.eRecipeOpenState.OPEN_LOCK;
 		}
