@@ -208,7 +208,7 @@ public class PopupDiscover : PopupController {
 		SetSprite();
 
 		//レシピのアンロックチェック
-		GDUtillity.CheckUnlockRecipe(managerObject.activeCookWare.cookWareId - 1);
+		GDUtillity.CheckUnlockRecipe(managerObject.activeCookWare.cookWareId);
 	
 		mEggSpallCount = 0;
 

@@ -2237,7 +2237,7 @@ public class StaticDataLoader
 		{
 			// Matches SECRET_EGG_CLEAR achievements whose conditions_detail equals the egg
 			// category.
-			if( (int)Constants.eAchievementType.SECRET_EGG_CLEAR == record.type &&
+			if( (int)Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT == record.type &&
 				record.conditions_detail == eggCategory )
 			{
 				record_list.Add( record );
@@ -2258,7 +2258,7 @@ public class StaticDataLoader
 		foreach( s_achievement.Record record in s_Achievement.records )
 		{
 			// Matches STUFF_OPEN achievements whose conditions_detail equals the foodstuff id.
-			if( record.conditions_detail == foodsutff_id && (int)Constants.eAchievementType.STUFF_OPEN == record.type  )
+			if( record.conditions_detail == foodsutff_id && (int)Constants.eAchievementType.FOODSTUFF_USE_COUNT == record.type  )
 			{
 				record_list.Add( record );
 			}

@@ -1151,19 +1151,19 @@ public class User : GMonoBehaviour
 		if (shop_data != null) {
 			dic [SAVE_CONTENT_ID] = shop_data.id.ToString ();
 			dic [SAVE_SHOP_CATEGORY] = shop_data.category.ToString ();
-			switch ((SHOPLIST_CATEGORY)shop_data.category) {
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_TABLEWARE:
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_COOKING_ITEM:
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_LUNCH_BOX:
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_GACHA:
+			switch ((Constants.SHOP_CATEGORY)shop_data.category) {
+			case Constants.SHOP_CATEGORY.KitchenWare:
+			case Constants.SHOP_CATEGORY.Okazu:
+			case Constants.SHOP_CATEGORY.LunchBox:
+			case Constants.SHOP_CATEGORY.CookWareLevelUp:
 				break;
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_COOKING_REMINS:
+			case Constants.SHOP_CATEGORY.UsefulItem:
 				if (cookware_id > 0) {
 					dic [SAVE_COOKWARE_ID] = cookware_id.ToString ();
 				}
 				break;
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_ITEM:
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_ITEM_SET:
+			case Constants.SHOP_CATEGORY.IngredientItem:
+			case Constants.SHOP_CATEGORY.LunchBoxSaveSlotOpen:
 				// Records the item count before buying; recovery only grants when the current
 				// count has not risen above it.
 				dic [SAVE_SHOP_HAVE_ITEM_NUM] = "0";
@@ -1172,16 +1172,16 @@ public class User : GMonoBehaviour
 					dic [SAVE_SHOP_HAVE_ITEM_NUM] = globalObject.userItems.dicUseful [shop_data.id].count.ToString ();
 				}
 				break;
-			case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_NISETAMA:
+			case Constants.SHOP_CATEGORY.RateSerifRateUp:
 				dic [SAVE_SHOP_HAVE_ITEM_NUM] = "0";
 				break;
 			}
 		} else if (recipe_id != 0) {
 			dic [SAVE_CONTENT_ID] = recipe_id.ToString ();
-			dic [SAVE_SHOP_CATEGORY] = ((int)SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_RECIPE).ToString ();
+			dic [SAVE_SHOP_CATEGORY] = ((int)Constants.SHOP_CATEGORY.Recipe).ToString ();
 		} else if (new_lunch_box_limit_id != 0) {
 			dic [SAVE_CONTENT_ID] = new_lunch_box_limit_id.ToString ();
-			dic [SAVE_SHOP_CATEGORY] = ((int)SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_BENTO_LIMIT).ToString ();
+			dic [SAVE_SHOP_CATEGORY] = ((int)Constants.SHOP_CATEGORY.LunchBox_Limit).ToString ();
 		} else {
 			return;
 		}
@@ -1229,28 +1229,28 @@ public class User : GMonoBehaviour
 
 		CookWareKitchenData cookWareKitchenData = null;
 
-		switch ((SHOPLIST_CATEGORY)int.Parse (decodedJSON [SAVE_SHOP_CATEGORY].ToString ())) {
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_TABLEWARE:	//キッチンウェアデータ完結の場合
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_GACHA:
+		switch ((Constants.SHOP_CATEGORY)int.Parse (decodedJSON [SAVE_SHOP_CATEGORY].ToString ())) {
+		case Constants.SHOP_CATEGORY.KitchenWare:	//キッチンウェアデータ完結の場合
+		case Constants.SHOP_CATEGORY.CookWareLevelUp:
 			// Recovery rule: a purchase counts as interrupted only if gold GP is now below the
 			// balance recorded before buying, meaning the charge went through, and the content was
 			// not yet granted. Example: recorded 120, now 100, content missing, so it is granted;
 			// now 120, nothing is granted.
-			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ()) && cookWareIds.Contains (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ())) == false) {
+			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ()) && cookItemIds.Contains (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ())) == false) {
 				cookItemIds.Add (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
 				ret = true;
 			}
 			break;
 			
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_COOKING_ITEM:	//調理器具の場合
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_LUNCH_BOX:
+		case Constants.SHOP_CATEGORY.Okazu:	//調理器具の場合
+		case Constants.SHOP_CATEGORY.LunchBox:
 			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ()) && lunchBoxObjectIds.Contains (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ())) == false) {
 				lunchBoxObjectIds.Add (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
 				ret = true;
 			}
 			break;
 			
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_COOKING_REMINS:
+		case Constants.SHOP_CATEGORY.UsefulItem:
 			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ())) {
 				foreach (CookWareKitchenData CWK in globalObject.userItems.cookWareDatas) {
 					if (CWK.cookWareId != int.Parse (decodedJSON [SAVE_COOKWARE_ID].ToString ())) {
@@ -1274,7 +1274,7 @@ public class User : GMonoBehaviour
 
 			break;
 
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_ITEM:	//ベンリアイテム
+		case Constants.SHOP_CATEGORY.IngredientItem:	//ベンリアイテム
 			int nowitemCnt = 0;
 			if (globalObject.userItems.dicUseful.ContainsKey(int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ())))
 			{
@@ -1288,14 +1288,14 @@ public class User : GMonoBehaviour
 				ret = true;
 			}
 			break;
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_NISETAMA:
+		case Constants.SHOP_CATEGORY.RateSerifRateUp:
 			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ())) {
 				// This case never sets ret, so it returns false even when the boost is applied.
 				SetReraSerifBoostTime (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
 			}
 
 			break;
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_RECIPE:
+		case Constants.SHOP_CATEGORY.Recipe:
 			int cookWareId = StaticDataLoader.GetCookWareIdByRecipeId (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
 
 			foreach (CookWareKitchenData CWK in globalObject.userItems.cookWareDatas) {
@@ -1314,7 +1314,7 @@ public class User : GMonoBehaviour
 			}
 
 			break;
-		case SHOPLIST_CATEGORY.SHOPLIST_CATEGORY_BENTO_LIMIT:
+		case Constants.SHOP_CATEGORY.LunchBox_Limit:
 
 			// The limit only ever moves upward; a recorded id at or below the current limit is
 			// ignored.

@@ -218,9 +218,9 @@ public class UserAchievement
 
         switch (type)
         {
-            case Constants.eAchievementType.FIRST_MAKE_COUNT://初めてのxxx
-            case Constants.eAchievementType.RANDOM_MAKE_COUNT://おまかせおたまごおつくり
-            case Constants.eAchievementType.LOOK_CLOSE_UP://ゆるーくといきましょう
+            case Constants.eAchievementType.DICTIONARY_COMP://初めてのxxx
+            case Constants.eAchievementType.LUNCHBOX_FINISH://おまかせおたまごおつくり
+            case Constants.eAchievementType.SERIF_COMP://ゆるーくといきましょう
             case Constants.eAchievementType.LOOK_SNS_LOOK://SNS確認したよ
                 AddComplete(type, union_id);
                 break;
@@ -230,7 +230,7 @@ public class UserAchievement
             case Constants.eAchievementType.SELECT_GUDETAMA_MAKE_COUNT://ツユダク作成数
                 AddSelectGudetamaMakeCount(union_id);
                 break;
-            case Constants.eAchievementType.EGG_BATCH_SERIF_LIST://ツユダクXXセリフ集める
+            case Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT://ツユダクXXセリフ集める
                 // Eggs with no record, or with a category of 0 or below, return before the
                 // completion check and the save.
                 s_egg.Record egg_data = StaticDataLoader.GetEggDataById(union_id);
@@ -711,7 +711,7 @@ public class UserAchievement
 
         // ツユダクをつくった回数を取得。
         foreach (var r in masterAchievements) {
-            if (r.type != (int)Constants.eAchievementType.RANDOM_MAKE_COUNT) continue;
+            if (r.type != (int)Constants.eAchievementType.LUNCHBOX_FINISH) continue;
             foreach (var achi in mAchievement) {
                 if (achi.achievement_id != r.achievement_id) continue;
                 if (achi.count <= 0) continue;
@@ -732,7 +732,7 @@ public class UserAchievement
                 switch (one.type) {
 
                     // おつくりした回数系
-                    case (int)Constants.eAchievementType.EGG_BATCH_SERIF_LIST:
+                    case (int)Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT:
                         // The make count for each achievement category is fetched only once and
                         // cached, so several records sharing a category see the same value.
                         if (!egg_achiv_cout_dic.ContainsKey(one.conditions_detail)) {
@@ -751,7 +751,7 @@ public class UserAchievement
                         break;
 
                     // 最初のおつくり実績。
-                    case (int)Constants.eAchievementType.FIRST_MAKE_COUNT:
+                    case (int)Constants.eAchievementType.DICTIONARY_COMP:
                         if (user.count != adultCount) {
                             user.count = adultCount;
                         }
@@ -766,7 +766,7 @@ public class UserAchievement
 
 
                     // ツユダク全部ためろよ系実績
-                    case (int)Constants.eAchievementType.LOOK_CLOSE_UP:
+                    case (int)Constants.eAchievementType.SERIF_COMP:
                         if (user.count != rareSerifTotal) {
                             user.count = rareSerifTotal;
                         }
@@ -798,7 +798,7 @@ public class UserAchievement
                         break;
 
                     // つくったツユダク数系実績
-                    case (int)Constants.eAchievementType.RANDOM_MAKE_COUNT:
+                    case (int)Constants.eAchievementType.LUNCHBOX_FINISH:
                         if (user.count != maxFoodstuffUse_count) {
                             user.count = maxFoodstuffUse_count;
                         }

@@ -79,7 +79,7 @@ public class UserLogs
             return string.Empty;
         }
         string serialized = File.ReadAllText( GDUtillity.PathCombine(Constants.DataPath, FILE_NAME) );
-        string userLogData = CEncrypt.DecryptString(serialized, "");
+        string userLogData = CEncrypt.DecryptString(serialized, "ENCRYPTION_KEY_PLACEHOLDER");
 
         return userLogData;
     }
@@ -131,10 +131,11 @@ public class UserLogs
         {
             //中身を取り出して解析する.
             string serialized = File.ReadAllText(GDUtillity.PathCombine(Constants.DataPath,FILE_NAME));
-            string userLogData = CEncrypt.DecryptString(serialized, "");
+            string userLogData = CEncrypt.DecryptString(serialized, "ENCRYPTION_KEY_PLACEHOLDER");
             IDictionary log_dic = (IDictionary)Json.Deserialize(userLogData);
 
             IList log_list = (IList)Json.Deserialize((string)log_dic[SAVE_DATA_NAME].ToString());
+            mUserLogDatas.Clear();
             for (int i = 0; i < log_list.Count; i++)
             {
                 IDictionary one_data_dic = (IDictionary)Json.Deserialize(log_list[i].ToString());

@@ -103,7 +103,7 @@ public class UserPurchase
 		{
 			//中身を取り出して解析する.
 			string serialized = File.ReadAllText(GDUtillity.PathCombine(Constants.DataPath,USER_PURCHASE_RECEIPT_NAME));
-			string json = CEncrypt.DecryptString( serialized, "" );
+			string json = CEncrypt.DecryptString( serialized, "ENCRYPTION_KEY_PLACEHOLDER" );
 			mPurchaseInfo = MiniJsonWrapper.ToObject<UserPurchase.PurchaseInfo>(json);
 			return true;
 		}
