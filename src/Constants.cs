@@ -486,7 +486,6 @@ public sealed class Constants {
 		LUNCHBOX_MISSION = 8,		// ランチボックスミッションクリア.
 		LUNCHBOX_FINISH = 9,		// ランチボックスが完成した.
 		SELECT_GUDETAMA_MAKE_COUNT = 10,	// 選択したタマゴを作った回数
-		RANDOM_MAKE_COUNT = 11,	// eggs made by the random pick
 		LOOK_SNS_LOOK = 12,	// the share page was looked at
 	}
 	

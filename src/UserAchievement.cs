@@ -219,7 +219,7 @@ public class UserAchievement
         switch (type)
         {
             case Constants.eAchievementType.DICTIONARY_COMP://初めてのxxx
-            case Constants.eAchievementType.RANDOM_MAKE_COUNT://おまかせおたまごおつくり
+            case Constants.eAchievementType.LUNCHBOX_FINISH://おまかせおたまごおつくり
             case Constants.eAchievementType.SERIF_COMP://ゆるーくといきましょう
             case Constants.eAchievementType.LOOK_SNS_LOOK://SNS確認したよ
                 AddComplete(type, union_id);
@@ -711,7 +711,7 @@ public class UserAchievement
 
         // ツユダクをつくった回数を取得。
         foreach (var r in masterAchievements) {
-            if (r.type != (int)Constants.eAchievementType.RANDOM_MAKE_COUNT) continue;
+            if (r.type != (int)Constants.eAchievementType.LUNCHBOX_FINISH) continue;
             foreach (var achi in mAchievement) {
                 if (achi.achievement_id != r.achievement_id) continue;
                 if (achi.count <= 0) continue;
@@ -798,7 +798,7 @@ public class UserAchievement
                         break;
 
                     // つくったツユダク数系実績
-                    case (int)Constants.eAchievementType.RANDOM_MAKE_COUNT:
+                    case (int)Constants.eAchievementType.LUNCHBOX_FINISH:
                         if (user.count != maxFoodstuffUse_count) {
                             user.count = maxFoodstuffUse_count;
                         }
