@@ -8,6 +8,7 @@ public class s_failure_item_rate : ScriptableObject
 	[Serializable]
 	public class Record
 	{
+        public int item_id;
         public int recipe_id;
         public int weight;
 	}

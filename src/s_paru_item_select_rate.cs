@@ -8,6 +8,7 @@ public class s_paru_item_select_rate : ScriptableObject
 	[Serializable]
 	public class Record
 	{
+        public int item_id;
         public int item_select_id;
         public int weight;
 	}

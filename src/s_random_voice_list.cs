@@ -8,6 +8,7 @@ public class s_random_voice_list : ScriptableObject
 	[Serializable]
 	public class Record
 	{
+        public int voice_id;
         public int voice_category_id;
 	}
 }
