@@ -408,7 +408,7 @@ public sealed class Constants {
 		MICROWAVE_LV2 = 5003,
 	}
 
-	public static readonly string SERVER_NAME = "http://game-server.example/";
+	public static string SERVER_NAME { get { return System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-server.example/"; } }
 
 	public static readonly string CONNECTION_ERROR_TITLE = "通信エラー";
 	public static readonly string CONNECTION_ERROR_DESC = "通信に失敗しました。\n通信環境のよい場所に移動して\n再度ご確認ください。";
