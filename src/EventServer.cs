@@ -67,6 +67,9 @@ public class EventServer
 	/// </summary>
 	private static void IsFinishResServer()
 	{
+		if (mWwwGid == 0 || !CWww.IsFinished(mWwwGid)) {
+			return;
+		}
 		string text = CWww.GetText(mWwwGid);
 		if (ServerResult.IsSuccess(text)) {
 			var dic = (Dictionary<string, object>)Json.Deserialize(text);

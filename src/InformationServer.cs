@@ -47,6 +47,9 @@ public class InformationServer
 
 	private static void IsFinishResServer()
 	{
+		if (mWwwGid == 0 || !CWww.IsFinished(mWwwGid)) {
+			return;
+		}
 		string text = CWww.GetText(mWwwGid);
 		if (ServerResult.IsSuccess(text)) {
 			ReceiveData data = MiniJsonWrapper.ToObject<ReceiveData>(text);

@@ -69,6 +69,9 @@ public class PresentServer
 
 	private static void IsFinishPresentDataResServer()
 	{
+		if (mWwwGid == 0 || !CWww.IsFinished(mWwwGid)) {
+			return;
+		}
 		string text = CWww.GetText(mWwwGid);
 		if (ServerResult.IsSuccess(text)) {
 			ReceiveData data = MiniJsonWrapper.ToObject<ReceiveData>(text);
