@@ -22,7 +22,7 @@ public class CWww : MonoBehaviour
 		}
 	}
 
-	private class Request
+	private class Connection
 	{
 		public WWW mWww;
 		public ServerResult.OnFinished mOnFinished;
@@ -30,7 +30,7 @@ public class CWww : MonoBehaviour
 		public string mText;
 	}
 
-	private static Dictionary<UInt32, Request> mRequests = new Dictionary<UInt32, Request>();
+	private static Dictionary<UInt32, Connection> mRequests = new Dictionary<UInt32, Connection>();
 	private static UInt32 mLastGid = 0;
 	private static string mAppVersion = string.Empty;
 
@@ -69,13 +69,13 @@ public class CWww : MonoBehaviour
 		if (++mLastGid == 0) {
 			++mLastGid;
 		}
-		mRequests[mLastGid] = new Request { mWww = new WWW(url, form), mOnFinished = onFinished };
+		mRequests[mLastGid] = new Connection { mWww = new WWW(url, form), mOnFinished = onFinished };
 		return mLastGid;
 	}
 
 	public static bool IsFinished(UInt32 gid)
 	{
-		Request req;
+		Connection req;
 		return mRequests.TryGetValue(gid, out req) && req.mIsFinished;
 	}
 
@@ -84,13 +84,13 @@ public class CWww : MonoBehaviour
 	/// </summary>
 	public static string GetText(UInt32 gid)
 	{
-		Request req;
+		Connection req;
 		return mRequests.TryGetValue(gid, out req) ? req.mText : null;
 	}
 
 	public static void Kill(UInt32 gid)
 	{
-		Request req;
+		Connection req;
 		if (mRequests.TryGetValue(gid, out req)) {
 			req.mWww.Dispose();
 			mRequests.Remove(gid);
@@ -100,7 +100,7 @@ public class CWww : MonoBehaviour
 	void Update()
 	{
 		foreach (UInt32 gid in new List<UInt32>(mRequests.Keys)) {
-			Request req;
+			Connection req;
 			if (!mRequests.TryGetValue(gid, out req) || req.mIsFinished || !req.mWww.isDone) {
 				continue;
 			}
