@@ -11,10 +11,10 @@ public class ABDownloadManager : MonoBehaviour
 	/// <summary>One entry of the server's bundle list.</summary>
 	public class ABVersion
 	{
-		public string ab_name;
-		public int ver;
-		public bool is_encrypt;
-		public string hash_key;
+		public string mAbName;
+		public int mVer;
+		public bool mIsEncrypt;
+		public string mHashKey;
 	}
 
 	readonly List<string> mDownloading = new List<string>();
@@ -27,9 +27,9 @@ public class ABDownloadManager : MonoBehaviour
 		mIsSuccess = true;
 		if (versions != null) {
 			foreach (ABVersion v in versions) {
-				if (ABLoader.IsExist(v.ab_name, v.ver)) continue;
-				if (ABLoader.ReqDownload(v.ab_name, v.ver, v.is_encrypt, v.hash_key)) {
-					mDownloading.Add(v.ab_name);
+				if (ABLoader.IsExist(v.mAbName, v.mVer)) continue;
+				if (ABLoader.ReqDownload(v.mAbName, v.mVer, v.mIsEncrypt, v.mHashKey)) {
+					mDownloading.Add(v.mAbName);
 				}
 			}
 		}

@@ -15,9 +15,22 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         public static int frameCount { get; private set; }
 
-        /// <summary>Removes every object: a fresh scene for the next test or run.</summary>
+        /// <summary>Sends OnApplicationQuit to every behaviour, as the engine does when the app quits.</summary>
+        public static void Quit()
+        {
+            foreach (var b in AllBehaviours().ToList()) if (!b.destroyed) CallMessage(b, "OnApplicationQuit", null, false);
+        }
+
+        /// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the engine does.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var b in ActiveBehaviours().ToList()) CallMessage(b, "OnApplicationPause", paused, true);
+        }
+
+        /// <summary>Quits and removes every object: a fresh scene for the next test or run.</summary>
         public static void Reset()
         {
+            Quit();
             foreach (var g in roots.ToArray()) Destroy(g, true);
             roots.Clear();
             pendingDestroy.Clear();
