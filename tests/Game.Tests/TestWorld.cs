@@ -20,6 +20,10 @@ public sealed class TestWorld : IDisposable
     public TestWorld(bool boot = true)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Root, "device"));
+        // The game keeps its device folders in settable statics, read once at start.
+        Constants.PersistentDataPath = Application.persistentDataPath;
+        Constants.DataPath = Constants.PersistentDataPath + "/temp";
+        Constants.AbDataPath = Constants.PersistentDataPath + "/data";
         Server.Maintenance = false;
         if (boot) Boot();
     }
