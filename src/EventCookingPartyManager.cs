@@ -78,10 +78,10 @@ public class EventCookingPartyManager : GMonoBehaviour
 	private void setConnectionError(bool is_button = false, PopupFailedConnectGameNotice.RetryMethod method = null)
 	{
 		// メンテナンス中
-		if (UserServer.IsMaintaince())
+		if (EventCookingPartyServer.IsMaintaince())
 		{
 			GameObject popup = Resources.Load<PopupController>("Panels/PopupGameNoticeMaintaince").OpenByChildAndGetInstance();
-			popup.GetComponent<PopupFailedConnectGameNotice>().InitMaintaince(UserServer.GetErrorMessage());
+			popup.GetComponent<PopupFailedConnectGameNotice>().InitMaintaince(EventCookingPartyServer.GetErrorMessage());
 		}
 		else	// それ以外
 		{
