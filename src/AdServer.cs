@@ -99,6 +99,10 @@ public class AdServer : MonoBehaviour {
 	//データリクエスト.
 	//----------------------------------------------.
 	public static void Request(string guid, ServerResult.OnFinished _onfinished = null) {
+		if(mWwwGid != 0) {
+			//通信中だったら何もしない.
+			return;
+		}
 		// Clearing the list first means GetAdDatas returns null until a non-empty list arrives,
 		// including after a failed or empty reply.
 		mAdDatas = null;

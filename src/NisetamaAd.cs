@@ -15,6 +15,7 @@ public class NisetamaAd : GMonoBehaviour {
 		if(obj == null ){
 			return;
 		}
+		obj.GetComponent<GlobalObject>().HideNendAdIcon(this);
 	}
 
 }

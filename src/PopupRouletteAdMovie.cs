@@ -151,9 +151,6 @@ public class PopupRouletteAdMovie : PopupController
 			Common.GoFindChild( gameObject, "TransformObject/ExplainBGMovieStop" ).SetActive( true );
 		}
 		globalObject.soundManager.SetVolumes( globalObject.user.bgmVolume , globalObject.user.seVolume , globalObject.user.voiceVolume );
-		// This always overwrites the state with IDLE, including the CLOSE set by RouletteInit
-		// after a completed ad.
-		m_eState = eState.IDLE;
 	}
 
 	public void OnAdResumed( bool isPause )
