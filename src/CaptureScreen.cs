@@ -10,11 +10,6 @@ public class CaptureScreen : GMonoBehaviour  {
     /// <param name="capturedCallBack">スクリーンショットを撮った直後に呼ばれるコールバック</param>
     /// <param name="endCallBack">ファイルの保存が終了し呼ばれるコールバック</param>
     public void ScreenShot(string savePath, EventDelegate capturedCallBack, EventDelegate endCallBack) {
-        if (resume) {
-            StartCoroutine(ResumeConnectionWait());
-        }
-        resume = false;
-
         StartCoroutine(_ScreenShot(savePath, capturedCallBack, endCallBack));
     }
 
@@ -33,6 +28,10 @@ public class CaptureScreen : GMonoBehaviour  {
         if (endCallBack == null) {
             Debug.LogError("終了時のコールバックがありません.");
             yield break;
+        }
+        if (resume) {
+            resume = false;
+            yield return StartCoroutine(ResumeConnectionWait());
         }
 
         // パスからファイル名を抜き出す

@@ -75,7 +75,7 @@ public class DiscoverSnsButton : GMonoBehaviour {
     public void OpenPopupDiscoverShare() {
         // Only one share popup at a time; the reference is cleared again in CloseShareScreen.
         if( this.objectPopupDiscoverShare != null )   return;
-        globalObject.blinderPanel.inputStealer.SetActive( true);
+        globalObject.blinderPanel.inputStealer.SetActive(false);
         var dele_cansel = new EventDelegate(this, "CloseShareScreen");
 
         this.objectPopupDiscoverShare = Resources.Load<PopupDiscoverShare>("Panels/PopupDiscoverShare").OpenByChildAndGetInstance();
@@ -105,5 +105,6 @@ public class DiscoverSnsButton : GMonoBehaviour {
     private IEnumerator ClearTriggerDelay() {
         yield return new WaitForSeconds(1);
         this.mIsTrigger = false;
+        OpenPopupDiscoverShare();
     }
 }
