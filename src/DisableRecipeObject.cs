@@ -22,7 +22,7 @@ public class DisableRecipeObject : MonoBehaviour {
 	/// </summary>
 	public void OnClick()
 	{
-		SceneBase scene = SceneManager.Search().sceneRoot;
+		SceneRoot scene = SceneManager.Search().sceneRoot;
 		// Clicks are ignored while another popup is open or while the home view is moving, so lock
 		// popups never stack.
 		if( scene.IsOpenPopup() ) return;

@@ -16,6 +16,8 @@ public class HomeStateCooking : HomeStateObjectBase
 	public enum eCOOKING_STATE
 	{
 		SELECT_RECIPE = 0,
+		NONE = SELECT_RECIPE,
+		INSTANTIATE_GUDETAMA = SELECT_RECIPE,
 		SELECT_GUDETAMA,
 		GUDETAMA_CONFIRM,
 		START_GUDETAMA_EFF,
@@ -608,10 +610,10 @@ public class HomeStateCooking : HomeStateObjectBase
 		{
 			mIsReqKeepRecipePage = false;
 		}
-		// Saved progress is moved forward to finished cooking. This happens when the state is
-		// cooking, or when the start effect was interrupted after the timer had already run out.
+		// Saved progress is moved forward to finished cooking once the timer has run out, whether the
+		// state is cooking or the start effect was interrupted.
 		bool flag = GDUtillity.IsFinshCooking(UserServer.GetNowDataTime(), activeCookWare.finishProcessingTime);
-		if (activeCookWare.cooking_state == eCOOKING_STATE.COOKING_GUDETAMA || (activeCookWare.cooking_state == eCOOKING_STATE.START_GUDETAMA_EFF && flag))
+		if ((activeCookWare.cooking_state == eCOOKING_STATE.COOKING_GUDETAMA || activeCookWare.cooking_state == eCOOKING_STATE.START_GUDETAMA_EFF) && flag)
 		{
 			activeCookWare.cooking_state = eCOOKING_STATE.COOKING_END_GUDETAMA;
 		}

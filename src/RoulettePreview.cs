@@ -41,7 +41,7 @@ public class RoulettePreview : MonoBehaviour
 		float rateSuccess = 0f;
 		float rateSurprise = 0f;
 		float nowAmount = 0f;
-		Roulette.CreateRouletteBase(eggId, out rateSuccess, out rateSurprise, out nowAmount);
+		Roulette.CreateRouletteBase(StaticDataLoader.GetEggDataById(eggId).rarity, out rateSuccess, out rateSurprise, out nowAmount);
 		mTargetSuccess = rateSuccess;
 		mTargetSurprise = rateSurprise;
 		mCurrentSuccess = 0f;
