@@ -2,8 +2,8 @@ using System. Collections;
 using UnityEngine;
 
 /// <summary>
-/// Options-screen popup for reading the shown currency and egg counts; the three labels are read
-/// from the user object only once, in Init.
+/// The Options screen's notification switch: a slider that snaps to on or off when released and
+/// saves the flag in the user's profile.
 /// </summary>
 public class OptionNoticeSlider : GMonoBehaviour
 {
@@ -49,5 +49,6 @@ public class OptionNoticeSlider : GMonoBehaviour
 
 		// つまみ位置に合わせて、フラグをON・OFF.
 		globalObject.user.isEnableNotice = ( slider.value == MAX );
+		SaveUserData();
 	}
 }

@@ -36,11 +36,11 @@ public class PopupInputPresentCode : PopupOption
 		}
 
 		// 入力が指定した文字数を超えていたときはカット.
-		if( labelInput.text.Length > input.characterLimit )
+		if( input.value.Length > input.characterLimit )
 		{
-			// The label text is trimmed to the input's characterLimit before it is sent, so the
+			// The input's value is trimmed to its characterLimit before it is sent, so the
 			// server never gets more than that many characters.
-			labelInput.text = labelInput.text.Substring ( 0, input.characterLimit );
+			input.value = input.value.Substring ( 0, input.characterLimit );
 		}
 
 		// リクエスト開始.
@@ -80,7 +80,7 @@ public class PopupInputPresentCode : PopupOption
 		case eState.REQ:
 			// The request is sent from Run, not from the submit handler, so it is always made on
 			// the frame loop.
-			SerialCodeServer.Request( globalObject.user.guid, labelInput.text );
+			SerialCodeServer.Request( globalObject.user.guid, input.value );
 			m_eState = eState.REQ_WAIT;
 			break;
 

@@ -52,7 +52,7 @@ public class Present{
 		// Gives GP locally and logs it to Tapjoy.
 		case Present.eType.GP:	// ゆめGPの配布(サーバへ接続しないまま処理を行う)
             TapJoyHelper.TrackEvent("GP", "Add", "Present", present.mPresent_id.ToString(), "GP_VALUE", present.mContent_num);
-			globalObject.user.AddGP(present.mContent_num , isPlayAnime:true , interval:0.3F );
+			globalObject.user.AddGP(present.mContent_num , isDrumroll:true , emitTime:0.3F );
 			break;
 		case Present.eType.GOLD_GP:
 		case Present.eType.SILVER_EGG: // ゆめGP,たまこパスの配布(サーバへ接続しに行く)

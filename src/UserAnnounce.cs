@@ -158,10 +158,6 @@ public class UserAnnounce : GMonoBehaviour
 		isAnnounceOpen = false;
 	}
 
-	/// <summary>
-	/// The silver egg exchange queue is not read here, so after a reload it keeps whatever it held
-	/// before and is never restored from save.
-	/// </summary>
 	public void Load(IDictionary data)
 	{
 		announcedCookItemIds    = LoadAnnounceList(data, "announcedCookItem");
@@ -175,6 +171,7 @@ public class UserAnnounce : GMonoBehaviour
 		reserveAnnounceSilverComplete = LoadAnnounceList(data, "announcedSilverComplete");
 		reserveAnnounceGoldComplete = LoadAnnounceList(data, "announcedGoldComplete");
 		reserveAnnounceAchievementClear = LoadAnnounceList(data, "announceAchievementClear");
+		reserveAnnounceSilverEggExchange = LoadAnnounceList(data, "announceSilverEggExchange");
 	}
 
 	/// <summary>
@@ -245,6 +242,7 @@ public class UserAnnounce : GMonoBehaviour
 		m["announcedSilverComplete"]   = MiniJSON.Json.Serialize(reserveAnnounceSilverComplete);
 		m["announcedGoldComplete"]   = MiniJSON.Json.Serialize(reserveAnnounceGoldComplete);
 		m["announceAchievementClear"]   = MiniJSON.Json.Serialize(reserveAnnounceAchievementClear);
+		m["announceSilverEggExchange"]   = MiniJSON.Json.Serialize(reserveAnnounceSilverEggExchange);
 		string json = MiniJSON.Json.Serialize(m);
 		if (globalObject.saveLoad.StrAnnounce != json)
 		{
