@@ -22,6 +22,10 @@ public class UIWidget : UIRect
     public int width = 100, height = 100;
     public Pivot pivot = Pivot.Center;
     public Vector2 localSize { get { return new Vector2(width, height); } }
+    public Vector3[] localCorners
+    {
+        get { float w = width / 2f, h = height / 2f; return new[] { new Vector3(-w, -h), new Vector3(-w, h), new Vector3(w, h), new Vector3(w, -h) }; }
+    }
     public UIPanel panel { get { return GetComponentInParent<UIPanel>(); } }
     public virtual void MakePixelPerfect() { }
     public void MarkAsChanged() { }

@@ -10,5 +10,8 @@ public class NendAdHelper : MonoBehaviour
         if (Instance == null) Instance = new GameObject("NendAdHelper").AddComponent<NendAdHelper>();
         return Instance;
     }
+    public int interstitialRequests { get; private set; }
     public void Init() { initialized = true; }
+    /// <summary>Ads never fill: the request is counted, nothing is shown.</summary>
+    public void ShowHomeInterstitial() { interstitialRequests++; }
 }

@@ -201,6 +201,14 @@ namespace UnityEngine
             return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
         public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+
+        // Unity 4 shortcut properties
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
     }
 
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
