@@ -21,10 +21,22 @@ public class DebugGDUtility : MonoBehaviour
 
 	public static void OpenAllGudetama()
 	{
+		foreach( s_egg.Record egg in StaticDataLoader.GetEggDatas() )
+		{
+			s_globalObject.userDictionary.Add( egg.egg_id );
+		}
 	}
 	
 	public static void OllRecipeOpen()
 	{
+		OpenAllChopBoard();
+		OpenAllFrypan();
+		OpenAllPot();
+		OpenAllMicrowave();
+		foreach( CookWareKitchenData cookWare in s_globalObject.userItems.cookWareDatas )
+		{
+			cookWare.Save();
+		}
 	}
 	
 	/// <summary>
@@ -33,7 +45,7 @@ public class DebugGDUtility : MonoBehaviour
 	/// </summary>
 	public static void OpenAllChopBoard()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)ShopItemBase.eCookwareType.CHOP_BOARD, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.ChopBoard, 0 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			// The Contains check keeps recipe ids from being added twice when this is run again.
@@ -46,7 +58,7 @@ public class DebugGDUtility : MonoBehaviour
 
 	public static void OpenAllFrypan()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)ShopItemBase.eCookwareType.FRYPAN, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Frypan, 0 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[1].unlock_recipe_ids.Contains( obj.recipe_id )  )
@@ -58,7 +70,7 @@ public class DebugGDUtility : MonoBehaviour
 	
 	public static void OpenAllPot()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)ShopItemBase.eCookwareType.POT, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Pot, 0 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[2].unlock_recipe_ids.Contains( obj.recipe_id )  )
@@ -70,7 +82,7 @@ public class DebugGDUtility : MonoBehaviour
 	
 	public static void OpenAllMicrowave()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)ShopItemBase.eCookwareType.Microwave, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Microwave, 0 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[3].unlock_recipe_ids.Contains( obj.recipe_id )  )
@@ -82,5 +94,6 @@ public class DebugGDUtility : MonoBehaviour
 
 	public static void Log( object message )
 	{
+		Debug.Log( message );
 	}
 }

@@ -20,7 +20,7 @@ public class DebugInputEatCount : GMonoBehaviour {
 				globalObject.user.Save(false);
 			}
 		}
-		catch(UnityException e)
+		catch(System.Exception e)
 		{
 			Debug.Log(e);
 		}

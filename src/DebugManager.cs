@@ -33,7 +33,8 @@ public class DebugManager : GMonoBehaviour
 	
 	public void DebugInputEatCount()
 	{
-		CreateInstance("DebugInputEatCount");
+		GameObject obj = CreateInstance("DebugInputEatCount");
+		if(obj != null) obj.GetComponent<DebugInputEatCount>().id = globalObject.user.gudetamaID;
 	}
 	
 	public void DebugDictionary()

@@ -36,7 +36,7 @@ public class DebugUISpriteFinder : MonoBehaviour
     /// </summary>
     void Finder(Transform trs)
     {
-        UISprite[] us = this.GetComponents<UISprite>();
+        UISprite[] us = trs.GetComponents<UISprite>();
 
         if (us != null)
         {
@@ -44,15 +44,14 @@ public class DebugUISpriteFinder : MonoBehaviour
             {
                 if (s.atlas == null || removeTargetList.Contains(s.atlas.name))
                 {
-                    string msg = string.Format("Error: usedGameObjectName: ({0}) : spriteName ({1})", s.gameObject.name, s.name);
+                    string msg = string.Format("Error: usedGameObjectName: ({0}) : spriteName ({1})", s.gameObject.name, s.spriteName);
                     Debug.LogError(msg);
                 }
             }
         }
 
-        // This scans the whole hierarchy from this object again on each recursive call, so the
-        // same sprite can be logged more than once.
-        us = this.GetComponentsInChildren<UISprite>();
+        // Also scans the subtree under trs, which the recursion below visits again.
+        us = trs.GetComponentsInChildren<UISprite>();
 
         if (us != null)
         {
@@ -60,7 +59,7 @@ public class DebugUISpriteFinder : MonoBehaviour
             {
                 if (s.atlas == null || removeTargetList.Contains(s.atlas.name))
                 {
-                    string msg = string.Format("Error: usedGameObjectName: ({0}) : spriteName ({1})", s.gameObject.name, s.name);
+                    string msg = string.Format("Error: usedGameObjectName: ({0}) : spriteName ({1})", s.gameObject.name, s.spriteName);
                     Debug.LogError(msg);
                 }
             }
