@@ -165,7 +165,7 @@ public class ButtonDictionaryEgg : GMonoBehaviour
 		// Without a DictionaryManager in the scene the state check is skipped and the popup opens
 		// directly.
 		if( dic != null ) {
-			if( dictionaryManager.State != DictionaryManager.eState.IDLE ) {
+			if( dictionaryManager.State != DictionaryManager.eState.STANDBY ) {
 				return;
 			}
 			dictionaryManager.SetState( DictionaryManager.eState.OPEN_POPUP );

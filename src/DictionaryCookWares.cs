@@ -13,6 +13,12 @@ public class DictionaryCookWares : MonoBehaviour
 		}
 	}
 	
+	// Nothing else starts this list: it builds itself when first shown.
+	void Start()
+	{
+		Init();
+	}
+	
 	public void Init()
 	{
 		CreateCookWareButton();

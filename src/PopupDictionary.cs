@@ -427,7 +427,7 @@ public class PopupDictionary : PopupController {
 			return;
 		}
 		
-		UserSetting user = globalObject.user;
+		User user = globalObject.user;
 		user.gudetamaID = mEgg.egg_id;
 		user.LastEggTapTime = UserServer.GetNowDataTime ();
 		// Placing a new egg resets the tap timer and count before saving, so the home scene starts

@@ -111,7 +111,7 @@ public class SceneAchievement : GMonoBehaviour {
     }
 
 	public static void Boot() {
-		SceneManager.Search().ChangeSceneWithAnimation("Option");
+		SceneManager.Search().ChangeSceneWithAnimation("Achievement");
 	}
 
 }

@@ -473,6 +473,14 @@ public class UserAnnounce : GMonoBehaviour
 	}
 
 	/// <summary>
+	/// Whether the clear of this achievement still waits to be announced (its reward unclaimed).
+	/// </summary>
+	public bool IsReserveAchievementClear(int achievement_id)
+	{
+		return reserveAnnounceAchievementClear.Contains(achievement_id);
+	}
+
+	/// <summary>
 	/// Shows at most one pop-up per call, taking the first non-empty queue in this fixed order;
 	/// later queues wait for later calls. Each check pops and saves, so empty queues before the hit
 	/// still cause save attempts.
