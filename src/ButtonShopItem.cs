@@ -175,13 +175,13 @@ public class ButtonShopItem : BaseButtonShopItem
 			transform.FindChild("Lock").gameObject.SetActive(true);
 
 			// The "00_able_" and "01_non_" prefixes make unlocked items sort before locked ones by
-			// name. Each call adds another prefix.
-			name = "01_non_" + name;
+			// name. A prefix from an earlier call is replaced.
+			name = "01_non_" + name.Replace( "00_able_", "" ).Replace( "01_non_", "" );
 		} else {
 			itemSprite.color = new Color( 1.0f, 1.0f, 1.0f );
 			transform.FindChild("Lock").gameObject.SetActive(false);
 
-			name = "00_able_" + name;
+			name = "00_able_" + name.Replace( "00_able_", "" ).Replace( "01_non_", "" );
 		}
 	}
 

@@ -18,7 +18,7 @@ public class ButtonUsefulItem : MonoBehaviour
 	/// </summary>
 	public void OpenUsefulItem()
 	{
-		// Each call opens the popup loaded from Resources.
-		Resources.Load<PopupController>("Panels/PopupUsefulItem").Open();
+		// The cooking screen above this button opens the list and initialises it.
+		GetComponentInParent<DuringCooking>().OnClickUsefulItem();
 	}
 }

@@ -47,17 +47,17 @@ public class PopupUsefulItemConfirm : PopupController
 
 		mPopupUsefulItem = _popupUsefulItem;
 		m_eState = eState.IDLE;
-		//既に調理が終わっていたら閉じる
-		if ( GDUtillity.IsFinshCooking( UserServer.GetNowDataTime() , activeCookWare.finishProcessingTime ) == true )
-		{
-				Close();
-				BackButtonDispatcher.PopAndExecute();
-		}
 		// On a re-init after a reconnect, the back-button entry already exists and is not added
 		// twice.
 		if (!isReInit)
 		{
 			BackButtonDispatcher.Add( Close , false );
+		}
+		//既に調理が終わっていたら閉じる (this popup, then the item list)
+		if ( GDUtillity.IsFinshCooking( UserServer.GetNowDataTime() , activeCookWare.finishProcessingTime ) == true )
+		{
+				BackButtonDispatcher.PopAndExecute();
+				BackButtonDispatcher.PopAndExecute();
 		}
 	}
 

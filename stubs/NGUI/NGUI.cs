@@ -9,6 +9,8 @@ using UnityEngine;
 public class UIRect : MonoBehaviour
 {
     public float alpha = 1f;
+    /// <summary>The nearest UIRect above this one.</summary>
+    public UIRect parent { get { return transform.parent == null ? null : transform.parent.GetComponentInParent<UIRect>(); } }
     public virtual void Invalidate(bool includeChildren) { }
     public void UpdateAnchors() { }
     public void ResetAndUpdateAnchors() { }
