@@ -23,6 +23,7 @@ public class UIWidget : UIRect
     public int depth;
     public int width = 100, height = 100;
     public Pivot pivot = Pivot.Center;
+    public bool autoResizeBoxCollider;
     public Vector2 localSize { get { return new Vector2(width, height); } }
     public Vector3[] localCorners
     {
