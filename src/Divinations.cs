@@ -21,7 +21,8 @@ public class Divinations : MonoBehaviour
 
 		rand = GDUtillity.GetRand( 0, StaticDataLoader.s_Divinations.records.Length );
 
-		s_divinations.Record data = StaticDataLoader.s_Divinations.records[ rand ];
+		s_divinations.Record master = StaticDataLoader.s_Divinations.records[ rand ];
+		s_divinations.Record data = new s_divinations.Record { id = master.id, type = master.type, contents_id = master.contents_id };
 
 		switch( ( eType )data.type ) {
 		case eType.GUDETAMA:
@@ -32,7 +33,7 @@ public class Divinations : MonoBehaviour
 			if( data.contents_id > 0 ) break;
 			s_egg.Record[] gudetamas = StaticDataLoader.GetEggDatas();
 			rand = GDUtillity.GetRand( 0, gudetamas.Length );
-			// Writes into the shared static record, so the drawn id stays on it for later calls.
+			// Written into the copy; the master record keeps its own contents_id for later draws.
 			data.contents_id = gudetamas[ rand ].egg_id;
 			break;
 		case eType.OKAZU:

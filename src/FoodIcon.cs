@@ -37,6 +37,12 @@ public class FoodIcon : MonoBehaviour
 	private void OnPress( bool isDown ) {
 	}
 
+	// A drag out of the icon (NGUI sends no OnClick after it) takes a new piece along; its release
+	// is handled by the manager's TouchMove.
+	private void OnDragStart() {
+		LunchBoxManager.GetInstance().OnPressFoodIcon( this, true );
+	}
+
 	private void OnClick() {
 		LunchBoxManager.GetInstance().OnClickFoodIcon( this );
 	}

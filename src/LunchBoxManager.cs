@@ -438,7 +438,7 @@ public class LunchBoxManager : GMonoBehaviour
 		}
 
 		// フードオブジェクト生成.
-		if(foodObject.mFoodData.id == id){
+		if(foodObject != null){
 			// 深度決定.
 			int depth = FOOD_OBJECT_DEPTH_START;
 			// 置いてあるオブジェクトを取得．
@@ -518,6 +518,9 @@ public class LunchBoxManager : GMonoBehaviour
 
 		// フードオブジェクト生成＋追加.
 		FoodObject foodObj = AddFoodObject (foodData.id, Vector2.zero);
+		if(foodObj == null){ // マスターにないIDは読み飛ばす
+			return null;
+		}
 		// BOX外だった場合の位置修正.
 		foodObj.SetPosition ( FoodObjectMoveClip (foodData.position));
 
@@ -701,10 +704,11 @@ public class LunchBoxManager : GMonoBehaviour
 
 	public void SetSelectingFood(FoodObject food)
 	{
-		// Passing null hides the panel but keeps mSelectingFood, so GetSelectingFood can still
-		// return a piece that has been destroyed.
+		// Passing null hides the panel and clears the selection, so a second release in the same
+		// frame finds no piece to bin again.
 		if(food == null){
 			// 移動設定削除＆削除バーを非表示.
+			mSelectingFood = null;
 			operationPanel.gameObject.SetActive (false);
 		}else{
 			mSelectingFood = food;
@@ -1313,6 +1317,8 @@ public class LunchBoxManager : GMonoBehaviour
 		UIGrid grid = gudePanel.GetGrid();
 		grid.Reposition ();
 		grid = foodPanel.GetGrid();
+		grid.Reposition ();
+		grid = boxPanel.GetGrid();
 		grid.Reposition ();
 
 		SetGudetamaNumLabel();

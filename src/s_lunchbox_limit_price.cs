@@ -10,5 +10,6 @@ public class s_lunchbox_limit_price : ScriptableObject
 	{
         public int id;
         public int limit;
+        public int price;	// gold eggs paid to reach this limit
 	}
 }

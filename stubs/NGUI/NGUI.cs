@@ -21,6 +21,8 @@ public class UIWidget : UIRect
     public int depth;
     public int width = 100, height = 100;
     public Pivot pivot = Pivot.Center;
+    public bool autoResizeBoxCollider;
+    public virtual Vector4 border { get; set; }
     public Vector2 localSize { get { return new Vector2(width, height); } }
     public UIPanel panel { get { return GetComponentInParent<UIPanel>(); } }
     public virtual void MakePixelPerfect() { }
