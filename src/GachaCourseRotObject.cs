@@ -73,8 +73,8 @@ public class GachaCourseRotObject : MonoBehaviour
 	{
 		Vector3 eulerAngle = localTransform.localRotation.eulerAngles;
 		localTransform.eulerAngles = new Vector3(eulerAngle.x, eulerAngle.y, rotateZ+mOffsetRotateZ);
-		// The sprite lives under a separate parent and only copies the locater's x and y, so its z
-		// stays unchanged.
+		// The sprite lives under a separate parent and copies the locater's x and y; the Vector2 sets
+		// its z to 0.
 		mPonObject.position = new Vector2(locater.position.x, locater.position.y);
 	}
 

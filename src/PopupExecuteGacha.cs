@@ -182,9 +182,15 @@ public class PopupExecuteGacha : PopupController {
     }
 
     public void OnClickClose() {
-        // Pops the Close registered in Init, then notifies the caller.
+        // Pops the Close registered in Init, which notifies the caller.
         BackButtonDispatcher.PopAndExecute();
+    }
 
+    /// <summary>
+    /// Every close path, the back button too, tells the caller the popup closed.
+    /// </summary>
+    public override void Close() {
+        base.Close();
         mPopupCloseEvent.Execute();
     }
 

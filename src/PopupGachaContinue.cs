@@ -48,8 +48,8 @@ public class PopupGachaContinue : PopupController {
         // Only acts while idle, so a double tap cannot start two draws.
         if (popupState != ePopupState.IDLE) { return; }
         
-        // Pop drops Cancel without running it; running it would end the performance before the
-        // next draw.
+        // Pop drops Cancel without running it, so the popups are not closed twice; closing the
+        // result ends the performance, and GachaContinue then starts the next draw.
         BackButtonDispatcher.Pop();
 
         mParent.Close();
