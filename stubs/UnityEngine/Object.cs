@@ -93,8 +93,6 @@ namespace UnityEngine
         }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool isStatic { get; set; }
-        // Unity 4 shortcut property
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public void SetActiveRecursively(bool state)
         {
             SetActive(state);
