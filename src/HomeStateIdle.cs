@@ -85,7 +85,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			// The announce is shown if any cookware has unlocked recipes and is idle; one match is
 			// enough.
 			foreach(CookWareKitchenData data in cookWareKitchenDatas) {
-				if(data.unlock_recipe_ids.Count>0 && data.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE){
+				if(data.unlock_recipe_ids.Count>0 && data.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE){
 					createCookingAnnounce.SetActive(true);
 					break;
 				}
@@ -173,7 +173,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			System.TimeSpan n = UserServer.GetNowDataTime() - mCookingAnnounce;
 			if (n.TotalMinutes >= 1.0) {
 				mCookingAnnounce = UserServer.GetNowDataTime();
-				if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE || 
+				if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE || 
 				    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA) {
 					createCookingAnnounce.SetActive(false);
 					// Deactivating then activating restarts whatever plays on the announce
@@ -189,7 +189,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			GameObject createFinishIcon = createFinishIcons [cookWareKitchenDatas.IndexOf (cookWareKitchenData)];
 			// These states show no icon; otherwise the finish icon appears once the finish time
 			// has passed, and the cooking icon before that.
-			if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE || 
+			if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE || 
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA ||
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER ||
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.COOKING_SERVER) {
@@ -220,7 +220,7 @@ public class HomeStateIdle : HomeStateObjectBase
 		// the move passed to the controller.
 		float moveDiffWidth = ConstantsMoveLRTransforms.LEFT_IDLE_KITCHEN_POS.x - ConstantsMoveLRTransforms.RIGHT_IDLE_KITCHEN_POS.x;
 		// No dragging while the controller is animating a move.
-		if (moveController.state != HomeMoveController.MOVE_STATE.WAIT) {
+		if (moveController.state != HomeMoveController.eState.IDLE) {
 			return;
 		}
 		if (isDrag && Input.GetMouseButton(0)) {

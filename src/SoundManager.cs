@@ -120,7 +120,7 @@ public class SoundManager : MonoBehaviour
 	public void SetEggSerifVoice(int egg_id, bool isClear)
 	{
 		if (isClear) mVoiceClips.Clear();
-		s_egg.Record egg = StaticDataLoader.GetEggDataByEggId(egg_id);
+		s_egg.Record egg = StaticDataLoader.GetEggDataById(egg_id);
 		if (egg == null) return;
 		foreach (int id in new int[] { egg.unique_voice, egg.unique_rare_voice, egg.voice_morning, egg.voice_day, egg.voice_night }) {
 			if (id > 0) LoadVoice(id.ToString());

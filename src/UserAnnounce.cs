@@ -402,7 +402,7 @@ public class UserAnnounce : GMonoBehaviour
 	/// Adds the id to the queue for that category unless already present, then saves; an unhandled
 	/// category still triggers a save.
 	/// </summary>
-	public void ReserveAnnounce(Constants.eAnnounceCategory category, int id)
+	public void ReserveAnnounce(Constants.eAnnounceCategory category, int id = 0)
 	{
 		switch (category) {
 		case Constants.eAnnounceCategory.COOKWARE_OPEN:
