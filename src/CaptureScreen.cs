@@ -10,11 +10,6 @@ public class CaptureScreen : GMonoBehaviour  {
     /// <param name="capturedCallBack">スクリーンショットを撮った直後に呼ばれるコールバック</param>
     /// <param name="endCallBack">ファイルの保存が終了し呼ばれるコールバック</param>
     public void ScreenShot(string savePath, EventDelegate capturedCallBack, EventDelegate endCallBack) {
-        if (resume) {
-            StartCoroutine(ResumeConnectionWait());
-        }
-        resume = false;
-
         StartCoroutine(_ScreenShot(savePath, capturedCallBack, endCallBack));
     }
 
@@ -30,6 +25,12 @@ public class CaptureScreen : GMonoBehaviour  {
     }
 
     IEnumerator _ScreenShot(string savePath, EventDelegate capturedCallBack, EventDelegate endCallBack) {
+        // After a resume, waits for the reconnect before capturing.
+        if (resume) {
+            resume = false;
+            yield return StartCoroutine(ResumeConnectionWait());
+        }
+
         if (endCallBack == null) {
             Debug.LogError("終了時のコールバックがありません.");
             yield break;
@@ -65,7 +66,7 @@ public class CaptureScreen : GMonoBehaviour  {
     }
 
 	void OnApplicationPause(bool pause){
-		resume = pause;
+		if (pause) resume = true;
 	}
 
 }

@@ -120,12 +120,11 @@ public class GameEggTable : GMonoBehaviour
 	// タップ中かどうか
 	public bool IsTapping ()
 	{
-		// Outside fever this asks the override whenever one is assigned; with no override and no
-		// fever it reports not tapping.
-		if( bIsFerver || homeColliderOverride != null ){
+		// Asks the override whenever one is assigned; with no override it reports not tapping.
+		if( homeColliderOverride != null ){
 			return homeColliderOverride.IsOverriding ();
 		}
-		return false;	// bIsFerver で false ならば タップしていない
+		return false;
 	}
 
 	/// <summary>
@@ -424,7 +423,7 @@ public class GameEggTable : GMonoBehaviour
 		}
 		
 		// 開始地点をランダムに決める
-		var rand = Random.Range(0, EMITTER_MAX - 1);
+		var rand = Random.Range(0, EMITTER_MAX);
 		var emitter = emitterRects[rand];
 		coin.transform.localPosition = new Vector3(
 			Random.Range(emitter.bottom, emitter.top),

@@ -51,9 +51,7 @@ public class PointGetEffect : MonoBehaviour {
 		transform.localScale = Vector3.one;
 		//マップに置く場合の座標調整
 		TweenPosition mapPositionEffect = gameObject.GetComponent<TweenPosition>();
-		// Adds the scale vector, which is one on every axis, to both tween endpoints, shifting
-		// them by one unit.
-		mapPositionEffect.from = mapPositionEffect.from + transform.localScale;
-		mapPositionEffect.to = mapPositionEffect.to + transform.localScale;
+		mapPositionEffect.from = mapPositionEffect.from + localPos;
+		mapPositionEffect.to = mapPositionEffect.to + localPos;
 	}
 }
