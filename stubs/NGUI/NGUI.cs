@@ -22,6 +22,16 @@ public class UIWidget : UIRect
     public int width = 100, height = 100;
     public Pivot pivot = Pivot.Center;
     public Vector2 localSize { get { return new Vector2(width, height); } }
+    // bottom-left, top-left, top-right, bottom-right, in the widget's own space, around its pivot
+    public Vector3[] localCorners
+    {
+        get
+        {
+            int p = (int)pivot;
+            float x0 = -width * (p % 3) / 2f, y0 = -height * (2 - p / 3) / 2f;
+            return new[] { new Vector3(x0, y0, 0), new Vector3(x0, y0 + height, 0), new Vector3(x0 + width, y0 + height, 0), new Vector3(x0 + width, y0, 0) };
+        }
+    }
     public UIPanel panel { get { return GetComponentInParent<UIPanel>(); } }
     public virtual void MakePixelPerfect() { }
     public void MarkAsChanged() { }

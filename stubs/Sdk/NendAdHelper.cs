@@ -11,4 +11,6 @@ public class NendAdHelper : MonoBehaviour
         return Instance;
     }
     public void Init() { initialized = true; }
+    // the home's interstitial: never fills, so nothing is shown
+    public void ShowHomeInterstitial() { }
 }
