@@ -25,6 +25,12 @@ public class CaptureScreen : GMonoBehaviour  {
     }
 
     IEnumerator _ScreenShot(string savePath, EventDelegate capturedCallBack, EventDelegate endCallBack) {
+        // After a resume, waits for the reconnect before capturing.
+        if (resume) {
+            resume = false;
+            yield return StartCoroutine(ResumeConnectionWait());
+        }
+
         if (endCallBack == null) {
             Debug.LogError("終了時のコールバックがありません.");
             yield break;
@@ -64,7 +70,7 @@ public class CaptureScreen : GMonoBehaviour  {
     }
 
 	void OnApplicationPause(bool pause){
-		resume = pause;
+		if (pause) resume = true;
 	}
 
 }
