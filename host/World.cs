@@ -31,6 +31,7 @@ public static class World
         // Missing art is a blank placeholder: the tap effect the blinder clones.
         var tapEffect = new GameObject("TapEffect");
         tapEffect.SetActive(false);
+        tapEffect.AddComponent<TapEffect>();
         Resources.Register("TapEffect/TapEffect", tapEffect);
 
         var global = new GameObject("Global") { tag = "GlobalObject" };

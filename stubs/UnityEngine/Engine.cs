@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Object> pendingDestroy = new List<Object>();
+        static readonly List<KeyValuePair<Object, float>> timedDestroy = new List<KeyValuePair<Object, float>>();
         public static int frameCount { get; private set; }
 
         /// <summary>Sends OnApplicationQuit to every behaviour, as the engine does when the app quits.</summary>
@@ -34,6 +35,7 @@ namespace UnityEngine
             foreach (var g in roots.ToArray()) Destroy(g, true);
             roots.Clear();
             pendingDestroy.Clear();
+            timedDestroy.Clear();
             Time.Reset();
             Input.Reset();
         }
@@ -269,8 +271,11 @@ namespace UnityEngine
             }
             c.destroyed = true;
         }
+        internal static void DestroyAfter(Object obj, float t) { timedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
         static void FlushDestroy()
         {
+            foreach (var p in timedDestroy.ToArray())
+                if (Time.time >= p.Value) { timedDestroy.Remove(p); Destroy(p.Key, false); }
             var list = pendingDestroy.ToArray();
             pendingDestroy.Clear();
             foreach (var o in list) Destroy(o, true);

@@ -44,7 +44,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
         public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, false); }
+        public static void Destroy(Object obj, float t) { if (t <= 0) Engine.Destroy(obj, false); else Engine.DestroyAfter(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Destroy(obj, true); }
         public static void DontDestroyOnLoad(Object target) { }
@@ -127,7 +127,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public Component GetComponent(string type) { var t = Engine.FindType(type); return t == null ? null : GetComponent(t); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
