@@ -24,6 +24,7 @@ public static class Program
         Console.WriteLine("guid: " + user.guid);
         Console.WriteLine("user code: " + user.userCode);
         Console.WriteLine("GP: " + user.gp + ", gold GP: " + user.goldGP);
+        Engine.Quit();
         return state == GlobalObject.eState.STANDBY ? 0 : 1;
     }
 }

@@ -24,6 +24,12 @@ public static class World
         return go;
     }
 
+    /// <summary>Sets a serialized field, as the scene file would.</summary>
+    public static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     /// <summary>The start scene: Global with the user stores, SoundManager, GameManager with its UI root, StartScene.</summary>
     public static GameObject BuildStartScene()
     {
@@ -55,8 +61,13 @@ public static class World
         Node(uiRoot, "Camera(90)Blinder/Panel(88)AssetBundle", typeof(ABDownloadManager));
         var header = Node(uiRoot, "Camera(30)Header/2DOpacity/Panel(30)Header");
         header.tag = "HeaderPanel";
+        // The "+N" popup the header's labels emit: a blank placeholder prefab.
+        var addedNumber = new GameObject("AddedNumber");
+        addedNumber.SetActive(false);
+        addedNumber.AddComponent<UILabel>();
+        addedNumber.AddComponent<AddedNumber>();
         foreach (string label in new[] { "Header/HeaderUI/GP/LabelGP", "Header/HeaderUI/Gold/LabelGoldGP", "Header/HeaderUI/Lv/LabelLevel" })
-            Node(header, label, typeof(UILabel), typeof(AddedNumberVisualizer));
+            SetField(Node(header, label, typeof(UILabel), typeof(AddedNumberVisualizer)).GetComponent<AddedNumberVisualizer>(), "addedNumberPrefab", addedNumber);
         foreach (string anim in new[] { "Header/HeaderUI/Gold/CoinGold", "Header/HeaderUI/GP/CoinSilver" })
             Node(header, anim, typeof(Animator));
         foreach (string plain in new[] { "Header/HeaderUI/Gold/OffLineIcon", "Header/Flash", "Header/BGBottom", "Header/GPPlusPoint", "Header/BGTopObi",
@@ -68,7 +79,10 @@ public static class World
         Node(header, "Header/HeaderUI/ItemUsedRoot", typeof(ItemUsedRoot));
         header.AddComponent<Header>();
         gameManager.AddComponent<GameManager>();
-        gameManager.AddComponent<SceneManager>();
+        var sceneManager = gameManager.AddComponent<SceneManager>();
+        // The first scene placed under the manager: the opening notice's root.
+        sceneManager.sceneRootObject = Node(uiRoot, "Attention", typeof(SceneRoot));
+        sceneManager.sceneRoot = sceneManager.sceneRootObject.GetComponent<SceneRoot>();
 
         new GameObject("StartScene");
         global.AddComponent<GlobalObject>();

@@ -112,8 +112,9 @@ public class SaveThreadManager : Singleton<SaveThreadManager>
 		base.OnApplicationQuit ();
 		if(saveThread != null)
 		{
-			// Aborting may drop entries still queued.
-			saveThread.Abort();
+			// The loop ends on shuttingDown; entries still queued are dropped. (Thread.Abort is not
+			// supported on this runtime.)
+			saveThread.Join();
 			Debug.Log(string.Format("Thread: countSave :OnApplicationQuit ({0})",++this.debugCounter));
 		}
 	}

@@ -75,8 +75,13 @@ namespace GameServer
             {
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); } catch (Exception) { return; }
-                try { lock (gate) Answer(ctx); }
-                catch (Exception e) { Write(ctx.Response, 500, Encoding.UTF8.GetBytes(e.Message), "text/plain"); }
+                try
+                {
+                    try { lock (gate) Answer(ctx); }
+                    catch (Exception e) when (!(e is ObjectDisposedException || e is HttpListenerException)) { Write(ctx.Response, 500, Encoding.UTF8.GetBytes(e.Message), "text/plain"); }
+                }
+                catch (Exception) { return; } // stopped while answering
+
             }
         }
 

@@ -147,6 +147,30 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// What the scene's serializer does: a serialized field (public, or [SerializeField]) of a string, list,
+        /// array or [Serializable] class type is never null on a component of the scene.
+        /// </summary>
+        internal static void FillSerializedFields(object o, int depth)
+        {
+            if (depth > 3) return;
+            for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.GetValue(o) != null) continue;
+                    var ft = f.FieldType;
+                    object v = null;
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.IsSerializable
+                        && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null && ft.Namespace != "System")
+                    { v = Activator.CreateInstance(ft); FillSerializedFields(v, depth + 1); }
+                    if (v != null) f.SetValue(o, v);
+                }
+        }
+
         internal static void ComponentAdded(Component c)
         {
             if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy) Awaken(mb);

@@ -113,6 +113,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.FillSerializedFields(c, 0);
             c.Attach(this);
             components.Add(c);
             if (type.GetCustomAttributes(typeof(RequireComponent), true) is RequireComponent[] req)
