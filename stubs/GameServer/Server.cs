@@ -141,7 +141,13 @@ namespace GameServer
             return JsonNode.Parse(File.ReadAllText(UserFile(uid))).AsObject();
         }
 
-        public void SaveUser(string uid, JsonObject node) { File.WriteAllText(UserFile(uid), node.ToJsonString()); }
+        /// <summary>Writes the user's state whole (a temporary file moved over the old one), so a reader never sees half of it.</summary>
+        public void SaveUser(string uid, JsonObject node)
+        {
+            string tmp = UserFile(uid) + "." + Environment.CurrentManagedThreadId + ".tmp";
+            File.WriteAllText(tmp, node.ToJsonString());
+            File.Move(tmp, UserFile(uid), true);
+        }
 
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
