@@ -92,10 +92,11 @@ public static class World
         return global;
     }
 
-    /// <summary>Ticks frames until the boot reaches STANDBY or SERVER_ERROR (or the frame limit); returns the state.</summary>
-    public static GlobalObject.eState RunBoot(GlobalObject globalObject, int maxFrames = 3000)
+    /// <summary>Ticks frames until the boot reaches STANDBY or SERVER_ERROR (or the time limit); returns the state.</summary>
+    public static GlobalObject.eState RunBoot(GlobalObject globalObject, int maxSeconds = 60)
     {
-        for (int i = 0; i < maxFrames; i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < maxSeconds)
         {
             Engine.Tick();
             var state = State(globalObject);

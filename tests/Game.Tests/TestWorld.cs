@@ -45,9 +45,10 @@ public sealed class TestWorld : IDisposable
     }
 
     /// <summary>Ticks frames until the condition holds (HTTP answers come on other threads).</summary>
-    public static void TickUntil(Func<bool> condition, int maxFrames = 2000)
+    public static void TickUntil(Func<bool> condition, int maxSeconds = 30)
     {
-        for (int i = 0; i < maxFrames && !condition(); i++) { Engine.Tick(); System.Threading.Thread.Sleep(1); }
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < maxSeconds && !condition()) { Engine.Tick(); System.Threading.Thread.Sleep(1); }
         Assert.True(condition(), "condition not reached");
     }
 
