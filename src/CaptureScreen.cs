@@ -35,11 +35,6 @@ public class CaptureScreen : GMonoBehaviour  {
             Debug.LogError("終了時のコールバックがありません.");
             yield break;
         }
-        if (resume) {
-            resume = false;
-            yield return StartCoroutine(ResumeConnectionWait());
-        }
-
         // パスからファイル名を抜き出す
         var file = savePath.Substring(savePath.LastIndexOf("/") + 1);
 

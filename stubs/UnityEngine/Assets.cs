@@ -35,7 +35,12 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
-            if (registered.TryGetValue(path, out var r) && type.IsInstanceOfType(r)) return r;
+            if (registered.TryGetValue(path, out var r))
+            {
+                if (type.IsInstanceOfType(r)) return r;
+                // A component type asked of a prefab gives that component of its root, as the engine does.
+                if (r is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
+            }
             string file = null;
             foreach (var ext in new[] { ".json", ".txt", ".bytes" })
                 if (File.Exists(Path.Combine(root, path + ext))) { file = Path.Combine(root, path + ext); break; }
