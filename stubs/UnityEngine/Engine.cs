@@ -366,8 +366,25 @@ namespace UnityEngine
                 {
                     if (f.FieldType.IsValueType || f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
                     var v = f.GetValue(c);
-                    if (v != null && map.TryGetValue(v, out var n)) f.SetValue(c, n);
+                    if (v != null) f.SetValue(c, RemapValue(v, map));
                 }
+        }
+        /// <summary>As Unity's serializer: references into the copied tree are remapped, also inside arrays and [Serializable] classes (copied).</summary>
+        static object RemapValue(object v, Dictionary<object, object> map)
+        {
+            if (map.TryGetValue(v, out var n)) return n;
+            if (v is Array a && !a.GetType().GetElementType().IsValueType)
+            {
+                var copy = (Array)a.Clone();
+                for (int i = 0; i < copy.Length; i++) if (copy.GetValue(i) != null) copy.SetValue(RemapValue(copy.GetValue(i), map), i);
+                return copy;
+            }
+            var t = v.GetType();
+            if (v is Object || !t.IsClass || !t.IsSerializable || t == typeof(string) || t.Namespace != null && t.Namespace.StartsWith("System")) return v;
+            var o = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.FieldType.IsValueType && f.GetValue(o) != null) f.SetValue(o, RemapValue(f.GetValue(o), map));
+            return o;
         }
         static void HierarchyActiveChangedAwake(GameObject g)
         {
