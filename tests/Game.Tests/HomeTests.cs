@@ -16,6 +16,8 @@ public class HomeTests : IDisposable
 
     public void Dispose() { Input.mouseHeld[0] = false; w.Dispose(); }
 
+    const string Room = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome";
+    static void Set(object target, params (string, object)[] fields) { foreach (var (name, value) in fields) World.SetField(target, name, value); }
     User user { get { return w.Global.user; } }
     static string Flag(int id) { return StaticDataLoader.GetTutorialFlagNameById(id); }
     static GameObject Holder() { var h = new GameObject("Prefabs"); h.SetActive(false); return h; }
@@ -49,7 +51,7 @@ public class HomeTests : IDisposable
         Find(coin, "Puni").SetActive(false);
         var serif = World.Node(prefabs, "Serif", typeof(UISprite), typeof(Animator), typeof(EggSerif));
 
-        var kitchen = World.Node(s, "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome");
+        var kitchen = World.Node(s, Room);
         World.Node(kitchen, "Room");
         var kitchenWare = World.Node(kitchen, "TransformObject/RootObjectKitchen/TransformObjectKitchen");
         foreach (string ware in new[] { "Manaita", "Frypan", "Nabe", "Microwave" })
@@ -73,9 +75,8 @@ public class HomeTests : IDisposable
         tap.GetComponent<BoxCollider>().enabled = false;
         var gameEgg = gude.GetComponent<GameEggTable>();
         World.SetField(tap.GetComponent<HomeColliderOverride>(), "gudetama", gameEgg);
-        foreach (var (field, value) in new (string, object)[] { ("mSoySouce", soy.GetComponent<SoySauce>()), ("coinPrefab", coin), ("plate", Find(gude, "Plate")),
-            ("serifEffectPrefab", serif), ("homeColliderOverride", tap.GetComponent<HomeColliderOverride>()) })
-            World.SetField(gameEgg, field, value);
+        Set(gameEgg, ("mSoySouce", soy.GetComponent<SoySauce>()), ("coinPrefab", coin), ("plate", Find(gude, "Plate")),
+            ("serifEffectPrefab", serif), ("homeColliderOverride", tap.GetComponent<HomeColliderOverride>()));
 
         // The main UI: arrows, screenshot button, cooking UI and its decoration models, icons, news, login egg, window.
         var ui = World.Node(s, "MainUI");
@@ -103,20 +104,16 @@ public class HomeTests : IDisposable
         World.SetField(mgr, "m_homeStateObjects", new[] { (eHOME_STATE.INITIALIZE, (HomeStateObjectBase)init), (eHOME_STATE.IDLE_LEFT, idleState), (eHOME_STATE.IDLE_RIGHT, idleState),
             (eHOME_STATE.COOKING_MANAITA, cooking.GetComponent<HomeStateCooking>()) }.Select(p => new HomeStateManagement.HomeStatePair { state = p.Item1, stateObject = p.Item2 }).ToArray());
         var move = World.Node(s, "MoveController", typeof(HomeMoveController)).GetComponent<HomeMoveController>();
-        foreach (var b in new[] { left, right })
-            foreach (var (field, value) in new (string, object)[] { ("stateManagement", mgr), ("stateIdle", idleState), ("homeMoveController", move) }) World.SetField(b, field, value);
-        foreach (var (field, value) in new (string, object)[] { ("HomeScrollButtonLeft", World.Node(ui, "HomeLeft")), ("HomeScrollButtonRight", World.Node(ui, "HomeRight")),
-            ("gameEggTable", gameEgg), ("buttonDictionary", World.Node(ui, "ButtonDictionary")), ("buttonLunchBox", World.Node(ui, "ButtonLunchBox")), ("StartHomeScene", eHOME_STATE.IDLE_RIGHT) })
-            World.SetField(init, field, value);
+        foreach (var b in new[] { left, right }) Set(b, ("stateManagement", mgr), ("stateIdle", idleState), ("homeMoveController", move));
+        Set(init, ("HomeScrollButtonLeft", World.Node(ui, "HomeLeft")), ("HomeScrollButtonRight", World.Node(ui, "HomeRight")),
+            ("gameEggTable", gameEgg), ("buttonDictionary", World.Node(ui, "ButtonDictionary")), ("buttonLunchBox", World.Node(ui, "ButtonLunchBox")), ("StartHomeScene", eHOME_STATE.IDLE_RIGHT));
         var icons = new[] { "Cooking", "Finish" }.Select(kind => Enumerable.Range(1, 4).Select(i => World.Node(ui, "Icons/" + kind + i)).ToArray()).ToArray();
-        foreach (var (field, value) in new (string, object)[] { ("ScrollButtonLeft", left), ("ScrollButtonRight", right), ("createCookingAnnounce", World.Node(ui, "CreateCookingAnnounce")),
-            ("createCookingIcons", icons[0]), ("createFinishIcons", icons[1]), ("moveController", move), ("homeManagement", mgr), ("gameEggTable", gameEgg) })
-            World.SetField(idleState, field, value);
-        foreach (var (field, value) in new (string, object)[] { ("objectScrollButtonL", left), ("objectScrollButtonR", right), ("objectMainUI", ui), ("objectCookingUI", cookingUI),
+        Set(idleState, ("ScrollButtonLeft", left), ("ScrollButtonRight", right), ("createCookingAnnounce", World.Node(ui, "CreateCookingAnnounce")),
+            ("createCookingIcons", icons[0]), ("createFinishIcons", icons[1]), ("moveController", move), ("homeManagement", mgr), ("gameEggTable", gameEgg));
+        Set(move, ("objectScrollButtonL", left), ("objectScrollButtonR", right), ("objectMainUI", ui), ("objectCookingUI", cookingUI),
             ("objectManaita", World.Node(s, "Decor/Manaita")), ("objectFrypan", World.Node(s, "Decor/Frypan")), ("objectNabe", World.Node(s, "Decor/Nabe")), ("objectMicrowave", World.Node(s, "Decor/Microwave")),
             ("homeStateInitialize", init), ("homeStateCooking", cooking.GetComponent<HomeStateCooking>()), ("homeStateManagement", mgr),
-            ("transformRootTable", tableRoot.transform), ("transformObjectKitchen", kitchenWare.transform), ("transformObjectHome", kitchen.transform) })
-            World.SetField(move, field, value);
+            ("transformRootTable", tableRoot.transform), ("transformObjectKitchen", kitchenWare.transform), ("transformObjectHome", kitchen.transform));
         World.Node(ui, "News/Information/IconNew");
         World.Node(ui, "News/Information", typeof(HomeInformation));
         World.Node(ui, "LoginBonus/Sprite");
@@ -136,7 +133,7 @@ public class HomeTests : IDisposable
         mover = home.GetComponentInChildren<HomeMoveController>();
         idle = home.GetComponentInChildren<HomeStateIdle>();
         eggTable = home.GetComponentInChildren<GameEggTable>();
-        table = Find(home, "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootTable");
+        table = Find(home, Room + "/TransformObject/RootTable");
         egg = eggTable == null ? null : eggTable.transform.Find("GudeAdult(Clone)/Pivot/Sprite1").gameObject;
     }
 
@@ -185,7 +182,7 @@ public class HomeTests : IDisposable
         var open = StaticDataLoader.GetItemDataByEffectId(9);
         Assert.Contains(open.id, user.cookItemIds);
         Assert.NotNull(home.GetComponentInChildren<PopupAnnounce>());
-        var kitchen = Find(home, "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectKitchen/TransformObjectKitchen");
+        var kitchen = Find(home, Room + "/TransformObject/RootObjectKitchen/TransformObjectKitchen");
         var wares = new[] { "Manaita", "Frypan", "Nabe", "Microwave" };
         Assert.True(w.Global.userItems.cookWareDatas[0].unlock_recipe_ids.Count > 0);
         for (int i = 0; i < 4; i++)
@@ -334,7 +331,7 @@ public class HomeTests : IDisposable
     public void TheArrowsSlideBetweenTableAndKitchenAndAShortSwipeSpringsBack()
     {
         BootHome();
-        var kitchen = mover.GetType().GetField("transformObjectKitchen", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mover) as Transform;
+        var kitchen = Find(home, Room + "/TransformObject/RootObjectKitchen/TransformObjectKitchen").transform;
         Find(home, "MainUI/Arrows/ScrollButtonLeft").GetComponent<ScrollButton>().OnClickArrowLeft();
         Assert.True(w.Global.blinderPanel.inputStealer.activeSelf);
         for (int i = 0; i < 40 && mover.state != HomeMoveController.eState.IDLE; i++) Engine.Tick();
