@@ -36,6 +36,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out var r) && type.IsInstanceOfType(r)) return r;
+            if (r is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type); // a prefab asked by one of its components
             string file = null;
             foreach (var ext in new[] { ".json", ".txt", ".bytes" })
                 if (File.Exists(Path.Combine(root, path + ext))) { file = Path.Combine(root, path + ext); break; }
