@@ -1,6 +1,7 @@
 // Game server stand-in: the shop and the paid-gold list.
 // shop/buy charges a gold-priced shop record (pay_type 1) at the server's own price, taken from
-// <dataFolder>/shop_list.json (the s_shop_list table's form, {"records":[{id, price, pay_type, ...}]}):
+// <dataFolder>/shop_list.json (the s_shop_list table's form, {"records":[{id, category, price, pay_type, ...}]};
+// the id and, where the record has one, the category must match the request's):
 // present jewels first, then purchase jewels; it refuses an unknown or GP-priced record and a short
 // balance, and answers the new user record.
 // purchase/list answers the paid items of the catalogue <dataFolder>/purchase_items.json ({"item id": gold})
@@ -30,7 +31,8 @@ namespace GameServer
                 JsonNode record = null;
                 if (File.Exists(file))
                     foreach (var rec in JsonNode.Parse(File.ReadAllText(file))["records"].AsArray())
-                        if (rec["id"].ToString() == r.Form.GetValueOrDefault("shop_id", "")) record = rec;
+                        if (rec["id"].ToString() == r.Form.GetValueOrDefault("shop_id", "")
+                            && (rec["category"] == null || rec["category"].ToString() == r.Form.GetValueOrDefault("category", ""))) record = rec;
                 if (record == null || (int)record["pay_type"] != 1) return Fail("unknown item");
                 int price = (int)record["price"];
                 int present = (int)user["present_jewel"], purchase = (int)user["purchase_jewel"];

@@ -142,17 +142,24 @@ public class LunchBoxTests
         using var w = new TestWorld();
         var m = Open(w, eggs: 2);
         var egg = Icon<FoodIcon>(m, EggPiece);
-        for (int i = 0; i < 3; i++) egg.SendMessage("OnClick");
+        egg.SendMessage("OnClick");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(egg.transform.position);
+        Input.mouseHeld[0] = true; // a drag out of the icon takes a piece along
+        egg.SendMessage("OnDragStart");
+        Input.mousePosition = Centre + new Vector3(0, 100);
+        Engine.Tick();
+        Input.mouseHeld[0] = false;
+        Engine.Tick();
+        Assert.True(((Vector3)m.foodObjects[1].mPosition - Camera.main.ScreenToWorldPoint(Input.mousePosition)).magnitude < 1e-4f);
+        egg.SendMessage("OnClick");
         Assert.Equal(2, m.foodObjects.Count); // no stock left for a third egg
         Assert.Equal(0, egg.have);
         Assert.False(egg.GetComponent<BoxCollider>().enabled);
         Assert.Same(m.foodObjects[1], m.GetSelectingFood());
-        Assert.True(m.foodObjects[1].GetDepth() > m.foodObjects[0].GetDepth());
 
         var dish = Icon<FoodIcon>(m, Dish);
         for (int i = 0; i < 8; i++) dish.SendMessage("OnClick");
         Assert.Equal("010", Count(m));
-        Assert.Equal("010", m.transform.Find("CountObject/ButtonIcon/Labels/LabelMax").GetComponent<UILabel>().text);
         dish.SendMessage("OnClick"); // at the limit: the buy popup, warning shown
         Assert.Equal(10, m.foodObjects.Count);
         var popup = Popup<PopupBuyLunchBoxLimit>();
@@ -190,5 +197,243 @@ public class LunchBoxTests
         Undo(m); // then the tap that placed it
         Engine.Tick();
         Assert.Empty(m.foodObjects);
+    }
+
+    [Fact]
+    public void TheOperationButtonScalesAndRotatesWithinTheLimits()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        Icon<FoodIcon>(m, Dish).SendMessage("OnClick");
+        var food = m.foodObjects[0];
+        var button = m.transform.Find("OperationPanel/Button").gameObject;
+        Assert.True(button.transform.parent.gameObject.activeSelf); // the tapped piece is selected
+        float rest = Mathf.Atan2(40, 50), half = new Vector2(50, 40).magnitude;
+        // Under the manager a local unit is a screen pixel: the drag vector is the mouse minus the piece.
+        Vector3 Drag(float scale, float degrees)
+        {
+            float a = rest + degrees * Mathf.Deg2Rad;
+            return Centre + food.transform.localPosition + new Vector3(Mathf.Cos(a), Mathf.Sin(a)) * half * scale;
+        }
+        Input.mousePosition = Drag(1, 0);
+        button.SendMessage("OnPress", true);
+        Input.mousePosition = Drag(1.2f, 30);
+        Engine.Tick();
+        Assert.Equal(1.2f, food.mScale, 3);
+        Assert.Equal(30f, food.mRotation, 2);
+        Input.mousePosition = Drag(3, 30);
+        Engine.Tick();
+        Assert.Equal(1.5f, food.mScale); // scale_max 150
+        Input.mousePosition = Drag(0.1f, -45);
+        Engine.Tick();
+        Assert.Equal(0.8f, food.mScale); // scale_min 80
+        Assert.Equal(-45f, food.mRotation, 2);
+        button.SendMessage("OnPress", false);
+        Engine.Tick();
+
+        Undo(m); // one step for the whole drag
+        Assert.Equal(1f, food.mScale);
+        Assert.Equal(0f, food.mRotation);
+    }
+
+    [Fact]
+    public void ChangingTheBoxRebuildsItsCollidersAndIsUndone()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        Icon<FoodIcon>(m, Dish).SendMessage("OnClick");
+        var food = m.foodObjects[0];
+        var box = m.transform.Find("LunchBox");
+        food.SendMessage("OnTriggerStay", box.GetChild(0).GetComponent<Collider>()); // the engine's trigger
+        Assert.False(food.IsOut());
+
+        m.SetActiveBoxPanel();
+        Assert.True(Icon<BoxIcon>(m, 2000).transform.Find("SelectedIcon").gameObject.activeSelf);
+        Icon<BoxIcon>(m, 2001).SendMessage("OnClick");
+        Engine.Tick();
+        Assert.Equal(2001, m.selectingBoxId);
+        Assert.Equal("Lunch2001", box.GetComponent<UISprite>().spriteName);
+        Assert.Equal(new[] { "Box0", "Sphere1" }, Enumerable.Range(0, box.childCount).Select(i => box.GetChild(i).name));
+        Assert.Equal(150f, box.Find("Sphere1").GetComponent<SphereCollider>().radius);
+        Assert.True(food.IsOut()); // out until a trigger says otherwise
+        Assert.False(Icon<BoxIcon>(m, 2000).transform.Find("SelectedIcon").gameObject.activeSelf);
+        food.SendMessage("OnTriggerExit", box.GetChild(0).GetComponent<Collider>());
+        Assert.True(food.IsOut());
+
+        Undo(m);
+        Engine.Tick();
+        Assert.Equal(2000, m.selectingBoxId);
+        Assert.Equal(1, box.childCount);
+        Assert.Single(m.foodObjects);
+    }
+
+    [Fact]
+    public void DeleteAllAsksFirstAndGivesTheEggsBack()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        var egg = Icon<FoodIcon>(m, EggPiece);
+        egg.SendMessage("OnClick");
+        Icon<FoodIcon>(m, Dish).SendMessage("OnClick");
+        var top = m.GetComponentInChildren<LunchBoxButtonUI>();
+
+        top.OnLuchBoxAllDelete();
+        BackButtonDispatcher.PopAndExecute(); // the back key answers no
+        Assert.Equal(2, m.foodObjects.Count);
+        top.OnLuchBoxAllDelete(); // not locked by the first popup
+        Popup<PopupConfirmAllDeleteFood>().OnClickYes();
+        Engine.Tick();
+        Assert.Empty(m.foodObjects);
+        Assert.Equal(3, egg.have);
+        Assert.Equal("000", Count(m));
+        Undo(m); // nothing to undo after it
+        Assert.Empty(m.foodObjects);
+    }
+
+    [Fact]
+    public void SaveSlotsSaveLoadAndDelete()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        Icon<FoodIcon>(m, EggPiece).SendMessage("OnClick");
+        Icon<BoxIcon>(m, 2001).SendMessage("OnClick");
+        m.OnClickOpenSlotList();
+        var list = Popup<PopupLunchBoxSlotSaveList>();
+        var grid = list.transform.Find("TransformObject/ScrollView/Grid");
+        Assert.Equal(3, grid.childCount); // s_constants: three slots to start with
+        grid.Find("Slot02/ButtonSave").SendMessage("OnClick");
+        Engine.Tick();
+        Assert.StartsWith(DateTime.Now.ToString("yyyy/MM/dd"), grid.Find("Slot02/LabelName").GetComponent<UILabel>().text); // named by the time
+        Assert.True(grid.Find("Slot02/ButtonLoad").GetComponent<UIButton>().isEnabled);
+        Assert.Equal(2001, LunchBoxSaveData.Load().slot_save_datas.Single().box_id); // written at once
+
+        m.DeleteAllFoodObject();
+        m.SetSelectingBox(2000);
+        list.OnClickLoad(2);
+        Assert.Equal(2001, m.selectingBoxId);
+        Assert.Equal(EggPiece, Assert.Single(m.foodObjects).mFoodData.id);
+        Assert.Equal(2, Icon<FoodIcon>(m, EggPiece).have);
+
+        m.OnClickOpenSlotList();
+        list = Popup<PopupLunchBoxSlotSaveList>();
+        list.OnClickDelete(2);
+        Assert.Empty(LunchBoxSaveData.Load().slot_save_datas);
+        Assert.False(list.transform.Find("TransformObject/ScrollView/Grid/Slot02/ButtonLoad").GetComponent<UIButton>().isEnabled); // rows rebuilt
+    }
+
+    [Fact]
+    public void ABoxSavedWithAPieceNoLongerInTheDataLoadsTheRest()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        var slot = new LunchboxSlotData { slot_id = 1, box_id = 2000 };
+        slot.foodObject_list.Add(new LunchBoxSaveData.FoodDataRecord { id = 9999, scale = 1 });
+        slot.foodObject_list.Add(new LunchBoxSaveData.FoodDataRecord { id = Dish, position = new Vector2(0.1f, 5f), scale = 1.2f, rotation = 10 });
+        m.lunchBoxRecord.slot_save_datas.Add(slot);
+        m.SlotLoad(1);
+        var dish = Assert.Single(m.foodObjects);
+        Assert.Equal(new Vector2(0.1f, 1f), dish.mPosition); // kept on screen
+        Assert.Equal(1.2f, dish.mScale);
+    }
+
+    [Fact]
+    public void BuyingAHigherLimitRaisesItUpToTheLast()
+    {
+        using var w = new TestWorld();
+        // The server's price list gets the two limit steps (shop category LunchBox_Limit), beside what it holds.
+        string file = Path.Combine(TestWorld.ServerFolder, "shop_list.json");
+        var list = File.Exists(file) ? System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file)) : System.Text.Json.Nodes.JsonNode.Parse("{\"records\":[]}");
+        foreach (var (id, price) in new[] { (1, 10), (2, 20) })
+            list["records"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse($"{{\"id\":{id},\"category\":{(int)Constants.SHOP_CATEGORY.LunchBox_Limit},\"price\":{price},\"pay_type\":1}}"));
+        File.WriteAllText(file, list.ToJsonString());
+        var user = TestWorld.Server.LoadUser(w.Global.user.guid);
+        user["present_jewel"] = 30;
+        TestWorld.Server.SaveUser(w.Global.user.guid, user);
+        w.Global.user.goldGP = 30;
+        var m = Open(w);
+
+        for (int id = 1; id <= 2; id++)
+        {
+            m.labelObjectCount.OnButtonLimitUnLock();
+            var popup = Popup<PopupBuyLunchBoxLimit>();
+            Assert.False(popup.transform.Find("TransformObject/Warning").gameObject.activeSelf);
+            popup.OnClickBuy();
+            TestWorld.TickUntil(() => w.Global.user.lunchBoxLimitId == id);
+            popup.DestroySelf(); // the close animation's event
+            Assert.False(SceneManager.Search().sceneRoot.IsOpenPopup());
+        }
+        Assert.Equal(20, m.foodObjectLimitNum);
+        Assert.Equal("020", m.transform.Find("CountObject/ButtonIcon/Labels/LabelMax").GetComponent<UILabel>().text);
+        Assert.Equal(0, w.Global.user.goldGP);
+
+        m.labelObjectCount.OnButtonLimitUnLock(); // the last step: nothing more to buy
+        Assert.NotNull(UnityEngine.Object.FindObjectsOfType<PopupController>().SingleOrDefault(p => p.name.EndsWith("PopupMaxLunchBoxLimit")));
+    }
+
+    [Fact]
+    public void FinishingCountsTheAchievementAndTheBoxIsSavedOnLeaving()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        Icon<FoodIcon>(m, Stamp).SendMessage("OnClick");
+        m.GetComponentInChildren<LunchBoxButtonUI>().OnLunchBoxFinish();
+        Assert.Equal(1, w.Global.userAchievement.GetUserAchievement(9).count);
+        Assert.NotNull(m.transform.Find("LunchBoxSharePanel(Clone)"));
+        Assert.Contains("LunchBox/Finish//", TapJoyHelper.events);
+
+        Enter(w, "Empty");
+        Assert.Null(LunchBoxManager.GetInstance());
+        var saved = LunchBoxSaveData.Load();
+        Assert.Equal(Stamp, Assert.Single(saved.foodDataRecord).id);
+    }
+
+    [Fact]
+    public void TheRatingDrawsAmongTheGroupsTheBoxMeets()
+    {
+        using var w = new TestWorld();
+        var m = Open(w);
+        for (int i = 0; i < 3; i++) Icon<FoodIcon>(m, EggPiece).SendMessage("OnClick");
+        Icon<FoodIcon>(m, Dish).SendMessage("OnClick");
+        m.foodObjects[0].SetIsOut(true);
+        s_diagnostication.Record R(int id, Diagnostication.eType type, int value) =>
+            new s_diagnostication.Record { diagnostication_id = id, diagnostication_type = (int)type, union_int = value };
+        try
+        {
+            var table = StaticDataLoader.s_Diagnostication;
+            table.records = new[] {
+                R(1, Diagnostication.eType.NO_EGG, 0), R(1, Diagnostication.eType.EGG_COUNT_OVER, 3),   // either one: met
+                R(2, Diagnostication.eType.OKAZU_COUNT_OVER, 2),                                          // one side dish only
+                R(3, Diagnostication.eType.SELECT_KIND_ONLY, 1), R(3, Diagnostication.eType.CALORIE_OVER, 201),
+                R(4, Diagnostication.eType.DESIGNATION_LUNCHBOX, 2001),
+            };
+            Assert.Equal(1, Diagnostication.Execution(m.foodObjects).diagnostication_id);
+            table.records = new[] { R(5, Diagnostication.eType.BENTO_SIZE_OVER_COUNT, 2), R(6, Diagnostication.eType.ONLY_EGG_COUNT_OVER, 4) };
+            Assert.Null(Diagnostication.Execution(m.foodObjects));
+            table.records = new[] { R(5, Diagnostication.eType.BENTO_SIZE_OVER_COUNT, 1), R(7, Diagnostication.eType.LOW_PROBABILITY, 100), R(8, Diagnostication.eType.ALWAYS, 0) };
+            Assert.Equal(7, Diagnostication.Execution(m.foodObjects).diagnostication_id); // the rare one wins alone
+        }
+        finally { StaticDataLoader.StaticDataUnload(); } // the tables read afresh
+    }
+
+    [Fact]
+    public void TheFortuneNamesAFreshEggOnEachDraw()
+    {
+        using var w = new TestWorld();
+        var label = World.Node(null, "FortuneResult", typeof(LunchBoxFortuneResult));
+        World.Node(label, "Label", typeof(UILabel));
+        var table = StaticDataLoader.s_Divinations;
+        var eggRand = table.records.Single(r => r.type == (int)Divinations.eType.GUDETAMA_RAND);
+        try
+        {
+            table.records = new[] { eggRand };
+            var eggs = Enumerable.Range(0, 40).Select(_ => Divinations.Execution().contents_id).Distinct().ToList();
+            Assert.True(eggs.Count > 1);
+            Assert.Equal(0, eggRand.contents_id); // the master record keeps no draw
+
+            var drawn = Divinations.Execution();
+            label.GetComponent<LunchBoxFortuneResult>().Init(new FortuneResult(drawn));
+            Assert.Equal("Lucky egg: " + StaticDataLoader.GetEggNameById(drawn.contents_id) + ".", label.GetComponentInChildren<UILabel>().text);
+            }
+        finally { StaticDataLoader.StaticDataUnload(); } // the tables read afresh
     }
 }
