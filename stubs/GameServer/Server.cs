@@ -138,10 +138,11 @@ namespace GameServer
         public JsonObject LoadUser(string uid)
         {
             if (string.IsNullOrEmpty(uid) || !uid.All(char.IsLetterOrDigit) || !File.Exists(UserFile(uid))) return null;
-            return JsonNode.Parse(File.ReadAllText(UserFile(uid))).AsObject();
+            lock (gate) return JsonNode.Parse(File.ReadAllText(UserFile(uid))).AsObject();
         }
 
-        public void SaveUser(string uid, JsonObject node) { File.WriteAllText(UserFile(uid), node.ToJsonString()); }
+        // Under the answering thread's gate: a test's read never sees an answer's write half done.
+        public void SaveUser(string uid, JsonObject node) { lock (gate) File.WriteAllText(UserFile(uid), node.ToJsonString()); }
 
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
