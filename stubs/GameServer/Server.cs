@@ -138,7 +138,7 @@ namespace GameServer
         public JsonObject LoadUser(string uid)
         {
             if (string.IsNullOrEmpty(uid) || !uid.All(char.IsLetterOrDigit) || !File.Exists(UserFile(uid))) return null;
-            return JsonNode.Parse(File.ReadAllText(UserFile(uid))).AsObject();
+            lock (gate) return JsonNode.Parse(File.ReadAllText(UserFile(uid))).AsObject();
         }
 
         /// <summary>Writes the user's state whole (a temporary file moved over the old one), so a reader never sees half of it.</summary>
