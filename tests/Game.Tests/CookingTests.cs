@@ -1,0 +1,331 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The kitchen: a home state manager holding HomeStateCooking with the cooking UI children its code
+/// finds, and the prefabs it loads, built in code on a booted test world.
+/// </summary>
+public class CookingTests
+{
+    sealed class Kitchen
+    {
+        public readonly GlobalObject G;
+        public readonly HomeStateManagement Home;
+        public readonly HomeStateCooking Cooking;
+        public readonly Transform UI;
+        public readonly Roulette Roulette;
+        public readonly Animator CutIn, MoveBlinder;
+        readonly GameObject prefabs = new GameObject("Prefabs");
+
+        public CookWareKitchenData Chop => G.userItems.cookWareDatas[0];
+        public SceneRoot Scene => SceneManager.Search().sceneRoot;
+
+        public Kitchen(GlobalObject g, bool tutorialDone = true)
+        {
+            G = g;
+            if (tutorialDone) g.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)] = 1;
+            prefabs.SetActive(false);
+            foreach (string cam in new[] { "Camera/Camera(20)Pop", "Camera/Camera(75)TPop" }) Prefab(cam);
+            Prefab("Scenes/Home/SelectRecipe/SelectRecipe", typeof(SelectRecipeObject));
+            Prefab("Scenes/Home/SelectRecipe/SelectGudetama", typeof(SelectGudetamaObject));
+            World.Node(Prefab("Scenes/Home/CookingUI/FoodStuff", typeof(FoodStuff), typeof(Animator)), "Sprite", typeof(UISprite));
+            Popup("Panels/CookingPopup", typeof(PopupCookingStart));
+            foreach (string p in new[] { "PopUpBigSuccess", "PopUpSurprise", "PopUpFailure" }) Popup("Panels/" + p, typeof(PopupResultEffect));
+            var discover = Popup("Panels/PopupDiscover", typeof(PopupDiscover));
+            foreach (string l in new[] { "Name/LabelName", "GP/LabelGPNum", "GP/LabelGet", "GP/LabelGP", "Explain/LabelExplain" })
+                World.Node(discover, "TransformObject/NewGetGudetama/" + l, typeof(UILabel));
+            foreach (string n in new[] { "NewIcon", "SuccessAnim", "FailureAnim", "SurpriseAnim" }) World.Node(discover, "TransformObject/NewGetGudetama/" + n);
+            World.Node(discover, "TransformObject/NewGetGudetama/Gudetama/Anim/Chara_1", typeof(UISprite));
+            World.Node(discover, "TransformObject/DiscoverSnsButton/Button", typeof(BoxCollider));
+            World.Node(discover, "TransformObject/DiscoverSnsButton", typeof(DiscoverSnsButton));
+            var spall = Popup("Panels/PopupAnnounceEggSpall", typeof(PopupAnnounceEggSpall));
+            foreach (string l in new[] { "LabelTitle", "LabelSubTitle", "Explain/LabelExplain" }) World.Node(spall, "TransformObject/" + l, typeof(UILabel));
+            var boost = Popup("Panels/PopupCookingBoostItem", typeof(PopupCookingBoostItem));
+            var buy = Popup("Panels/BuyPopup_Item", typeof(PopupBuyItem));
+            foreach (string l in new[] { "LabelName", "LabelExplain", "Lock/LabelCondition", "Purchaseable/ButtonGoldPurchase/Label" }) World.Node(buy, "TransformObject/" + l, typeof(UILabel));
+            World.Node(buy, "TransformObject/Item", typeof(UISprite));
+            World.Node(buy, "TransformObject/Purchaseable/ButtonGPPurchase/Label", typeof(UILabel));
+            foreach (string b in new[] { "ButtonGPPurchase", "ButtonGoldPurchase" }) World.Node(buy, "TransformObject/Purchaseable/" + b, typeof(UIButton), typeof(UISprite));
+            foreach (string n in new[] { "Purchased", "ButtonBuyGoldEgg" }) World.Node(buy, "TransformObject/" + n);
+            var table = Popup("Panels/PopupInquiryOnTable", typeof(PopupInguiryOnTable));
+            World.Node(table, "TransformObject/Base/InguiryText", typeof(UILabel));
+            World.Node(table, "TransformObject/Base/ButtonOffTable");
+
+            var root = World.Node(null, "Home", typeof(SceneRoot));
+            World.Node(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectKitchen/TransformObjectKitchen/CookWareItems");
+            var hsm = World.Node(root, "HomeStateManagement");
+            var idle = World.Node(hsm, "HomeStateIdle", typeof(HomeStateObjectBase)).GetComponent<HomeStateObjectBase>();
+            Cooking = World.Node(hsm, "HomeStateCooking", typeof(HomeStateCooking)).GetComponent<HomeStateCooking>();
+            var ui = World.Node(root, "CookingUI");
+            UI = ui.transform;
+            var objects = World.Node(ui, "CookingObjects");
+            World.Node(objects, "ObjectRecipeList");
+            World.Node(objects, "ObjectEggList");
+            World.Node(objects, "ButtonGradeUp", typeof(ButtonGradeUp), typeof(UIButton));
+            var during = World.Node(objects, "DuringCooking", typeof(DuringCooking));
+            World.Node(during, "CookingTimeObj/time", typeof(UILabel));
+            World.Node(during, "UsefulItemObj");
+            World.Node(during, "TimeOverIcon");
+            World.Node(objects, "ObjectsManaita/Manaita", typeof(UISprite));
+            World.Node(objects, "ObjectsManaita/ChopBoardAnim", typeof(Animator), typeof(MainCookWareAnim));
+            World.Node(objects, "ObjectsFlypan/FrypanAnim/Flypan_Center/Frypan_Front", typeof(UISprite));
+            World.Node(objects, "ObjectsFlypan/FrypanAnim", typeof(Animator), typeof(MainCookWareAnim));
+            World.Node(objects, "ObjectsNabe/PotAnim", typeof(Animator), typeof(MainCookWareAnim));
+            World.Node(objects, "ObjectsMicrowave/MicrowaveAnim", typeof(Animator), typeof(MainCookWareAnim));
+            World.Node(ui, "Curtain", typeof(Animator));
+            CutIn = World.Node(ui, "RouletteCutIn/Anim", typeof(Animator)).GetComponent<Animator>();
+            World.Node(ui, "RouletteCutIn", typeof(RouletteCutIn));
+            MoveBlinder = World.Node(ui, "Cooking_MoveBlinder", typeof(Animator), typeof(Cooking_MoveBlinder)).GetComponent<Animator>();
+            MoveBlinder.Play("Cooking_MoveIdle");
+            Roulette = BuildRoulette(World.Node(ui, "ResultRoulette"));
+            World.SetField(Roulette, "PopUpBoostItem", boost.GetComponent<PopupCookingBoostItem>());
+            World.Node(null, "ScreenPanel", typeof(UIRoot)).tag = "ScreenPanel";
+            World.Node(root, "FoodStuffSet", typeof(CookingFoodStuffs)).tag = "FoodStuffSet";
+            World.SetField(Cooking, "mCookingUI", UI);
+
+            var states = new[] { eHOME_STATE.INITIALIZE, eHOME_STATE.IDLE_LEFT }.Select(s => new HomeStateManagement.HomeStatePair { state = s, stateObject = idle })
+                .Concat(new[] { eHOME_STATE.COOKING_MANAITA, eHOME_STATE.COOKING_FLYPAN, eHOME_STATE.COOKING_NABE, eHOME_STATE.COOKING_MICROWAVE }
+                    .Select(s => new HomeStateManagement.HomeStatePair { state = s, stateObject = Cooking })).ToArray();
+            Home = hsm.AddComponent<HomeStateManagement>();
+            World.SetField(Home, "m_homeStateObjects", states);
+            Home.Init();
+            Engine.Tick();
+        }
+
+        Roulette BuildRoulette(GameObject parent)
+        {
+            var wheel = World.Node(parent, "ObjectRoulette/Wheel");
+            var r = parent.AddComponent<Roulette>();
+            foreach (string n in new[] { "BG", "BG_OverTime" }) World.Node(parent, "ObjectRoulette/" + n);
+            World.Node(parent, "ObjectRoulette/Image", typeof(UISprite));
+            for (int i = 1; i <= Constants.GUDETAMA_RARITY_MAX; i++) World.Node(parent, "ObjectRoulette/Rarity/Rarity" + i);
+            foreach (string s in new[] { "spriteSuccess", "spriteSurprise", "spriteFailure", "spriteSuccessTimeOver" })
+                World.SetField(r, s, World.Node(wheel, s, typeof(UISprite)).GetComponent<UISprite>());
+            World.SetField(r, "rouletteObject", wheel);
+            World.SetField(r, "itemButton", World.Node(parent, "GameObject/ButtonItem"));
+            foreach (string s in new[] { "Tap2Start", "Tap2Stop", "WaitAMinuit" }) World.SetField(r, s, World.Node(parent, s));
+            World.Node(parent, "RouletteScrollText/TransformObject/Label", typeof(UILabel));
+            World.Node(parent, "RouletteScrollText", typeof(ScrollText));
+            foreach (string p in new[] { "PopUpBigSuccess", "PopUpSurprise", "PopUpFailure" })
+                World.SetField(r, p, ((GameObject)Resources.Load("Panels/" + p)).GetComponent<PopupResultEffect>());
+            return r;
+        }
+
+        GameObject Prefab(string path, params Type[] types)
+        {
+            var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
+            Resources.Register(path, go);
+            return go;
+        }
+
+        GameObject Popup(string path, Type type) { return Prefab(path, typeof(UIPanel), typeof(Animator), type); }
+
+        /// <summary>The popup of this type opened last.</summary>
+        public T Opened<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().Last(); }
+
+        public void Enter(eHOME_STATE state = eHOME_STATE.COOKING_MANAITA) { Home.ReserveNextState(state); Engine.Tick(); }
+
+        public T[] Buttons<T>() where T : Component { return UI.GetComponentsInChildren<T>(false); }
+
+        /// <summary>Lets the buttons pop in, then taps the first of the type.</summary>
+        public void Tap<T>(Func<T, bool> which = null) where T : SelectMenuObject
+        {
+            for (int i = 0; i < 30; i++) Engine.Tick();
+            var b = Buttons<T>().First(which ?? (_ => true));
+            b.GetType().GetMethod("OnClick").Invoke(b, null);
+        }
+
+        /// <summary>Recipe 101, egg, confirm: the cooking starts.</summary>
+        public void StartCooking(int eggId = 1)
+        {
+            Enter();
+            Tap<SelectRecipeObject>();
+            Tap<SelectGudetamaObject>(b => Egg(b) == eggId);
+            var start = Opened<PopupCookingStart>();
+            start.OnClickOK();
+            start.DestroySelf();   // the Close animation's event
+        }
+
+        static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)typeof(SelectGudetamaObject).GetField("mEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b)).egg_id; }
+
+        /// <summary>Cooking done: the time passed, tap the dish, the curtain and cut-in play out.</summary>
+        public void OpenRoulette()
+        {
+            Chop.finishProcessingTime = UserServer.GetNowDataTime().AddSeconds(-1);
+            Engine.Tick();
+            Cooking.cookingDuringParent.OnClick();
+            Until(() => Cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.ROULETTE_INIT);
+            CutIn.Play("Idle");   // the cut-in ended
+            Engine.Tick();
+        }
+    }
+
+    [Fact]
+    public void EnteringTheChopBoardListsItsRecipesByGradePage()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.Enter();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE, k.Cooking.GetCurrentState());
+        Assert.Equal("CookWare_Manaita_G01", k.UI.Find("CookingObjects/ObjectsManaita/Manaita").GetComponent<UISprite>().spriteName);
+        var recipes = k.Buttons<SelectRecipeObject>();
+        Assert.Equal(new[] { 101 }, recipes.Select(r => ((s_cooking_recipes.Record)typeof(SelectRecipeObject).GetField("mRecipe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(r)).recipe_id));
+        // Grade 1 shows page 0 only: page 1 (recipe 102) counts as empty until the grade-up.
+        Assert.Equal(0, k.Cooking.GetCountActiveRecipePage(1));
+    }
+
+    static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+    static object Field(object o, string name) { return o.GetType().GetField(name, Private).GetValue(o); }
+
+    /// <summary>Wedge shares of the wheel by attribute.</summary>
+    static float Share(Roulette r, eROULETTE_ATTRIBUTE a)
+    {
+        float sum = 0;
+        foreach (object p in (System.Collections.IEnumerable)Field(r, "mRoulettePanels"))
+            if ((eROULETTE_ATTRIBUTE)p.GetType().GetField("eAttribute").GetValue(p) == a) sum += (float)p.GetType().GetField("width").GetValue(p);
+        return sum;
+    }
+
+    /// <summary>Ticks frames (no server answer awaited) until the condition holds.</summary>
+    static void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 3000 && !condition(); i++) Engine.Tick();
+        Assert.True(condition(), "condition not reached");
+    }
+
+    static void Have(TestWorld w, int usefulItemId) { w.Global.userItems.dicUseful[usefulItemId] = new UsefulItemData { id = usefulItemId, count = 1 }; }
+
+    CookingArrow Arrow(Kitchen k, CookingArrow.LR_Arrow dir)
+    {
+        var a = World.Node(k.UI.gameObject, "Arrow" + dir, typeof(CookingArrow));
+        World.Node(a, "ButtonSprite", typeof(UISprite));
+        var arrow = a.GetComponent<CookingArrow>();
+        World.SetField(arrow, "arrow", dir);
+        World.SetField(arrow, "homeStateCooking", k.Cooking);
+        World.SetField(arrow, "homeStateManagerment", k.Home);
+        World.SetField(arrow, "mCookingMoveBlinder", k.UI.Find("Cooking_MoveBlinder").GetComponent<Cooking_MoveBlinder>());
+        return arrow;
+    }
+
+    [Fact]
+    public void GradeUpBoughtWithGpOpensTheNextRecipePage()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        w.Global.userDictionary.Add(1);   // the grade-up item opens with an egg of this cookware
+        w.Global.user.gp = 1500;
+        k.Enter();
+        var button = k.UI.Find("CookingObjects/ButtonGradeUp");
+        Assert.True(button.gameObject.activeSelf);
+        EventDelegate.Execute(button.GetComponent<UIButton>().onClick);
+        var buy = k.Opened<PopupBuyItem>();
+        buy.OnClickBuyButton();
+        buy.DestroySelf();
+        Assert.Contains((int)Constants.ITEM_ID.MANAITA_LV2, w.Global.user.cookItemIds);
+        Assert.Equal(500, w.Global.user.gp);
+        Assert.Equal("CookWare_Manaita_G02", k.UI.Find("CookingObjects/ObjectsManaita/Manaita").GetComponent<UISprite>().spriteName);
+
+        var top = Arrow(k, CookingArrow.LR_Arrow.TOP_ARROW);
+        for (int i = 0; i < 30; i++) Engine.Tick();
+        top.OnClick_Arrow();
+        Assert.Equal(1, k.Cooking.GetPageActiveRecipe());
+        Assert.Equal(new[] { 102 }, k.Buttons<SelectRecipeObject>().Select(r => ((s_cooking_recipes.Record)Field(r, "mRecipe")).recipe_id));
+        Until(() => !w.Global.blinderPanel.inputStealer.activeSelf);
+    }
+
+    [Fact]
+    public void RightArrowSkipsToTheNextCookwareWithRecipes()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        w.Global.userItems.cookWareDatas[1].unlock_recipe_ids.Clear();
+        w.Global.userItems.cookWareDatas[2].unlock_recipe_ids.Add(301);
+        k.Enter();
+        Arrow(k, CookingArrow.LR_Arrow.RIGHT_ARROW).OnClick_Arrow();
+        var blinder = k.UI.Find("Cooking_MoveBlinder").GetComponent<Cooking_MoveBlinder>();
+        Assert.Equal("Cooking_MoveRight", k.MoveBlinder.currentState);
+        blinder.Change();   // animation events
+        Engine.Tick();
+        blinder.End();
+        Assert.Equal(eHOME_STATE.COOKING_NABE, k.Home.GetCurrentState());
+        Assert.Equal(3, k.Cooking.activeCookWare.cookWareId);
+        Assert.False(w.Global.blinderPanel.inputStealer.activeSelf);
+    }
+
+    [Fact]
+    public void PickingRecipeAndEggStartsCookingAndReentryResumesTheTimer()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(1);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
+        Assert.Equal(1, k.Chop.cookingEggId);
+        Assert.Equal(101, k.Chop.cookingRecipeId);
+        Assert.InRange((k.Chop.finishProcessingTime - UserServer.GetNowDataTime()).TotalSeconds, 55, 61);
+        Assert.NotEmpty(k.Cooking.GetComponentsInParent<Transform>().Last().GetComponentsInChildren<FoodStuff>(true));
+        // The saved cook is read back: leaving and coming back shows the running timer (the resume slip).
+        k.Enter(eHOME_STATE.IDLE_LEFT);
+        k.Enter();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
+        Engine.Tick();
+        Assert.StartsWith("00:0", k.Cooking.cookingDuringParent.timeLabel.text);
+        // Tapping the dish before the end does nothing; at the end the dish is done.
+        k.Cooking.cookingDuringParent.OnClick();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
+        k.Chop.finishProcessingTime = UserServer.GetNowDataTime();
+        Engine.Tick();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA, k.Cooking.GetCurrentState());
+        Assert.False(k.Cooking.cookingDuringParent.cookingTimeObject.activeSelf);
+    }
+
+    [Fact]
+    public void RouletteIsBuiltFromTheRarityRatesAndBoostItemsReshapeIt()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(1);   // rarity 2: failure 20 %, surprise 10 %
+        k.OpenRoulette();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.ROULETTE_START, k.Cooking.GetCurrentState());
+        Assert.Equal(0.7f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0.1f, Share(k.Roulette, eROULETTE_ATTRIBUTE.SURPRIZE), 3);
+        Have(w, 301);   // ingredient: success +20 %
+        k.Roulette.OnClickBoostItem();
+        var popup = k.Opened<PopupCookingBoostItem>();
+        popup.OnClickItem(301);
+        popup.OnClickClose();
+        popup.DestroySelf();
+        Assert.Equal(0.9f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0f, Share(k.Roulette, eROULETTE_ATTRIBUTE.FAILURE), 3);
+    }
+
+    [Fact]
+    public void SpinStoppedByTapSavesTheEggAndOpensTheDiscovery()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        w.Global.user.cookItemIds.Add(StaticDataLoader.GetItemDataByEffectId(5).id);   // stop by tap
+        k.StartCooking(2);
+        k.OpenRoulette();
+        Have(w, 302);   // exemption: a sure success
+        k.Roulette.OnClickBoostItem();
+        var boost = k.Opened<PopupCookingBoostItem>();
+        boost.OnClickItem(302);
+        boost.OnClickClose();
+        boost.DestroySelf();
+        k.Cooking.OnClickRoulette();
+        Engine.Tick();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.ROULETTE_STOP, k.Cooking.GetCurrentState());
+        Assert.Equal(0, w.Global.userItems.dicUseful[302].count);
+        Assert.Equal(2, k.Chop.completeEggId);
+        Assert.Equal(eROULETTE_ATTRIBUTE.NORMAL, k.Chop.cooking_result);
+        Assert.True(w.Global.userDictionary.dicAdults.ContainsKey(2));
+        Until(() => k.Roulette.GetCurrentState() == Roulette.eState.RESULT);
+        k.Opened<PopupResultEffect>().FinishOpen();
+        Until(() => k.Cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_SERVER, k.Chop.cooking_state);
+        Assert.True(k.Chop.is_new_get);
+        Assert.Equal(2, w.Global.user.user_level);
+    }
+}
