@@ -40,8 +40,13 @@ public class CookingTests
             World.Node(discover, "TransformObject/NewGetGudetama/Gudetama/Anim/Chara_1", typeof(UISprite));
             World.Node(discover, "TransformObject/DiscoverSnsButton/Button", typeof(BoxCollider));
             World.Node(discover, "TransformObject/DiscoverSnsButton", typeof(DiscoverSnsButton));
-            var spall = Popup("Panels/PopupAnnounceEggSpall", typeof(PopupAnnounceEggSpall));
-            foreach (string l in new[] { "LabelTitle", "LabelSubTitle", "Explain/LabelExplain" }) World.Node(spall, "TransformObject/" + l, typeof(UILabel));
+            foreach (var (path, type) in new[] { ("Panels/PopupAnnounce", typeof(PopupAnnounce)), ("Panels/PopupAnnounceShop", typeof(PopupAnnounceShop)), ("Panels/PopupAnnounceEggSpall", typeof(PopupAnnounceEggSpall)) })
+            {
+                var announce = Popup(path, type);
+                foreach (string l in new[] { "LabelTitle", "LabelSubTitle", "Explain/LabelExplain", "LabelName", "Price/LabelNum" }) World.Node(announce, "TransformObject/" + l, typeof(UILabel));
+                World.Node(announce, "TransformObject/Icon", typeof(UISprite));
+                World.Node(announce, "TransformObject/Price/IconGold");
+            }
             var boost = Popup("Panels/PopupCookingBoostItem", typeof(PopupCookingBoostItem));
             var buy = Popup("Panels/BuyPopup_Item", typeof(PopupBuyItem));
             foreach (string l in new[] { "LabelName", "LabelExplain", "Lock/LabelCondition", "Purchaseable/ButtonGoldPurchase/Label" }) World.Node(buy, "TransformObject/" + l, typeof(UILabel));
@@ -327,5 +332,48 @@ public class CookingTests
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_SERVER, k.Chop.cooking_state);
         Assert.True(k.Chop.is_new_get);
         Assert.Equal(2, w.Global.user.user_level);
+    }
+
+    [Fact]
+    public void DiscoveryOfAFailureEggSendsTheLogCountsShellsAndPutsTheEggOnTheTable()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        var user = w.Global.user;
+        user.gudetamaID = 9;
+        user.tableEgg = StaticDataLoader.GetEggDataById(9);
+        // The saved cook stopped at the discovery: the recipe's failure egg came out.
+        k.Chop.cookingEggId = 1; k.Chop.cookingRecipeId = 101; k.Chop.completeEggId = 4;
+        k.Chop.cooking_result = eROULETTE_ATTRIBUTE.FAILURE;
+        k.Chop.cooking_state = HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER;
+        int gp = user.gp, shells = StaticDataLoader.GetGoldEggSpallData(101);
+        k.Enter();
+        var discover = k.Opened<PopupDiscover>();
+        Assert.Equal(gp + StaticDataLoader.GetEggDataById(4).born_GP, user.gp);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_SERVER, k.Chop.cooking_state);
+        discover.FinishOpen();
+        discover.ClickCloseButton();
+        TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupAnnounceEggSpall>().Any());
+        Assert.True(CookingServer.IsSuccess());
+        Assert.Equal(shells, CookingServer.GetEggSpallCount());
+        Assert.Equal(shells, user.eggSpall);
+        Assert.False(UserLogs.IsUserLogFile());
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_TABLE_GUDETAMA, k.Chop.cooking_state);
+
+        k.Opened<PopupAnnounceEggSpall>().OnClickClose();
+        // The announcements queued by the discovery (recipe unlocked, level up) are read one by one.
+        int announced = 0;
+        Until(() =>
+        {
+            var a = UnityEngine.Object.FindObjectsOfType<PopupAnnounce>().LastOrDefault();
+            if (a != null) { a.OnClickClose(); a.DestroySelf(); announced++; }
+            return UnityEngine.Object.FindObjectsOfType<PopupInguiryOnTable>().Any();
+        });
+        Assert.True(announced > 0);
+        k.Opened<PopupInguiryOnTable>().OnClickButtonOnTable();
+        Assert.Equal(4, user.gudetamaID);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE, k.Chop.cooking_state);
+        Assert.Equal(-1, k.Chop.completeEggId);
+        Assert.True(w.Global.blinderPanel.inputStealer.activeSelf);   // the home scene reboots
     }
 }
