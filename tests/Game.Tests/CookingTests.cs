@@ -26,6 +26,7 @@ public class CookingTests
         {
             G = g;
             if (tutorialDone) g.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)] = 1;
+            GDUtillity.CheckUnlockRecipe(1);   // as the home's initialize state does
             prefabs.SetActive(false);
             foreach (string cam in new[] { "Camera/Camera(20)Pop", "Camera/Camera(75)TPop" }) Prefab(cam);
             Prefab("Scenes/Home/SelectRecipe/SelectRecipe", typeof(SelectRecipeObject));
@@ -73,6 +74,7 @@ public class CookingTests
             World.Node(during, "CookingTimeObj/time", typeof(UILabel));
             World.Node(during, "UsefulItemObj");
             World.Node(during, "TimeOverIcon");
+            during.SetActive(false);
             World.Node(objects, "ObjectsManaita/Manaita", typeof(UISprite));
             World.Node(objects, "ObjectsManaita/ChopBoardAnim", typeof(Animator), typeof(MainCookWareAnim));
             World.Node(objects, "ObjectsFlypan/FrypanAnim/Flypan_Center/Frypan_Front", typeof(UISprite));
@@ -118,7 +120,7 @@ public class CookingTests
             return r;
         }
 
-        GameObject Prefab(string path, params Type[] types)
+        public GameObject Prefab(string path, params Type[] types)
         {
             var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
             Resources.Register(path, go);
@@ -153,7 +155,7 @@ public class CookingTests
             start.DestroySelf();   // the Close animation's event
         }
 
-        static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)typeof(SelectGudetamaObject).GetField("mEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b)).egg_id; }
+        public static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)typeof(SelectGudetamaObject).GetField("mEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b)).egg_id; }
 
         /// <summary>Cooking done: the time passed, tap the dish, the curtain and cut-in play out.</summary>
         public void OpenRoulette()
@@ -375,5 +377,78 @@ public class CookingTests
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE, k.Chop.cooking_state);
         Assert.Equal(-1, k.Chop.completeEggId);
         Assert.True(w.Global.blinderPanel.inputStealer.activeSelf);   // the home scene reboots
+    }
+
+    [Fact]
+    public void HomeScreenCookwareCountsDownThenShowsTheFinishIcon()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(1);
+        var item = World.Node(null, "Manaita");
+        World.Node(item, "Button", typeof(UISprite));
+        World.Node(item, "Button/Balloon");
+        World.Node(item, "CookingTime", typeof(UILabel));
+        World.Node(item, "CreateFinishIcon");
+        var check = item.AddComponent<CookItemCheck>();
+        check.Init();
+        Engine.Tick();
+        Assert.Equal("CookWare_Manaita_G01", item.transform.Find("Button").GetComponent<UISprite>().spriteName);
+        Assert.StartsWith("00:0", item.transform.Find("CookingTime").GetComponent<UILabel>().text);
+        Assert.False(item.transform.Find("CreateFinishIcon").gameObject.activeSelf);
+        k.Chop.finishProcessingTime = UserServer.GetNowDataTime();
+        Engine.Tick();
+        Assert.True(item.transform.Find("CreateFinishIcon").gameObject.activeSelf);
+        Assert.False(item.transform.Find("CookingTime").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BackLeavesTheKitchenByZoomingOut()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        var zoom = World.Node(k.UI.parent.gameObject, "HomeMoveController", typeof(HomeMoveController)).GetComponent<HomeMoveController>();
+        World.SetField(zoom, "objectMainUI", World.Node(k.UI.parent.gameObject, "MainUI"));
+        World.SetField(zoom, "objectCookingUI", k.UI.gameObject);
+        k.UI.gameObject.AddComponent<UIPanel>();
+        World.SetField(k.Cooking, "homeZoomController", zoom);
+        k.Enter();
+        HomeStateCooking.Back();   // the back key, as registered by the kitchen
+        Assert.False(k.Cooking.IsPopUpEnable());
+        Assert.Equal(HomeMoveController.eState.ZOOM_OUT, zoom.state);
+        k.Cooking.ZoomOut_Finish();   // the controller's call when the zoom ends
+        Assert.False(HeaderAccessor.footerObject.activeSelf);
+        Assert.False(k.UI.Find("CookingObjects/ObjectsManaita/ChopBoardAnim").GetComponent<Animator>().enabled);
+    }
+
+    [Fact]
+    public void CookingTutorialStepsFollowTheCookingStates()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global, tutorialDone: false);
+        foreach (var (name, type) in new[] { ("TSceneCookingSelectRecipe", typeof(TSceneCookingSelectRecipe)), ("TSceneCookingSelectGudetama", typeof(TSceneCookingSelectGudetama)),
+            ("TSceneCookingCookStart", typeof(TSceneCookingStart)), ("TSceneCookingWait", null) })
+        {
+            var t = k.Prefab("TScenes/" + name, typeof(SceneRoot));
+            t.GetComponent<SceneRoot>().isTutorialMode = true;
+            if (type != null) t.AddComponent(type);
+            World.Node(t, "GuideArrow");
+        }
+        Func<TSceneBase> scene = () => UnityEngine.Object.FindObjectsOfType<TSceneBase>().LastOrDefault();
+        k.Enter();
+        Until(() => scene() is TSceneCookingSelectRecipe r && (int)Field(r, "currScene") == (int)Constants.eTutorialScene.COOKING_SELECT_RECIPE2);
+        Assert.True(k.Home.IsTutorial());
+        k.Tap<SelectRecipeObject>();
+        Until(() => scene() is TSceneCookingSelectGudetama);
+        Assert.Equal(9, Kitchen.Egg(k.Buttons<SelectGudetamaObject>().Single()));   // the tutorial offers one egg
+        Until(() => (int)Field(scene(), "currScene") == (int)Constants.eTutorialScene.COOKING_SELECT_GUDETAMA2);
+        k.Tap<SelectGudetamaObject>();
+        Until(() => scene() is TSceneCookingStart s && (int)Field(s, "currScene") == (int)Constants.eTutorialScene.COOKING_COOKSTART2);
+        k.Opened<PopupCookingStart>().OnClickOK();
+        // Cooking started: the start step hands over to the waiting step (TSceneCookingWait, not in src:
+        // a bare placeholder here, so the tutorial stops there and its flag stays unset).
+        Until(() => scene() == null && GameObject.Find("TSceneCookingWait") != null);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
+        Assert.True(k.Home.IsTutorial());
     }
 }
