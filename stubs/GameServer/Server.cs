@@ -143,6 +143,9 @@ namespace GameServer
 
         public void SaveUser(string uid, JsonObject node) { File.WriteAllText(UserFile(uid), node.ToJsonString()); }
 
+        /// <summary>Changes a user's record between requests (as the operators' tools would).</summary>
+        public void EditUser(string uid, Action<JsonObject> edit) { lock (gate) { var user = LoadUser(uid); edit(user); SaveUser(uid, user); } }
+
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 
         public void Dispose()

@@ -451,4 +451,64 @@ public class CookingTests
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
         Assert.True(k.Home.IsTutorial());
     }
+
+    [Fact]
+    public void UsefulItemBoughtWithGoldShortensTheCookingTime()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        // The server's shop catalogue and the user's gold.
+        System.IO.File.WriteAllText(TestWorld.Server.DataPath("shop_list.json"), "{\"records\":[{\"id\":201,\"price\":5,\"pay_type\":1}]}");
+        TestWorld.Server.EditUser(w.Global.user.guid, u => u["present_jewel"] = 10);
+        w.Global.user.goldGP = 10;
+        var row = k.Prefab("Rows/UsefulItem", typeof(UsefulItem));
+        foreach (string l in new[] { "Name", "Pay/Price" }) World.Node(row, l, typeof(UILabel));
+        World.Node(row, "Icon", typeof(UISprite));
+        var list = k.Prefab("Panels/PopupUsefulItem", typeof(UIPanel), typeof(Animator), typeof(PopupUsefulItem));
+        World.Node(list, "TransformObject/Grid", typeof(UIGrid));
+        list.GetComponent<PopupUsefulItem>().usefulItemPrefab = row;
+        var confirm = k.Prefab("Panels/PopupUsefulItemConfirm", typeof(UIPanel), typeof(Animator), typeof(PopupUsefulItemConfirm));
+        foreach (string l in new[] { "Name", "Fram/Explain", "Pay/Price" }) World.Node(confirm, "TransformObject/" + l, typeof(UILabel));
+        foreach (string n in new[] { "Icon", "Attention" }) World.Node(confirm, "TransformObject/" + n, typeof(UISprite));
+        foreach (string b in new[] { "BuyButton", "ConnectionButton" }) World.Node(confirm, "TransformObject/" + b, typeof(UIButton), typeof(UISprite));
+        World.Node(confirm, "TransformObject/ButtonBuyGoldEgg");
+
+        k.StartCooking(1);
+        var before = k.Chop.finishProcessingTime;
+        k.Cooking.cookingDuringParent.OnClickUsefulItem();
+        Assert.True(k.Cooking.IsOpenPopup());
+        k.Opened<PopupUsefulItem>().GetComponentsInChildren<UsefulItem>().First(u => u.name == "UsefulItem00").OnClcikUseConfirm();
+        var popup = k.Opened<PopupUsefulItemConfirm>();
+        popup.FinishOpen();
+        popup.OnClickUseItem();
+        TestWorld.TickUntil(() => k.Chop.finishProcessingTime != before);
+        Assert.Equal(UserServer.GetNowDataTime(), k.Chop.finishProcessingTime, TimeSpan.FromSeconds(2));   // 600 s off a 60 s cook
+        Assert.Equal(5, w.Global.user.goldGP);
+        Until(() => !k.Cooking.IsOpenPopup());
+    }
+
+    [Fact]
+    public void OverdueCookShrinksSuccessAndBackBeforeTheSpinClosesTheWheel()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(1);
+        k.OpenRoulette();
+        k.Roulette.Fin();
+        // Picked up long after the end: success keeps 30 %, no surprise, no boost items.
+        k.Chop.finishProcessingTime = UserServer.GetNowDataTime().AddHours(-Constants.COOKING_LEAVE_LIMIT_HOUR - 1);
+        k.Roulette.Init(k.Cooking);
+        Assert.True(k.Roulette.IsTimeOverd());
+        Assert.Equal(0.7f * 0.3f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0f, Share(k.Roulette, eROULETTE_ATTRIBUTE.SURPRIZE), 3);
+        Assert.False(k.UI.Find("ResultRoulette/GameObject/ButtonItem").gameObject.activeSelf);
+        k.Roulette.OnClickBoostItem();
+        Assert.Equal(Roulette.eState.IDLE, k.Roulette.GetCurrentState());
+
+        k.Cooking.PushEventBackButton();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.ROULETTE_CLOSE, k.Cooking.GetCurrentState());
+        Until(() => k.Cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA);
+        Assert.False(k.UI.Find("ResultRoulette").gameObject.activeSelf);
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Chop.cooking_state);   // nothing rolled or saved
+    }
 }
