@@ -58,9 +58,12 @@ namespace UnityEngine
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type type)
         {
+            // The objects registered directly in the folder, then the files in it.
+            var found = registered.Where(p => p.Key.StartsWith(path + "/") && p.Key.IndexOf('/', path.Length + 1) < 0 && type.IsInstanceOfType(p.Value))
+                .OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Value);
             var dir = Path.Combine(root, path);
-            if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null).ToArray();
+            if (!Directory.Exists(dir)) return found.ToArray();
+            return found.Concat(Directory.GetFiles(dir).Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null)).ToArray();
         }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
         public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
