@@ -36,6 +36,8 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (registered.TryGetValue(path, out var r) && type.IsInstanceOfType(r)) return r;
+            // A component type asked of a prefab gives the prefab's component, as in Unity.
+            if (r is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
             string file = null;
             foreach (var ext in new[] { ".json", ".txt", ".bytes" })
                 if (File.Exists(Path.Combine(root, path + ext))) { file = Path.Combine(root, path + ext); break; }

@@ -217,4 +217,127 @@ public class DictionaryTests
         Assert.Equal(StaticDataLoader.GetEggNameById(10), Text(Cell(Opened<PopupDictionaryCookWare>(), 10), "LabelName"));
         Assert.True(Cell(Opened<PopupDictionaryCookWare>(), 11).transform.Find("Lock").gameObject.activeSelf);
     }
+
+    // ---------------------------------------------------------------- achievements
+
+    AchievementManager EnterAchievements()
+    {
+        var row = Prefab("Scenes/Achievement/AchievementItem");
+        foreach (string l in new[] { "LabelExplain", "LabelCount" }) World.Node(row, l, typeof(UILabel));
+        foreach (string n in new[] { "Clear", "ButtonReceive" }) World.Node(row, n);
+        var scene = Prefab("Scenes/Achievement", typeof(SceneRoot), typeof(SceneAchievement));
+        World.Node(scene, "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager/Grid", typeof(UIGrid));
+        World.Node(scene, "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", typeof(AchievementManager));
+        SceneAchievement.Boot();
+        SceneManager.Search().blinderPanel.OnCloseEnd();
+        var root = SceneManager.Search().sceneRoot.GetComponent<SceneAchievement>();
+        TestWorld.TickUntil(() => root.IsLoaded, 50);
+        return root.GetComponentInChildren<AchievementManager>();
+    }
+
+    static Transform Row(AchievementManager m, int id) { return m.transform.Find("Grid/Achievement" + id.ToString("D4")); }
+
+    /// <summary>The announcement popups and the failed-connection notice they may open.</summary>
+    void AnnouncePopups()
+    {
+        Popup("PopupAnnounceAchievement", typeof(PopupAnnounceAchievement), "LabelTitle", "LabelSubTitle", "Explain/LabelExplain");
+        Popup("PopupAnnounceSilverEggExchange", typeof(PopupAnnounceSilverEggExchange), "LabelTitle", "LabelSubTitle", "Explain/LabelExplain");
+        World.Node(Popup("PopupFailedConnectGameNotice", typeof(PopupFailedConnectGameNotice), "LabelTitle", "Explain/Label"), "TransformObject/Button");
+    }
+
+    /// <summary>Lets an opened popup finish its opening, as its animation would.</summary>
+    static T Idle<T>() where T : PopupController
+    {
+        Engine.Tick();
+        Engine.Tick();
+        var p = Opened<T>();
+        p.FinishOpen();
+        return p;
+    }
+
+    [Fact]
+    public void TheAchievementListShowsProgressAndHidesAchievementsBehindAnUnclearedOne()
+    {
+        using var w = new TestWorld();
+        var g = Boot(w);
+        foreach (int egg in new[] { 2, 2, 3 }) g.userAchievement.Add(Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT, egg);
+        var manager = EnterAchievements();
+
+        Assert.Equal("Achievement", g.currentSceneName);
+        var first = StaticDataLoader.GetAchievementDataById(1);
+        Assert.Equal(StaticDataLoader.GetAchievementExplainById(first.explain_id), Row(manager, 1).Find("LabelExplain").GetComponent<UILabel>().text);
+        Assert.Equal("3/" + first.count, Row(manager, 1).Find("LabelCount").GetComponent<UILabel>().text);
+        Assert.True(Row(manager, 1).Find("Clear").gameObject.activeSelf);
+        // A GP reward waits for its claim; the other rows have no progress yet.
+        Assert.True(Row(manager, 1).Find("ButtonReceive").gameObject.activeSelf);
+        Assert.Equal("0/" + StaticDataLoader.GetAchievementDataById(2).count, Row(manager, 2).Find("LabelCount").GetComponent<UILabel>().text);
+        Assert.False(Row(manager, 2).Find("Clear").gameObject.activeSelf);
+        // 13 needs 1 cleared (the next test's user, without it, has no row 13).
+        Assert.NotNull(Row(manager, 13));
+        Assert.Equal(StaticDataLoader.GetAchievementDatas().Length, manager.transform.Find("Grid").childCount);
+    }
+
+    [Fact]
+    public void AClearedAchievementsRewardIsClaimedOnceFromTheServer()
+    {
+        using var w = new TestWorld();
+        var g = Boot(w);
+        AnnouncePopups();
+        File.WriteAllText(TestWorld.Server.DataPath("achievement_rewards.json"), "{\"" + StaticDataLoader.GetAchieveRewardDataByAchieveId(3).reward_id + "\": 5}");
+        foreach (int voice in new[] { 1001, 1002, 1003 }) g.userAchievement.Add(Constants.eAchievementType.SERIF_COMP, voice);
+        Assert.True(g.userAchievement.CheckClear(3));
+        var manager = EnterAchievements();
+        Assert.Null(Row(manager, 13));
+        var receive = Row(manager, 3).Find("ButtonReceive").gameObject;
+        Assert.True(receive.activeSelf);
+        int gold = g.user.goldGP;
+
+        receive.SendMessage("OnClick");
+        TestWorld.TickUntil(() => !receive.activeSelf);
+        Assert.Equal(gold + 5, g.user.goldGP);
+        Assert.Equal(5, UserServer.GetUserData().mPresentJewel);
+        Assert.False(g.userAnnounce.IsReserveAchievementClear(3));
+
+        // Announced again, the claim is refused: the announcement is kept and the failure shown.
+        g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.CLEAR_ACHIEVEMENT, 3);
+        Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
+        var popup = Idle<PopupAnnounceAchievement>();
+        Assert.Equal(StaticDataLoader.GetAchievementExplainById(3), Text(popup, "TransformObject/Explain/LabelExplain"));
+        popup.OnClickOK();
+        TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Length > 0);
+        Assert.True(g.userAnnounce.IsReserveAchievementClear(3));
+        Assert.Equal(gold + 5, g.user.goldGP);
+    }
+
+    [Fact]
+    public void FullEggShellsAreExchangedForAGoldEgg()
+    {
+        using var w = new TestWorld();
+        var g = Boot(w);
+        AnnouncePopups();
+        string guid = g.user.guid;
+        var data = TestWorld.Server.LoadUser(guid);
+        data["egg_spall_count"] = (int)data["egg_spall_max"] - 1;
+        TestWorld.Server.SaveUser(guid, data);
+        UserServer.ReqServerGetUser(guid, null);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
+
+        // One shell short: nothing is asked.
+        AchievementServer.ReqSilverEggExchangeServer(guid);
+        Assert.True(AchievementServer.IsFinishResServer());
+        Assert.False(AchievementServer.IsSuccess());
+
+        data["egg_spall_count"] = (int)data["egg_spall_max"];
+        TestWorld.Server.SaveUser(guid, data);
+        UserServer.ReqServerGetUser(guid, null);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
+        g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SILVER_EGG_EXCHANGE);
+        Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
+        var popup = Idle<PopupAnnounceSilverEggExchange>();
+        int gold = g.user.goldGP;
+        popup.OnClickExchange();
+        TestWorld.TickUntil(() => UserServer.GetUserData().mEggSpallCount == 0);
+        Assert.Equal(gold + 1, g.user.goldGP);
+        Assert.Equal(1, UserServer.GetUserData().mPresentJewel);
+    }
 }
