@@ -142,6 +142,8 @@ namespace GameServer
         }
 
         public void SaveUser(string uid, JsonObject node) { File.WriteAllText(UserFile(uid), node.ToJsonString()); }
+        /// <summary>Changes a user's state between two requests (for a test's setting).</summary>
+        public void EditUser(string uid, Action<JsonObject> edit) { lock (gate) { var user = LoadUser(uid); edit(user); SaveUser(uid, user); } }
 
         public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
 

@@ -316,9 +316,7 @@ public class DictionaryTests
         var g = Boot(w);
         AnnouncePopups();
         string guid = g.user.guid;
-        var data = TestWorld.Server.LoadUser(guid);
-        data["egg_spall_count"] = (int)data["egg_spall_max"] - 1;
-        TestWorld.Server.SaveUser(guid, data);
+        TestWorld.Server.EditUser(guid, u => u["egg_spall_count"] = (int)u["egg_spall_max"] - 1);
         UserServer.ReqServerGetUser(guid, null);
         TestWorld.TickUntil(UserServer.IsFinishRequest);
 
@@ -327,8 +325,7 @@ public class DictionaryTests
         Assert.True(AchievementServer.IsFinishResServer());
         Assert.False(AchievementServer.IsSuccess());
 
-        data["egg_spall_count"] = (int)data["egg_spall_max"];
-        TestWorld.Server.SaveUser(guid, data);
+        TestWorld.Server.EditUser(guid, u => u["egg_spall_count"] = (int)u["egg_spall_max"]);
         UserServer.ReqServerGetUser(guid, null);
         TestWorld.TickUntil(UserServer.IsFinishRequest);
         g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SILVER_EGG_EXCHANGE);

@@ -25,6 +25,8 @@ public sealed class TestWorld : IDisposable
         Constants.DataPath = Constants.PersistentDataPath + "/temp";
         Constants.AbDataPath = Constants.PersistentDataPath + "/data";
         Server.Maintenance = false;
+        // Other tests may have pointed the game at a server of their own since.
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         if (boot) Boot();
     }
 
