@@ -1084,11 +1084,20 @@ public class GlobalObject : MonoBehaviour
     //----------------------
     public NisetamaAd nisetamaAd;
 
+    // The fake-egg ad that shows the nend icon ad; it is hidden again when that ad goes.
     public void ShowNendAdIcon(NisetamaAd ad)
     {
+        nisetamaAd = ad;
+        NendAdHelper.Instance.ShowIconAd();
     }
     public void HideNendAdIcon(NisetamaAd ad)
     {
+        if (nisetamaAd != ad)
+        {
+            return;
+        }
+        nisetamaAd = null;
+        NendAdHelper.Instance.HideIconAd();
     }
 
     //----------------------

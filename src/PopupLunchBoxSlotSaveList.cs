@@ -116,4 +116,18 @@ public class PopupLunchBoxSlotSaveList : PopupController
 		if( popupState != ePopupState.IDLE ) return;
 		BackButtonDispatcher.PopAndExecute();
 	}
+
+	/// <summary>
+	/// Opens the shop of save slot items; a bought item refreshes this list (Refresh).
+	/// </summary>
+	public void OnClickBuySlot()
+	{
+		if( popupState != ePopupState.IDLE ) return;
+		Resources.Load<PopupBuyLunchBoxSlotSave>( "Panels/PopupBuyLunchBoxSlotSave" ).OpenByChildAndGetInstance().GetComponent<PopupBuyLunchBoxSlotSave>().Init( this );
+	}
+
+	public override void Refresh()
+	{
+		Reflesh();
+	}
 }

@@ -14,4 +14,8 @@ public class NendAdHelper : MonoBehaviour
     public void Init() { initialized = true; }
     /// <summary>Ads never fill: the request is counted, nothing is shown.</summary>
     public void ShowHomeInterstitial() { interstitialRequests++; }
+    /// <summary>Whether the icon ad was asked for (ads never fill: nothing is drawn).</summary>
+    public bool iconAdRequested { get; private set; }
+    public void ShowIconAd() { iconAdRequested = true; }
+    public void HideIconAd() { iconAdRequested = false; }
 }

@@ -319,6 +319,20 @@ public class LunchBoxTests
         list.OnClickDelete(2);
         Assert.Empty(LunchBoxSaveData.Load().slot_save_datas);
         Assert.False(list.transform.Find("TransformObject/ScrollView/Grid/Slot02/ButtonLoad").GetComponent<UIButton>().isEnabled); // rows rebuilt
+
+        // The slot shop opened from the list refreshes it once a slot item is bought.
+        var holder = new GameObject("SlotShopPrefabs");
+        holder.SetActive(false);
+        var shop = Prefab(holder, "Panels/PopupBuyLunchBoxSlotSave", typeof(UIPanel), typeof(Animator), typeof(PopupBuyLunchBoxSlotSave));
+        World.Node(shop, "TransformObject/Grid", typeof(UIGrid));
+        var item = World.Node(holder, "SlotItem", typeof(ButtonBuyLunchboxSlotItem));
+        foreach (string n in new[] { "Frame/LabelGp", "Frame/Name" }) World.Node(item, n, typeof(UILabel));
+        foreach (string n in new[] { "Frame", "Frame/ItemImage" }) World.Node(item, n, typeof(UISprite));
+        shop.GetComponent<PopupBuyLunchBoxSlotSave>().buttonPrefab = item;
+        list.OnClickBuySlot();
+        w.Global.user.AddItem(701, 1);
+        Popup<PopupBuyLunchBoxSlotSave>().Reflesh();
+        Assert.Equal(4, list.transform.Find("TransformObject/ScrollView/Grid").childCount);
     }
 
     [Fact]
