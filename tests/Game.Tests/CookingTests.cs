@@ -427,7 +427,7 @@ public class CookingTests
         using var w = new TestWorld();
         var k = new Kitchen(w.Global, tutorialDone: false);
         foreach (var (name, type) in new[] { ("TSceneCookingSelectRecipe", typeof(TSceneCookingSelectRecipe)), ("TSceneCookingSelectGudetama", typeof(TSceneCookingSelectGudetama)),
-            ("TSceneCookingCookStart", typeof(TSceneCookingStart)), ("TSceneCookingWait", null) })
+            ("TSceneCookingCookStart", typeof(TSceneCookingStart)), ("TSceneCookingWait", typeof(TSceneCookingWait)), ("TSceneCookingRoulette", typeof(TSceneCookingRoulette)) })
         {
             var t = k.Prefab("TScenes/" + name, typeof(SceneRoot));
             t.GetComponent<SceneRoot>().isTutorialMode = true;
@@ -445,10 +445,11 @@ public class CookingTests
         k.Tap<SelectGudetamaObject>();
         Until(() => scene() is TSceneCookingStart s && (int)Field(s, "currScene") == (int)Constants.eTutorialScene.COOKING_COOKSTART2);
         k.Opened<PopupCookingStart>().OnClickOK();
-        // Cooking started: the start step hands over to the waiting step (TSceneCookingWait, not in src:
-        // a bare placeholder here, so the tutorial stops there and its flag stays unset).
-        Until(() => scene() == null && GameObject.Find("TSceneCookingWait") != null);
+        // Cooking started: the start step hands over to the waiting step, which waits for the roulette.
+        Until(() => scene() is TSceneCookingWait);
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
+        k.Cooking.SetCurrentState(HomeStateCooking.eCOOKING_STATE.ROULETTE_INIT);
+        Until(() => scene() is TSceneCookingRoulette);
         Assert.True(k.Home.IsTutorial());
     }
 
