@@ -1,18 +1,22 @@
 // Game server stand-in: achievement rewards and the egg-shell exchange.
 // achievement/clear_achievement records the claim of an achievement once (a second claim of the same
-// achievement is refused) and, for a gold-egg reward (reward_type 6), credits the gold of the reward
-// id (the catalogue <dataFolder>/achievement_rewards.json, {"reward id": gold}) to the free gold.
+// achievement is refused) and gives the reward of its reward id (the catalogue
+// <dataFolder>/achievement_rewards.json, {"reward id": n}): a gold-egg reward (reward_type 6) credits n
+// gold to the free gold; a GP reward (4) and an item reward (5) go to the present box as n GP, or as
+// the item with id n, since GP and items are kept on the device.
 // present/silver_egg_exchange trades a full set of egg shells (egg_spall_count >= egg_spall_max) for
 // one free gold egg. Both answer the new user record.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
 {
     public partial class Server
     {
-        const int RewardTypeGoldEgg = 6;
+        const int RewardTypeGP = 4, RewardTypeItem = 5, RewardTypeGoldEgg = 6;
+        const int PresentGP = 1, PresentItem = 4;
 
         void RegisterAchievement()
         {
@@ -25,13 +29,22 @@ namespace GameServer
                     || !int.TryParse(r.Form.GetValueOrDefault("reward_type", ""), out rewardType)) return Fail("bad request");
                 var claimed = user["claimed_achievements"] as JsonArray ?? new JsonArray();
                 foreach (var done in claimed) if ((int)done == achievementId) return Fail("already claimed");
-                if (rewardType == RewardTypeGoldEgg)
+                if (rewardType == RewardTypeGoldEgg || rewardType == RewardTypeGP || rewardType == RewardTypeItem)
                 {
                     string file = DataPath("achievement_rewards.json");
                     var rewards = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
                     string rewardId = r.Form.GetValueOrDefault("reward_data", "");
                     if (!rewards.ContainsKey(rewardId)) return Fail("unknown reward");
-                    user["present_jewel"] = (int)user["present_jewel"] + (int)rewards[rewardId];
+                    int n = (int)rewards[rewardId];
+                    if (rewardType == RewardTypeGoldEgg) user["present_jewel"] = (int)user["present_jewel"] + n;
+                    else
+                    {
+                        var list = user["presents"] as JsonArray;
+                        if (list == null) user["presents"] = list = new JsonArray();
+                        int id = list.Select(p => (int)p["mId"]).DefaultIfEmpty(0).Max() + 1;
+                        list.Add(rewardType == RewardTypeGP ? NewPresent(id, 0, "Achievement", PresentGP, 0, n, "Achievement reward", false)
+                            : NewPresent(id, 0, "Achievement", PresentItem, n, 1, "Achievement reward", false));
+                    }
                 }
                 claimed.Add(achievementId);
                 user["claimed_achievements"] = claimed.DeepClone();

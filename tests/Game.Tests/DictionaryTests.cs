@@ -307,6 +307,16 @@ public class DictionaryTests
         TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Length > 0);
         Assert.True(g.userAnnounce.IsReserveAchievementClear(3));
         Assert.Equal(gold + 5, g.user.goldGP);
+
+        // A GP reward (achievement 1) goes to the present box, since GP is kept on the device.
+        File.WriteAllText(TestWorld.Server.DataPath("achievement_rewards.json"), "{\"" + StaticDataLoader.GetAchieveRewardDataByAchieveId(1).reward_id + "\": 50}");
+        foreach (int egg in new[] { 1, 2, 3 }) g.userAchievement.Add(Constants.eAchievementType.MAKE_EGG_CATEGORY_COUNT, egg);
+        manager = EnterAchievements();
+        receive = Row(manager, 1).Find("ButtonReceive").gameObject;
+        receive.SendMessage("OnClick");
+        TestWorld.TickUntil(() => !receive.activeSelf);
+        PresentServer.PresentDataRequest(g.user.guid, null);
+        TestWorld.TickUntil(() => PresentServer.GetPresentList() != null && PresentServer.GetPresentList().Exists(p => p.mContent_type == (int)Present.eType.GP && p.mContent_num == 50));
     }
 
     [Fact]
