@@ -261,6 +261,22 @@ public class HomeTests : IDisposable
         Assert.True(user.isFeverFlag);
         Assert.Equal("Ferver", w.Global.currentSceneName);
         Assert.Equal(before + soy * bars[1].num, user.gp);
+
+        // The fever scene holds the table egg in fever mode until FEVER_SECOND has passed, then the home is back.
+        var fever = World.Node(Holder(), "Ferver", typeof(SceneRoot), typeof(SceneFerver));
+        var feverEgg = UnityEngine.Object.Instantiate(Find(Resources.Load<GameObject>("Scenes/Home"), Room + "/TransformObject/RootTable/Gudetama"));
+        feverEgg.transform.SetParent(fever.transform, false);
+        Resources.Register("Scenes/Ferver", fever);
+        w.Global.blinderPanel.OnCloseEnd();
+        var scene = SceneManager.Search().sceneRootObject.GetComponent<SceneFerver>();
+        TestWorld.TickUntil(() => scene.IsLoaded, 50);
+        Assert.NotEqual(System.DateTime.MinValue, user.FeverTime);
+        Engine.Tick();
+        Assert.True(user.isFeverFlag);
+        user.FeverTime = UserServer.GetNowDataTime().AddSeconds(-StaticDataLoader.GetConstantById((int)Constants.eConstants.FEVER_SECOND) - 1);
+        Engine.Tick();
+        Assert.False(user.isFeverFlag);
+        Assert.Equal("Home", w.Global.currentSceneName);
     }
 
     /// <summary>A seed whose first Random.Range(0, 100) meets the condition (the engine's random is System.Random).</summary>
