@@ -333,7 +333,7 @@ public class DictionaryTests
         // One shell short: nothing is asked.
         AchievementServer.ReqSilverEggExchangeServer(guid);
         Assert.True(AchievementServer.IsFinishResServer());
-        Assert.False(AchievementServer.IsSuccess());
+        Assert.Equal(UserServer.GetUserData().mEggSpallMax - 1, (int)TestWorld.Server.LoadUser(guid)["egg_spall_count"]);
 
         TestWorld.Server.EditUser(guid, u => u["egg_spall_count"] = (int)u["egg_spall_max"]);
         UserServer.ReqServerGetUser(guid, null);
