@@ -1290,8 +1290,8 @@ public class User : GMonoBehaviour
 			break;
 		case Constants.SHOP_CATEGORY.RateSerifRateUp:
 			if (goldGP < int.Parse (decodedJSON [SAVE_HAVE_GGP_NUM].ToString ())) {
-				// This case never sets ret, so it returns false even when the boost is applied.
 				SetReraSerifBoostTime (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
+				ret = true;
 			}
 
 			break;
