@@ -512,4 +512,47 @@ public class CookingTests
         Assert.False(k.UI.Find("ResultRoulette").gameObject.activeSelf);
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Chop.cooking_state);   // nothing rolled or saved
     }
+
+    [Fact]
+    public void OverdueSpinStoppedOnSuccessGivesTheRecipesFailureItem()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        var itemPopup = k.Prefab("Panels/PopupCookFailureItem", typeof(UIPanel), typeof(Animator), typeof(PopupCookFailureItem));
+        World.Node(itemPopup, "TransformObject/LabelName", typeof(UILabel));
+        Func<int, int> count = id => w.Global.userItems.dicUseful.TryGetValue(id, out var d) ? d.count : 0;
+        var before = new[] { 201, 301 }.ToDictionary(id => id, count);   // recipe 101's failure items
+        w.Global.user.cookItemIds.Add(StaticDataLoader.GetItemDataByEffectId(5).id);   // stop by tap
+        k.StartCooking(1);
+        k.OpenRoulette();
+        k.Roulette.Fin();
+        k.Chop.finishProcessingTime = UserServer.GetNowDataTime().AddHours(-Constants.COOKING_LEAVE_LIMIT_HOUR - 1);
+        // The overdue wheel has 2 success panels and 7 failure panels; the seed shuffles a success panel first.
+        UnityEngine.Random.InitState(Enumerable.Range(1, 1000).First(s => new System.Random(s).Next(0, 9) < 2));
+        k.Roulette.Init(k.Cooking);
+        k.Cooking.OnClickRoulette();
+        Until(() => k.Roulette.GetCurrentState() == Roulette.eState.SPEED_KEEP);
+        k.Cooking.OnClickRoulette();   // tapped while the pointer is still in the first panel
+        Engine.Tick();
+        Assert.Equal(HomeStateCooking.eCOOKING_STATE.ROULETTE_STOP, k.Cooking.GetCurrentState());
+        Assert.Equal(eROULETTE_ATTRIBUTE.NORMAL, k.Roulette.GetResult());
+        Assert.Equal(eROULETTE_ATTRIBUTE.FAILURE_ITEM, k.Chop.cooking_result);
+        Assert.Equal(StaticDataLoader.GetRecipeDataByRecipeId(101).failure_egg, k.Chop.completeEggId);
+        int item = k.Chop.failure_item_id, other = item == 201 ? 301 : 201;
+        Assert.Contains(item, before.Keys);
+        Assert.Equal(before[item] + 1, count(item));
+        Assert.Equal(before[other], count(other));
+        Assert.Contains("\"failure_item_id\":\"" + item, w.Global.saveLoad.GetStrUserItemsCookware(Constants.CookWareType.ChopBoard));
+
+        // The discovery tells of the item once the log is sent; the item is not given twice.
+        Until(() => k.Roulette.GetCurrentState() == Roulette.eState.RESULT);
+        k.Opened<PopupResultEffect>().FinishOpen();
+        Until(() => k.Cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER);
+        var discover = k.Opened<PopupDiscover>();
+        discover.FinishOpen();
+        discover.ClickCloseButton();
+        TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupCookFailureItem>().Any());
+        Assert.Equal(StaticDataLoader.GetItemeNameByItemId(item), k.Opened<PopupCookFailureItem>().transform.Find("TransformObject/LabelName").GetComponent<UILabel>().text);
+        Assert.Equal(before[item] + 1, count(item));
+    }
 }
