@@ -48,15 +48,6 @@ public class ABDownloadManager : MonoBehaviour
 		mIsFinish = mDownloading.Count == 0;
 	}
 
-	/// <summary>Progress of the running downloads, 0 to 1.</summary>
-	public float GetProgress()
-	{
-		if (mDownloading.Count == 0) return 1f;
-		float sum = 0f;
-		foreach (string ab_name in mDownloading) sum += ABLoader.GetProgressDownload(ab_name);
-		return sum / mDownloading.Count;
-	}
-
 	public bool IsFinishDownload()
 	{
 		return mIsFinish;

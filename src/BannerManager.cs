@@ -3,16 +3,13 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Keeps the ad banners: the footer banner, the popup banner shown every few openings of a screen
-/// (the interval from s_ad_nend_data), the fake-egg present banner, the app-end banner, and the pure ad
-/// banners the server lists. Banners are shown through the nend wrapper.
+/// (the interval from s_ad_nend_data), and the pure ad banners the server lists.
 /// </summary>
 public class BannerManager : MonoBehaviour
 {
 	public static BannerManager Instance { get; private set; }
 
 	public bool isFooterBannerActive { get; private set; }
-	public bool isNisetamaPresentBannerActive { get; private set; }
-	public bool isAppEndBannerActive { get; private set; }
 	public Constants.eAdNendId lastPopupAdNendId { get; private set; }
 	public List<AdServer.PureAdData> pureAdBanners = new List<AdServer.PureAdData>();
 
@@ -61,20 +58,13 @@ public class BannerManager : MonoBehaviour
 		}
 	}
 
-	public int GetPopupOpenCount(Constants.ePopupBannerId popup_banner_id)
-	{
-		int count;
-		mPopupOpenCounts.TryGetValue(popup_banner_id, out count);
-		return count;
-	}
-
+	// Nothing in the game shows the fake-egg present banner or the app-end banner here (the nend
+	// stand-in never fills), so there is nothing to hide before a scene change.
 	public void HideNisetamaPresentBanner()
 	{
-		isNisetamaPresentBannerActive = false;
 	}
 
 	public void HideAppEndBanner()
 	{
-		isAppEndBannerActive = false;
 	}
 }

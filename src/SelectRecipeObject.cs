@@ -54,11 +54,6 @@ public class SelectRecipeObject : SelectMenuObject
 		}
 	}
 
-	public eRecipeOpenState GetOpenState()
-	{
-		return mOpenState;
-	}
-
 	/// <summary>
 	/// Taps count only once the button has popped in. A locked recipe's tap is handled by its
 	/// DisableRecipeObject.

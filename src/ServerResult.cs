@@ -12,7 +12,6 @@ public class ServerResult
 	public delegate void OnFinished();
 
 	public const string RESULT_SUCCESS = "SUCCESS";
-	public const string RESULT_FAILED = "FAILED";
 	public const string RESULT_MAINTENANCE = "MAINTENANCE";
 
 	private static Dictionary<UInt32, List<OnFinished>> mOnFinished = new Dictionary<UInt32, List<OnFinished>>();
