@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace I2.Loc
 {
-    public enum eTermType { Text, Font, Texture, AudioClip, GameObject, Sprite, Material, Child, Mesh, Other }
+    public enum eTermType { Text }
 
     public static class LocalizationManager
     {
@@ -27,7 +27,6 @@ namespace I2.Loc
             set { var l = languages.FirstOrDefault(p => p.Value == value); if (l.Key != null) current = l.Key; }
         }
         public static bool HasLanguage(string language) { return languages.ContainsKey(language); }
-        public static List<string> GetAllLanguages() { return languages.Keys.ToList(); }
         public static string GetTermTranslation(string term) { return term; }
     }
 }

@@ -105,16 +105,6 @@ namespace UnityEngine
             return AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        internal static Type FindType(string name)
-        {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                var t = a.GetType(name);
-                if (t != null) return t;
-            }
-            return null;
-        }
-
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo FindMethod(Type type, string name, int args)
         {
@@ -407,7 +397,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction { internal bool done; internal string methodName; }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -418,9 +407,6 @@ namespace UnityEngine
     public class AsyncOperation : CustomYieldInstruction
     {
         public virtual bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public override bool keepWaiting { get { return !isDone; } }
     }
 }
