@@ -359,7 +359,7 @@ namespace UnityEngine
                     if (v != null) f.SetValue(c, RemapValue(v, map));
                 }
         }
-        /// <summary>As Unity's serializer: references into the copied tree are remapped, also inside arrays and [Serializable] classes (copied).</summary>
+        /// <summary>As Unity's serializer: references into the copied tree are remapped, also inside arrays, lists and [Serializable] classes (copied).</summary>
         static object RemapValue(object v, Dictionary<object, object> map)
         {
             if (map.TryGetValue(v, out var n)) return n;
@@ -370,6 +370,12 @@ namespace UnityEngine
                 return copy;
             }
             var t = v.GetType();
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (var e in (System.Collections.IList)v) list.Add(e == null ? null : RemapValue(e, map));
+                return list;
+            }
             if (v is Object || !t.IsClass || !t.IsSerializable || t == typeof(string) || t.Namespace != null && t.Namespace.StartsWith("System")) return v;
             var o = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

@@ -284,11 +284,12 @@ public class OptionsTests
         Assert.True(popup.transform.Find("TransformObject/TabPresent/IconNew").gameObject.activeSelf);
 
         int gp = user.gp, gold = user.PresentJewel, items = user.ItemCount(301);
-        foreach (var r in rows)
+        for (int i = rows.Length - 1; i >= 0; i--) // each row claims its own present only
         {
-            r.SendMessage("OnClick");
+            rows[i].SendMessage("OnClick");
             TestWorld.TickUntil(() => popup.GetState() == PopupOptionInformation.eState.IDLE);
-            Assert.True(r.transform.Find("ReceivedIcon").gameObject.activeSelf);
+            Assert.Equal(rows.Select((r, k) => k >= i), rows.Select(r => r.transform.Find("ReceivedIcon").gameObject.activeSelf));
+            if (i == 2) Assert.Equal((gp, items + 2), (user.gp, user.ItemCount(301)));
         }
         TestWorld.TickUntil(() => user.PresentJewel == gold + 3);
         Assert.Equal((gp + 50, items + 2), (user.gp, user.ItemCount(301)));
