@@ -45,7 +45,7 @@ public class DebugGDUtility : MonoBehaviour
 	/// </summary>
 	public static void OpenAllChopBoard()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.ChopBoard, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.ChopBoard, -1 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			// The Contains check keeps recipe ids from being added twice when this is run again.
@@ -58,7 +58,7 @@ public class DebugGDUtility : MonoBehaviour
 
 	public static void OpenAllFrypan()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Frypan, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Frypan, -1 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[1].unlock_recipe_ids.Contains( obj.recipe_id )  )
@@ -70,7 +70,7 @@ public class DebugGDUtility : MonoBehaviour
 	
 	public static void OpenAllPot()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Pot, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Pot, -1 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[2].unlock_recipe_ids.Contains( obj.recipe_id )  )
@@ -82,7 +82,7 @@ public class DebugGDUtility : MonoBehaviour
 	
 	public static void OpenAllMicrowave()
 	{
-		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Microwave, 0 );
+		s_cooking_recipes.Record[] l_obj = StaticDataLoader.GetReipeDatasByCookWareId( (int)Constants.CookWareType.Microwave, -1 );
 		foreach( s_cooking_recipes.Record obj in l_obj )
 		{
 			if( !s_globalObject.userItems.cookWareDatas[3].unlock_recipe_ids.Contains( obj.recipe_id )  )

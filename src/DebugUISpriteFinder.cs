@@ -50,21 +50,6 @@ public class DebugUISpriteFinder : MonoBehaviour
             }
         }
 
-        // Also scans the subtree under trs, which the recursion below visits again.
-        us = trs.GetComponentsInChildren<UISprite>();
-
-        if (us != null)
-        {
-            foreach (UISprite s in us)
-            {
-                if (s.atlas == null || removeTargetList.Contains(s.atlas.name))
-                {
-                    string msg = string.Format("Error: usedGameObjectName: ({0}) : spriteName ({1})", s.gameObject.name, s.spriteName);
-                    Debug.LogError(msg);
-                }
-            }
-        }
-
         for (int i = 0; i < trs.childCount; i++)
         {
             Transform child = trs.GetChild(i);

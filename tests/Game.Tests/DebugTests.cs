@@ -113,15 +113,29 @@ public class DebugTests
         Panel<DebugRecipe>(menu).OllOpen();
         for (int ware = 1; ware <= 4; ware++)
         {
-            var ids = StaticDataLoader.GetReipeDatasByCookWareId(ware, 0).Select(r => r.recipe_id).ToList();
-            Assert.NotEmpty(ids);
-            Assert.Equal(ids, g.userItems.cookWareDatas[ware - 1].unlock_recipe_ids);
+            var ids = StaticDataLoader.GetReipeDatasByCookWareId(ware, -1).Select(r => r.recipe_id).ToList();
+            Assert.True(ids.Count > StaticDataLoader.GetReipeDatasByCookWareId(ware, 0).Length); // every grade
+            Assert.Equal(ids.OrderBy(id => id), g.userItems.cookWareDatas[ware - 1].unlock_recipe_ids.OrderBy(id => id));
             string saved = g.saveLoad.GetStrUserItemsCookware((Constants.CookWareType)ware);
             Assert.All(ids, id => Assert.Contains(id.ToString(), saved));
         }
         // Run again, nothing is opened twice.
         Panel<DebugRecipe>(menu).OllOpen();
-        Assert.Equal(StaticDataLoader.GetReipeDatasByCookWareId(1, 0).Length, g.userItems.cookWareDatas[0].unlock_recipe_ids.Count);
+        Assert.Equal(StaticDataLoader.GetReipeDatasByCookWareId(1, -1).Length, g.userItems.cookWareDatas[0].unlock_recipe_ids.Count);
+    }
+
+    [Fact]
+    public void TheSpriteFinderLogsEachSpriteWithNoAtlasOnce()
+    {
+        using var w = new TestWorld(boot: false);
+        var root = World.Node(null, "Root", typeof(UISprite));
+        World.Node(World.Node(root, "A", typeof(UISprite)), "B", typeof(UISprite));
+        World.Node(root, "C", typeof(UISprite)).GetComponent<UISprite>().atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        root.AddComponent<DebugUISpriteFinder>();
+        lock (Debug.errors) Debug.errors.Clear();
+        Engine.Tick();
+        Engine.Tick();
+        Assert.Equal(new[] { "(Root)", "(A)", "(B)" }, Debug.errors.Select(e => e.Substring(e.IndexOf('('), e.IndexOf(')') - e.IndexOf('(') + 1)));
     }
 
     [Fact]
