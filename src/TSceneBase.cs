@@ -110,7 +110,7 @@ public class TSceneBase : TextEventReceiver
 
 	/// <summary>
 	/// Closes this scene. After the last step of a tutorial (no step follows) the tutorial's flag is
-	/// set and saved, and the home leaves tutorial mode.
+	/// set and saved; the home stays in tutorial mode until it is set up again (HomeStateManagement.Init).
 	/// </summary>
 	protected virtual void CloseScene()
 	{
@@ -120,11 +120,6 @@ public class TSceneBase : TextEventReceiver
 			int flagId = (int)currScene / 100 - 1;
 			globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(flagId)] = 1;
 			globalObject.user.Save(false, false);
-			HomeStateManagement homeStateManagement = HomeStateManagement.GetHomeStateManagement();
-			if (homeStateManagement != null)
-			{
-				homeStateManagement.SetTutorial(false);
-			}
 		}
 		SceneManager.Search().CloseTScene();
 	}

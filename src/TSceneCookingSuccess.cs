@@ -30,7 +30,11 @@ public class TSceneCookingSuccess : TSceneBase {
 	
 	public override void EndText()
 	{
-		base.EndText();
+		// Step 1 moves on when the discovery popup appears (Update), not at the end of its text.
+		if(currScene != Constants.eTutorialScene.COOKING_SUCCESS1)
+		{
+			base.EndText();
+		}
 	}
 	
 	protected override void InitScene()

@@ -427,7 +427,8 @@ public class CookingTests
         using var w = new TestWorld();
         var k = new Kitchen(w.Global, tutorialDone: false);
         foreach (var (name, type) in new[] { ("TSceneCookingSelectRecipe", typeof(TSceneCookingSelectRecipe)), ("TSceneCookingSelectGudetama", typeof(TSceneCookingSelectGudetama)),
-            ("TSceneCookingCookStart", typeof(TSceneCookingStart)), ("TSceneCookingWait", typeof(TSceneCookingWait)), ("TSceneCookingRoulette", typeof(TSceneCookingRoulette)) })
+            ("TSceneCookingCookStart", typeof(TSceneCookingStart)), ("TSceneCookingWait", typeof(TSceneCookingWait)), ("TSceneCookingRoulette", typeof(TSceneCookingRoulette)),
+            ("TSceneCookingSuccess", typeof(TSceneCookingSuccess)) })
         {
             var t = k.Prefab("TScenes/" + name, typeof(SceneRoot));
             t.GetComponent<SceneRoot>().isTutorialMode = true;
@@ -445,12 +446,36 @@ public class CookingTests
         k.Tap<SelectGudetamaObject>();
         Until(() => scene() is TSceneCookingStart s && (int)Field(s, "currScene") == (int)Constants.eTutorialScene.COOKING_COOKSTART2);
         k.Opened<PopupCookingStart>().OnClickOK();
+        k.Opened<PopupCookingStart>().DestroySelf();   // the Close animation's event
         // Cooking started: the start step hands over to the waiting step, which waits for the roulette.
         Until(() => scene() is TSceneCookingWait);
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA, k.Cooking.GetCurrentState());
-        k.Cooking.SetCurrentState(HomeStateCooking.eCOOKING_STATE.ROULETTE_INIT);
+        k.OpenRoulette();
         Until(() => scene() is TSceneCookingRoulette);
         Assert.True(k.Home.IsTutorial());
+        // The roulette stopped: the success step waits for the discovery, which runs as the tutorial's.
+        w.Global.user.gp = 87;   // the tutorial ends with the egg's GP alone
+        k.Cooking.OnClickRoulette();
+        Until(() => k.Roulette.GetCurrentState() == Roulette.eState.SPEED_KEEP);
+        k.Cooking.OnClickRoulette();
+        Until(() => scene() is TSceneCookingSuccess);
+        Until(() => k.Roulette.GetCurrentState() == Roulette.eState.RESULT);
+        k.Opened<PopupResultEffect>().FinishOpen();
+        Until(() => k.Cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER);
+        Assert.Equal(StaticDataLoader.GetEggDataById(9).born_GP, w.Global.user.gp);
+        Until(() => scene() == null);
+        Assert.Equal(1, w.Global.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)]);
+        var discover = k.Opened<PopupDiscover>();
+        discover.FinishOpen();
+        discover.ClickCloseButton();
+        TestWorld.TickUntil(() =>
+        {
+            var a = UnityEngine.Object.FindObjectsOfType<PopupAnnounce>().LastOrDefault();   // the level up, read
+            if (a != null) { a.OnClickClose(); a.DestroySelf(); }
+            return k.Chop.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE || UnityEngine.Object.FindObjectsOfType<PopupInguiryOnTable>().Any();
+        });
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<PopupInguiryOnTable>());
+        Assert.Equal(9, w.Global.user.gudetamaID);
     }
 
     [Fact]
