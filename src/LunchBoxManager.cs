@@ -1029,6 +1029,12 @@ public class LunchBoxManager : GMonoBehaviour
             {
                 return;
             }
+			// At the limit a drag goes the tap's way: the buy popup, no piece.
+			if (IsFoodObjectLimited())
+			{
+				OnClickFoodIcon(foodIcon);
+				return;
+			}
 			isMoving = isPress;   
 			
 			//給餌アイコンの位置は給餌オブジェクトが出来上がった際にオブジェクトにあわせるので大丈夫.
