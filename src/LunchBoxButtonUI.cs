@@ -42,6 +42,18 @@ public class LunchBoxButtonUI : GMonoBehaviour
 		sharePanel.transform.localScale    = Vector3.one;
 		sharePanel.transform.localPosition = Vector3.zero;
 
+		// 診断: the box is rated, its id kept for the LOOK_DIAGNOSTICATION achievement, its text shown
+		s_diagnostication.Record diagnostication = Diagnostication.Execution( lunchBoxManager.foodObjects );
+		if ( diagnostication != null )
+		{
+			globalObject.user.AddDiagosticationId( diagnostication.diagnostication_id );
+			globalObject.user.Save( true );
+			sharePanel.transform.FindChild( "Diagnostication/Label" ).GetComponent<UILabel>().text = StaticDataLoader.GetDiagnosticationTextById( diagnostication.diagnostication_id );
+		}
+
+		// 占い
+		sharePanel.GetComponentInChildren<LunchBoxFortuneResult>().Init( new FortuneResult( Divinations.Execution() ) );
+
 		// 特典トラッキング
 		TapJoyHelper.TrackEvent("LunchBox", "Finish", string.Empty, string.Empty );
 		

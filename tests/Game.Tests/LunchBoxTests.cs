@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -57,7 +58,9 @@ public class LunchBoxTests
         World.Node(Prefab(holder, "Scenes/LunchBox/FoodIcon", typeof(UISprite), typeof(BoxCollider), typeof(FoodIcon)), "Label", typeof(UILabel));
         World.Node(Prefab(holder, "Scenes/LunchBox/BoxIcon", typeof(UISprite), typeof(BoxIcon)), "SelectedIcon", typeof(UISprite));
         Prefab(holder, "Scenes/LunchBox/LunchBoxCollider", typeof(BoxCollider), typeof(SphereCollider), typeof(Rigidbody)).tag = "LunchBoxCollider";
-        Prefab(holder, "Scenes/LunchBox/LunchBoxSharePanel");
+        var share = Prefab(holder, "Scenes/LunchBox/LunchBoxSharePanel");
+        World.Node(share, "Diagnostication/Label", typeof(UILabel));
+        World.Node(World.Node(share, "FortuneResult", typeof(LunchBoxFortuneResult)), "Label", typeof(UILabel));
         Prefab(holder, "Scenes/Empty", typeof(SceneRoot));
         Prefab(holder, "Camera/Camera(20)Pop");
         foreach (var t in new[] { typeof(PopupBuyLunchBoxLimit), typeof(PopupController), typeof(PopupConfirmAllDeleteFood), typeof(PopupLunchBoxSlotSaveList) })
@@ -160,7 +163,7 @@ public class LunchBoxTests
         var dish = Icon<FoodIcon>(m, Dish);
         for (int i = 0; i < 8; i++) dish.SendMessage("OnClick");
         Assert.Equal("010", Count(m));
-        dish.SendMessage("OnClick"); // at the limit: the buy popup, warning shown
+        dish.SendMessage("OnDragStart"); // a drag out of the icon at the limit goes the tap's way: the buy popup, warning shown
         Assert.Equal(10, m.foodObjects.Count);
         var popup = Popup<PopupBuyLunchBoxLimit>();
         Assert.True(popup.transform.Find("TransformObject/Warning").gameObject.activeSelf);
@@ -385,20 +388,26 @@ public class LunchBoxTests
     }
 
     [Fact]
-    public void FinishingCountsTheAchievementAndTheBoxIsSavedOnLeaving()
+    public void FinishingRatesTheBoxDrawsItsFortuneCountsTheAchievementsAndTheBoxIsSavedOnLeaving()
     {
         using var w = new TestWorld();
         var m = Open(w);
-        Icon<FoodIcon>(m, Stamp).SendMessage("OnClick");
+        Icon<FoodIcon>(m, EggPiece).SendMessage("OnClick"); // one egg in the box meets only rating 1 (ALWAYS)
         m.GetComponentInChildren<LunchBoxButtonUI>().OnLunchBoxFinish();
         Assert.Equal(1, w.Global.userAchievement.GetUserAchievement(9).count);
-        Assert.NotNull(m.transform.Find("LunchBoxSharePanel(Clone)"));
+        var panel = m.transform.Find("LunchBoxSharePanel(Clone)");
+        Assert.Equal("A calm lunch.", panel.Find("Diagnostication/Label").GetComponent<UILabel>().text);
+        Assert.Equal("[1]", ((System.Collections.IDictionary)MiniJSON.Json.Deserialize(w.Global.saveLoad.StrUserData))["diagostication"]);
+        string fortune = panel.Find("FortuneResult/Label").GetComponent<UILabel>().text;
+        Assert.Contains(StaticDataLoader.s_DivinationsText.records, r => Regex.IsMatch(fortune, "^" + Regex.Escape(r.text).Replace(@"\{0}", ".+") + "$"));
+        Assert.True(w.Global.userAchievement.CheckDiagnos()); // as the next home set-up runs it (HomeStateInitialize.Init)
+        Assert.True(w.Global.userAchievement.GetUserAchievement(7).is_clear);
         Assert.Contains("LunchBox/Finish//", TapJoyHelper.events);
 
         Enter(w, "Empty");
         Assert.Null(LunchBoxManager.GetInstance());
         var saved = LunchBoxSaveData.Load();
-        Assert.Equal(Stamp, Assert.Single(saved.foodDataRecord).id);
+        Assert.Equal(EggPiece, Assert.Single(saved.foodDataRecord).id);
     }
 
     [Fact]
