@@ -205,7 +205,12 @@ public class PopupBuyItem : PopupBuyBase
 			}
 			else
 			{
-				// The buy-data file stays: the next try asks the server whether the charge went through.
+				// A refused buy drops the buy-data file; with no answer it stays, and the next try asks
+				// the server whether the charge went through.
+				if( ShopServer.IsAnswered() )
+				{
+					globalObject.user.BuySaveDataDelete();
+				}
 				buyButtonGold.GetComponent<UIButton>().isEnabled = true;
 				OpenFailedPopup( ShopServer.IsMaintaince(), ShopServer.GetErrorMessage() );
 			}

@@ -288,8 +288,8 @@ public class PopupUsefulItemConfirm : PopupController
 		case eState.IDLE:
 			break;
 		case eState.BUY_REQ:
-			// The purchase is written locally before the request is sent. It is deleted only after
-			// the server reports success.
+			// The purchase is written locally before the request is sent. It is deleted once the
+			// server answers, granted or refused.
 			globalObject.user.BuyDataSave( mShopData , activeCookWare.cookWareId , 0 , 0 );
 			ShopServer.Request( globalObject.user.guid , mShopData );
 			m_eState = eState.REQ_WAIT;
@@ -309,6 +309,11 @@ public class PopupUsefulItemConfirm : PopupController
 				}
 				else
 				{
+					// A refused buy drops the buy-data file; with no answer it stays for the check.
+					if ( ShopServer.IsAnswered() == true )
+					{
+						globalObject.user.BuySaveDataDelete();
+					}
 					buyButton.isEnabled = true;
 					if ( ShopServer.IsMaintaince() == true )
 					{

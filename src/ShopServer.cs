@@ -17,6 +17,7 @@ public class ShopServer
 	private static UInt32 mWwwGid = 0;
 	private static bool mIsSuccess = false;
 	private static bool mIsMaintaince = false;
+	private static bool mIsAnswered = false;
 	private static string mErrorMessage = null;
 
 	public static bool IsSuccess()
@@ -29,6 +30,14 @@ public class ShopServer
 		return mIsMaintaince;
 	}
 
+	/// <summary>
+	/// True when the server answered (a refusal too), false when no answer came.
+	/// </summary>
+	public static bool IsAnswered()
+	{
+		return mIsAnswered;
+	}
+
 	public static string GetErrorMessage()
 	{
 		return mErrorMessage;
@@ -39,6 +48,7 @@ public class ShopServer
 		mErrorMessage = null;
 		mIsSuccess = false;
 		mIsMaintaince = false;
+		mIsAnswered = false;
 
 		CWww.Param[] param = new CWww.Param[]{
 			new CWww.Param("uid", guid),
@@ -59,6 +69,7 @@ public class ShopServer
 		}
 
 		string resultText = CWww.GetText(mWwwGid);
+		mIsAnswered = ServerResult.GetResult(resultText) != null;
 		if (ServerResult.IsSuccess(resultText)) {
 			ReceiveData resultData = MiniJsonWrapper.ToObject<ReceiveData>(resultText);
 			UserServer.SetUserData(resultData.user_data, resultData.server_time);

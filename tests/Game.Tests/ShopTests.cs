@@ -239,7 +239,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void GoldTheServerDoesNotHoldIsRefusedAndTheBuyIsKeptForACheck()
+    public void GoldTheServerDoesNotHoldIsRefusedAndASecondTapGrantsNothing()
     {
         using var w = new TestWorld();
         var user = w.Global.user;
@@ -253,9 +253,15 @@ public class ShopTests
         popup.OnClickBuyButton();
         var failed = TickForPopup<PopupFailedConnectGameNotice>();
         Assert.True(Shown(failed, "TransformObject/Button"));
-        Assert.Equal(5, ServerJewels(user));
-        Assert.True(user.IsBuyDataFile());
+        Assert.False(user.IsBuyDataFile());
+
+        // Tapped again, the server is asked again and refuses again.
+        popup.OnClickBuyButton();
+        TestWorld.TickUntil(() => All<PopupFailedConnectGameNotice>().Length == 2 || !popup.IsIdle());
         Assert.True(popup.IsIdle());
+        Assert.Equal(2, All<PopupFailedConnectGameNotice>().Length);
+        Assert.Equal(5, ServerJewels(user));
+        Assert.False(user.RareSerifRateUpTime > UserServer.GetNowDataTime());
     }
 
     static T TickForPopup<T>() where T : PopupController { TestWorld.TickUntil(() => All<T>().Length > 0); return All<T>()[0]; }
