@@ -35,21 +35,29 @@ public class PopupAnnounceAchievement : PopupController
 		s_achievement.Record record = StaticDataLoader.GetAchievementDataById(data.id);
 		GetLabel("TransformObject/Explain/LabelExplain").text = StaticDataLoader.GetAchievementExplainById(record.explain_id);
 
-		BackButtonDispatcher.Add(new BackButtonDispatcher.BackDelegate(OnClickOK), false);
+		BackButtonDispatcher.Add(new BackButtonDispatcher.BackDelegate(Claim), false);
 	}
 
 	/// <summary>
-	/// OK (and Back): claims the reward, then closes.
+	/// OK: pops the back entry, which claims the reward.
 	/// </summary>
 	public void OnClickOK()
 	{
-		if (state != eState.IDLE) {
+		if (state != eState.IDLE || popupState != ePopupState.IDLE) {
 			return;
 		}
+		BackButtonDispatcher.PopAndExecute();
+	}
+
+	/// <summary>
+	/// The back entry (OK and Back): claims the reward, then closes.
+	/// </summary>
+	private void Claim()
+	{
 		s_achievement.Record record = StaticDataLoader.GetAchievementDataById(mAnnounceData.id);
 		s_achievement_reward_datas.Record reward = StaticDataLoader.GetAchieveRewardDataByAchieveId(mAnnounceData.id);
 		if (reward == null) {
-			BackButtonDispatcher.PopAndExecute();
+			Close();
 			return;
 		}
 		state = eState.REQUEST;
@@ -63,14 +71,16 @@ public class PopupAnnounceAchievement : PopupController
 			return;
 		}
 		ConnectionPanel.PlayFinish();
+		state = eState.IDLE;
 		if (AchievementServer.IsSuccess()) {
 			globalObject.user.SetServerUserData();
+			Close();
 		} else {
+			// Closed without showing the next announcement: this one, queued again, waits for a later check.
+			base.Close();
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.CLEAR_ACHIEVEMENT, mAnnounceData.id);
 			AchievementManager.OpenFailedPopup();
 		}
-		state = eState.IDLE;
-		BackButtonDispatcher.PopAndExecute();
 	}
 
 	public override void Close()

@@ -320,6 +320,28 @@ public class DictionaryTests
     }
 
     [Fact]
+    public void AnAnnouncedAchievementIsClaimedOnceAndItsPopupCloses()
+    {
+        using var w = new TestWorld();
+        var g = Boot(w);
+        AnnouncePopups();
+        File.WriteAllText(TestWorld.Server.DataPath("achievement_rewards.json"), "{\"" + StaticDataLoader.GetAchieveRewardDataByAchieveId(6).reward_id + "\": 25}");
+        g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.CLEAR_ACHIEVEMENT, 6);
+        Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
+        var popup = Idle<PopupAnnounceAchievement>();
+        int backEntries = BackButtonDispatcher.Count();
+
+        popup.OnClickOK();
+        TestWorld.TickUntil(() => !popup.IsIdle() || UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Length > 0);
+        for (int i = 0; i < 5; i++) Engine.Tick();
+        Assert.False(popup.IsIdle());
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>());
+        Assert.False(g.userAnnounce.IsReserveAchievementClear(6));
+        Assert.Equal(backEntries - 1, BackButtonDispatcher.Count());
+        Assert.Single(TestWorld.Server.LoadUser(g.user.guid)["presents"].AsArray(), p => (int)p["mContent_num"] == 25);
+    }
+
+    [Fact]
     public void FullEggShellsAreExchangedForAGoldEgg()
     {
         using var w = new TestWorld();
