@@ -401,6 +401,27 @@ public class ShopTests
     }
 
     [Fact]
+    public void AUsefulItemTheServerRefusesIsNotAppliedOnASecondTap()
+    {
+        using var w = new TestWorld();
+        var cooking = Cooking(w);
+        ServerGold(w.Global.user, 3);
+        w.Global.user.goldGP = 100; // a stale balance on the device
+        var finish = w.Global.userItems.cookWareDatas[0].finishProcessingTime;
+        cooking.transform.Find("UsefulItemObj").GetComponent<ButtonUsefulItem>().OpenUsefulItem();
+        Opened<PopupUsefulItem>().GetComponentsInChildren<UsefulItem>()[0].OnClcikUseConfirm();
+        var confirm = Opened<PopupUsefulItemConfirm>();
+
+        confirm.OnClickUseItem();
+        TickForPopup<PopupFailedConnectGameNotice>();
+        confirm.OnClickUseItem();
+        TestWorld.TickUntil(() => All<PopupFailedConnectGameNotice>().Length == 2 || !confirm.IsIdle());
+        Assert.True(confirm.IsIdle());
+        Assert.Equal(finish, w.Global.userItems.cookWareDatas[0].finishProcessingTime);
+        Assert.Equal(3, ServerJewels(w.Global.user));
+    }
+
+    [Fact]
     public void TheConfirmOfAFinishedCookingClosesBothPopupsAndLeavesNoBackEntry()
     {
         using var w = new TestWorld();
