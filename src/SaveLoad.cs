@@ -186,6 +186,18 @@ public class SaveLoad : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Empties every slot and keeps that in the local file, so the next boot's forced save sends the
+	/// empty slots over the server's.
+	/// </summary>
+	public void ClearLocal()
+	{
+		foreach (string name in new List<string>(mSlots.Keys)) {
+			setSlot(name, null);
+		}
+		SaveLocal();
+	}
+
+	/// <summary>
 	/// Deletes the local file; the revision it belonged to is forgotten too.
 	/// </summary>
 	public void RemoveLocal()

@@ -1114,8 +1114,8 @@ public class User : GMonoBehaviour
 
 
 	/// <summary>
-	/// Removes user, shop and backup files but leaves the primary account file, so the guid
-	/// survives; DeleteSaveFile removes it as well.
+	/// Removes user, shop and backup files and empties the save slots but leaves the primary account
+	/// file, so the guid survives; DeleteSaveFile removes it as well.
 	/// </summary>
 	public void DeleteSaveData() {
 		try {
@@ -1126,6 +1126,7 @@ public class User : GMonoBehaviour
 		} catch(System.Exception e) {
 			Debug.LogWarning ("User/DeleteSaveData delete error! e=" + e.ToString());
 		}
+		globalObject.saveLoad.ClearLocal();
 
 		//ゲームフラグ作成
 		gameflags = new GameFlag (Application.persistentDataPath + "/" + GAME_FLAG_FILE_NAME, Application.persistentDataPath + "/" + BK_GAME_FLAG_FILE_NAME);
