@@ -110,6 +110,8 @@ public class UserServer
 
 	public static void ReqServerCreateUser(ServerResult.OnFinished _onfinished)
 	{
+		// The last user's record is dropped, so a failed answer leaves none for the callbacks to apply.
+		mUserData = null;
 		request("user/create", new CWww.Param[0], _onfinished);
 	}
 
