@@ -323,13 +323,13 @@ public class OptionsTests
     }
 
     /// <summary>The restart's scene change: the blind closes, the start scene loads, the boot runs again.</summary>
-    static void Restart(TestWorld w)
+    static void Restart(TestWorld w, GlobalObject.eState end = GlobalObject.eState.STANDBY)
     {
         var start = Inactive(new GameObject("StartScene"));
         start.AddComponent<SceneRoot>();
         Resources.Register("Scenes/StartScene", start);
         w.Global.blinderPanel.OnCloseEnd();
-        Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(w.Global));
+        Assert.Equal(end, World.RunBoot(w.Global));
     }
 
     [Fact]
@@ -356,22 +356,41 @@ public class OptionsTests
     {
         using var w = new TestWorld();
         Prefab<PopupConfirmDataDelete>("Panels/PopupConfirmDataDelete");
+        PresentPopups();
         var button = World.Node(null, "SaveDelete", typeof(SaveDeleteButton)).GetComponent<SaveDeleteButton>();
-        string guid = w.Global.user.guid;
+        var user = w.Global.user;
+        string guid = user.guid;
         string account = Path.Combine(Application.persistentDataPath, "account.dat");
+        void SaveGP()
+        {
+            user.AddGP(777 - user.gp, false);
+            user.Save();
+            TestWorld.TickUntil(() => w.Global.saveLoad.IsFinishedServerSave() && w.Global.saveLoad.IsSuccessServerSave);
+        }
 
+        SaveGP();
         button.Delete();
         Last<PopupConfirmDataDelete>().OnClickDeleteKeepAccount();
         Assert.True(File.Exists(account));
         Restart(w);
-        Assert.Equal(guid, w.Global.user.guid);
+        Assert.Equal((guid, 0), (user.guid, user.gp));
 
+        SaveGP();
         w.Global.blinderPanel.inputStealer.SetActive(false); // the blind's open animation ends
         button.Delete();
         Last<PopupConfirmDataDelete>().OnClickDeleteAll();
         Assert.False(File.Exists(account));
-        Restart(w);
-        Assert.NotEqual(guid, w.Global.user.guid);
+        // The restart finds the server closed; the retry, with the server back, makes a new account.
+        var closed = new GameServer.Server(Path.Combine(w.Root, "closed"));
+        closed.Start();
+        closed.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", closed.Url);
+        Restart(w, GlobalObject.eState.SERVER_ERROR);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", TestWorld.Server.Url);
+        Last<PopupFailedConnectGameNotice>().OnClick();
+        Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(w.Global));
+        Assert.NotEqual(guid, user.guid);
+        Assert.Equal(0, user.gp);
     }
 }
 
