@@ -1,8 +1,11 @@
 // Game server stand-in: accounts. user/create, user/get (the record as "user_data", a JSON string in
 // the client's UserServer.Data names), the device-transfer state (user/get_moving_info,
-// user/finish_restore) and the required game version.
+// user/finish_restore) and the required game version. The client settings in the record are
+// UserSettings, each overridden by its entry in <dataFolder>/settings.json (a JSON object in the same
+// UserServer.Data names, e.g. {"mIsEnableSerial": true, "mPureAdCountMax": 3}).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -12,7 +15,7 @@ namespace GameServer
         /// <summary>Lowest app version the server accepts; a greater one asks the client to update.</summary>
         public int GameVersion;
 
-        // Server-side settings sent with every user record.
+        // Server-side settings sent with every user record, where settings.json does not set them.
         static readonly Dictionary<string, object> UserSettings = new Dictionary<string, object>
         {
             ["mEnableSmartBeat"] = false, ["mIsEnableVungle"] = false, ["mIsEnableMaio"] = false, ["mIsEnableAdColony"] = false,
@@ -86,6 +89,9 @@ namespace GameServer
                 ["mPresentJewel"] = (int)user["present_jewel"],
                 ["mPurchaseJewel"] = (int)user["purchase_jewel"],
             };
+            if (File.Exists(DataPath("settings.json")))
+                foreach (var s in JsonNode.Parse(File.ReadAllText(DataPath("settings.json"))).AsObject())
+                    if (UserSettings.ContainsKey(s.Key)) data[s.Key] = s.Value;
             return Success(new Dictionary<string, object>
             {
                 ["user_data"] = System.Text.Json.JsonSerializer.Serialize(data),

@@ -319,6 +319,25 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
+    public void TheHomeOpensAPureAdWhenTheServerSettingsAskForOne()
+    {
+        string[] files = { TestWorld.Server.DataPath("settings.json"), TestWorld.Server.DataPath("pure_ads.json") };
+        File.WriteAllText(files[0], "{\"mPureAdCountMax\": 1000, \"mPureAdWeight\": 100}");
+        File.WriteAllText(files[1], "[{\"mId\":9,\"mTitle\":\"Ad\",\"mUrl\":\"u\"}]");
+        try
+        {
+            w.Boot();
+            var popup = World.Node(Holder(), "PopupPureAdvertisement", typeof(UIPanel), typeof(Animator), typeof(PopupPureAdvertisement));
+            World.Node(popup, "TransformObject/Sprite", typeof(UISprite));
+            Resources.Register("Panels/PopupPureAdvertisement", popup);
+            BootHome();
+            TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupPureAdvertisement>().Length == 1);
+            Assert.Equal(9, AdServer.GetPureAdData().mId);
+        }
+        finally { foreach (string file in files) File.Delete(file); }
+    }
+
+    [Fact]
     public void TheNewsBadgeShowsWhileANewsIdIsUnreadOrAPresentWaits()
     {
         string file = Path.Combine(TestWorld.ServerFolder, "information.json");

@@ -301,6 +301,21 @@ public class OptionsTests
     }
 
     [Fact]
+    public void ThePresentCodeButtonShowsWhenTheServerSettingsEnableCodes()
+    {
+        string settings = TestWorld.Server.DataPath("settings.json");
+        File.WriteAllText(settings, "{\"mIsEnableSerial\": true}");
+        using var w = new TestWorld(boot: false);
+        try { w.Boot(); }
+        finally { File.Delete(settings); }
+        var grid = World.Node(World.Node(null, "Options", typeof(OptionManager)), "ScrollView/Grid", typeof(UIGrid));
+        foreach (string button in new[] { "PresentCode", "CollaboSite", "GoldEgg" }) World.Node(grid, button, typeof(BoxCollider));
+        Options.Init();
+        Assert.True(grid.transform.Find("PresentCode").gameObject.activeSelf);
+        Assert.False(grid.transform.Find("CollaboSite").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void QueuedAnnouncementsPopInTheirPriorityOrderOneAfterAnother()
     {
         using var w = new TestWorld();
