@@ -59,12 +59,7 @@ namespace GameServer
                     var s = steps[i];
                     if (claimed.Contains(i) || (int?)s["content_type"] is null or 0 || (long)s["need_point"] > point) continue;
                     claimed.Add(i);
-                    presents.Add(new JsonObject
-                    {
-                        ["mId"] = nextId, ["mPresent_id"] = nextId, ["mContent_type"] = (int)s["content_type"],
-                        ["mContent_id"] = (int?)s["content_id"] ?? 0, ["mContent_num"] = (int?)s["content_num"] ?? 0,
-                        ["mDesc"] = (string)s["title"] ?? "", ["login"] = false,
-                    });
+                    presents.Add(NewPresent(nextId, nextId, (string)s["title"] ?? "", (int)s["content_type"], (int?)s["content_id"] ?? 0, (int?)s["content_num"] ?? 0, (string)s["title"] ?? "", false));
                     nextId++;
                 }
                 Child(user, "event_claimed")[id] = new JsonArray(claimed.Select(c => (JsonNode)c).ToArray());

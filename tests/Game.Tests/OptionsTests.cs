@@ -255,17 +255,12 @@ public class OptionsTests
         Assert.Equal(gp + 100, w.Global.user.gp);
     }
 
-    [Fact]
-    public void ThePresentListIsShownAndEachPresentClaimedOnce()
+    /// <summary>The user's presents fetched, and the news popup opened from its Options button on the presents tab.</summary>
+    static PopupOptionInformation PresentList(string guid)
     {
-        using var w = new TestWorld();
         PresentPopups();
-        var user = w.Global.user;
-        TestWorld.Server.GivePresent(user.guid, 11, (int)Present.eType.GP, 0, 50, "GP present");
-        TestWorld.Server.GivePresent(user.guid, 12, (int)Present.eType.GOLD_GP, 0, 3, "Gold present");
-        TestWorld.Server.GivePresent(user.guid, 13, (int)Present.eType.USEFUL_ITEM, 301, 2, "Item present");
         bool listed = false;
-        PresentServer.PresentDataRequest(user.guid, () => listed = true);
+        PresentServer.PresentDataRequest(guid, () => listed = true);
         TestWorld.TickUntil(() => listed);
 
         var row = Inactive(World.Node(null, "PresentRow", typeof(UIButton), typeof(OptionPresent)));
@@ -279,6 +274,18 @@ public class OptionsTests
         World.Node(information.gameObject, "TransformObject/TabPresent/IconNew");
         var popup = OpenWith<PopupOptionInformation>(information);
         popup.OnClickTabPresent();
+        return popup;
+    }
+
+    [Fact]
+    public void ThePresentListIsShownAndEachPresentClaimedOnce()
+    {
+        using var w = new TestWorld();
+        var user = w.Global.user;
+        TestWorld.Server.GivePresent(user.guid, 11, (int)Present.eType.GP, 0, 50, "GP present");
+        TestWorld.Server.GivePresent(user.guid, 12, (int)Present.eType.GOLD_GP, 0, 3, "Gold present");
+        TestWorld.Server.GivePresent(user.guid, 13, (int)Present.eType.USEFUL_ITEM, 301, 2, "Item present");
+        var popup = PresentList(user.guid);
         var rows = popup.GetComponentsInChildren<OptionPresent>(true);
         Assert.Equal(new[] { "GP present", "Gold present", "Item present" }, rows.Select(r => Text(r, "Title")));
         Assert.True(popup.transform.Find("TransformObject/TabPresent/IconNew").gameObject.activeSelf);
@@ -298,6 +305,35 @@ public class OptionsTests
         rows[0].SendMessage("OnClick"); // received already: no second request
         Assert.Equal(PopupOptionInformation.eState.IDLE, popup.GetState());
         Assert.Equal(gp + 50, user.gp);
+    }
+
+    [Fact]
+    public void ClaimedEventRewardsAreListedInThePresentListAndReceived()
+    {
+        using var w = new TestWorld();
+        var user = w.Global.user;
+        string events = TestWorld.Server.DataPath("events.json");
+        File.WriteAllText(events, "[{\"id\":9,\"rewards\":[{\"need_point\":0,\"content_type\":1,\"content_num\":30,\"title\":\"Step 1\"},"
+            + "{\"need_point\":0,\"content_type\":2,\"content_num\":2,\"title\":\"Step 2\"}]}]");
+        try
+        {
+            EventCookingPartyServer.RequestGetRewardPresent(9);
+            TestWorld.TickUntil(EventCookingPartyServer.IsFinishedGetRewardPresent);
+        }
+        finally { File.Delete(events); }
+        var popup = PresentList(user.guid);
+        var rows = popup.GetComponentsInChildren<OptionPresent>(true);
+        Assert.Equal(new[] { "Step 1", "Step 2" }, rows.Select(r => Text(r, "Title")));
+
+        int gp = user.gp, gold = user.PresentJewel;
+        foreach (var row in rows)
+        {
+            row.SendMessage("OnClick");
+            TestWorld.TickUntil(() => popup.GetState() == PopupOptionInformation.eState.IDLE);
+        }
+        TestWorld.TickUntil(() => user.PresentJewel == gold + 2);
+        Assert.Equal(gp + 30, user.gp);
+        Assert.Equal(2, Count<PopupPresent>());
     }
 
     [Fact]
