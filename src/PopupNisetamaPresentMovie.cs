@@ -112,8 +112,8 @@ public class PopupNisetamaPresentMovie : PopupController
 	}
 
 	/// <summary>
-	/// Credits the reward (gold eggs are counted on the server and reread from its record), counts
-	/// the present and starts the cool time at the first one.
+	/// Credits the reward (gold and silver eggs are counted on the server and reread from its
+	/// record), counts the present and starts the cool time at the first one.
 	/// </summary>
 	private void OnRewardReceived()
 	{
@@ -141,6 +141,7 @@ public class PopupNisetamaPresentMovie : PopupController
 			type = Present.eType.GOLD_GP;
 			break;
 		case AdServer.eAdRewardType.SILVER_EGG:
+			globalObject.user.SetServerUserData();
 			type = Present.eType.SILVER_EGG;
 			break;
 		case AdServer.eAdRewardType.ITEM:

@@ -4,8 +4,8 @@
 // <dataFolder>/pure_ads.json (AdServer.PureAdData names); none without the files.
 // ad/ad_reward_receive gives the play_count-th entry of <dataFolder>/ad_rewards.json ({mId, mType,
 // mCountentNum}, the last one past its end; one gold egg without the file), adds a gold-egg reward to
-// the user's present_jewel and answers the reward with the user record. ad/movie_ad_log_datas appends
-// {place, state, time} to the user's "movie_logs".
+// the user's present_jewel, a silver-egg one to its egg_spall_count, and answers the reward with the
+// user record. ad/movie_ad_log_datas appends {place, state, time} to the user's "movie_logs".
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,7 +15,7 @@ namespace GameServer
 {
     public partial class Server
     {
-        const int AdRewardGoldEgg = 2;   // AdServer.eAdRewardType.GOLD_EGG
+        const int AdRewardGoldEgg = 2, AdRewardSilverEgg = 3;   // AdServer.eAdRewardType.GOLD_EGG, SILVER_EGG
 
         void RegisterAd()
         {
@@ -35,6 +35,7 @@ namespace GameServer
                 reward["mId"] = (int?)reward["mId"] ?? 0;
                 reward["mGoldEggCount"] = (int?)reward["mType"] == AdRewardGoldEgg ? num : 0;
                 user["present_jewel"] = (int)user["present_jewel"] + (int)reward["mGoldEggCount"];
+                if ((int?)reward["mType"] == AdRewardSilverEgg) user["egg_spall_count"] = (int)user["egg_spall_count"] + num;
                 SaveUser(r.Uid, user);
                 var answer = UserAnswer(user);
                 answer["reward_data"] = reward.ToJsonString();

@@ -256,6 +256,24 @@ public class EventAdsShareTests : IDisposable
     }
 
     [Fact]
+    public void ASilverEggAdRewardIsCountedOnTheServerAndTheDevice()
+    {
+        ServerData("ad_rewards.json", "[{\"mId\":0,\"mType\":" + (int)AdServer.eAdRewardType.SILVER_EGG + ",\"mCountentNum\":2}]");
+        using var w = new TestWorld();
+        var presentBox = PresentBox().GetComponent<PresentNisetama>();
+        Engine.Tick();
+        presentBox.CheckPresentEnable();
+        Ticks(2);
+        World.Node(Popup("PopupNisetamaPresentMovie", typeof(PopupNisetamaPresentMovie)), "TransformObject/BtnPlayMovie", typeof(UIButton));
+        SharePopup();
+        presentBox.OnClickPresent();
+        Opened<PopupNisetamaPresentMovie>().OnMovieAdFinished(true);
+        TestWorld.TickUntil(() => w.Global.user.NisetamaPresentCount == 1);
+        Assert.Equal(2, (int)ServerUser(w)["egg_spall_count"]);
+        Assert.Equal(2, w.Global.user.eggSpall);
+    }
+
+    [Fact]
     public void ThePresentBoxHidesAtTheLimitUntilTheCoolTimeHasPassed()
     {
         using var w = new TestWorld();
