@@ -78,7 +78,8 @@ public class PresentServer
 	}
 
 	/// <summary>
-	/// The present of the last successful receive (Request, or a code through SerialCodeServer), null before one.
+	/// The present of the last successful receive (Request, or a code through SerialCodeServer), an
+	/// empty one while a Request runs or after it failed, null before one.
 	/// </summary>
 	public static Data GetPresentData()
 	{
@@ -133,7 +134,7 @@ public class PresentServer
 		mErrorMessage = null;
 		mIsSuccess = false;
 		mIsMaintaince = false;
-		mPresentData = null;
+		mPresentData = new Data();
 		CWww.Param[] param = new CWww.Param[] {
 			new CWww.Param("uid", guid),
 			new CWww.Param("id", id.ToString()),

@@ -319,6 +319,28 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
+    public void AFailedLoginBonusClaimOffersARetryAndShowsTheEggAgain()
+    {
+        var failed = World.Node(Holder(), "PopupFailedConnectGameNotice", typeof(UIPanel), typeof(Animator), typeof(PopupFailedConnectGameNotice));
+        foreach (string part in new[] { "LabelTitle", "Explain/Label" }) World.Node(failed, "TransformObject/" + part, typeof(UILabel));
+        World.Node(failed, "TransformObject/Button");
+        Resources.Register("Panels/PopupFailedConnectGameNotice", failed);
+        TestWorld.Server.GivePresent(user.guid, 7, 2, 0, 3, "Login bonus", login: true);
+        PresentServer.PresentDataRequest(user.guid, null);
+        TestWorld.TickUntil(() => PresentServer.IsSuccess() && PresentServer.GetLoginPresentIds().Contains(7));
+        BootHome();
+        TestWorld.Server.EditUser(user.guid, u => u.Remove("presents")); // gone on the server: the claim fails
+        var loginEgg = Find(home, "MainUI/LoginBonus/Sprite");
+        for (int tap = 1; tap <= 2; tap++) // the egg shown again takes the next tap
+        {
+            home.GetComponentInChildren<HomeLoginBonus>().OnClickLoginBonus();
+            Assert.False(loginEgg.activeSelf);
+            TestWorld.TickUntil(() => loginEgg.activeSelf);
+            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>());
+        }
+    }
+
+    [Fact]
     public void TheHomeOpensAPureAdWhenTheServerSettingsAskForOne()
     {
         string[] files = { TestWorld.Server.DataPath("settings.json"), TestWorld.Server.DataPath("pure_ads.json") };
