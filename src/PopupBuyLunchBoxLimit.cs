@@ -122,6 +122,10 @@ public class PopupBuyLunchBoxLimit : PopupController
 				}
 				BackButtonDispatcher.PopAndExecute();
 			} else {
+				// A refused buy drops the buy-data file; with no answer it stays for the check.
+				if( ShopServer.IsAnswered() == true ) {
+					globalObject.user.BuySaveDataDelete();
+				}
 				buyButton.isEnabled = true;
 				if( ShopServer.IsMaintaince() == true ) {
 					GameObject go = Resources.Load<PopupController>( "Panels/PopupGameNoticeMaintaince" ).OpenByChildAndGetInstance();

@@ -63,11 +63,11 @@ public class LunchBoxTests
         World.Node(World.Node(share, "FortuneResult", typeof(LunchBoxFortuneResult)), "Label", typeof(UILabel));
         Prefab(holder, "Scenes/Empty", typeof(SceneRoot));
         Prefab(holder, "Camera/Camera(20)Pop");
-        foreach (var t in new[] { typeof(PopupBuyLunchBoxLimit), typeof(PopupController), typeof(PopupConfirmAllDeleteFood), typeof(PopupLunchBoxSlotSaveList) })
+        foreach (var t in new[] { typeof(PopupBuyLunchBoxLimit), typeof(PopupController), typeof(PopupConfirmAllDeleteFood), typeof(PopupLunchBoxSlotSaveList), typeof(PopupFailedConnectGameNotice) })
         {
             string name = t == typeof(PopupController) ? "PopupMaxLunchBoxLimit" : t.Name;
             var popup = Prefab(holder, "Panels/" + name, typeof(UIPanel), typeof(Animator), t);
-            foreach (string n in new[] { "LabelLimit", "LabelPrice", "Warning", "ButtonBuy", "ScrollView/Grid" })
+            foreach (string n in new[] { "LabelLimit", "LabelPrice", "Warning", "ButtonBuy", "ScrollView/Grid", "LabelTitle", "Explain/Label", "Button" })
                 World.Node(popup, "TransformObject/" + n, n == "ButtonBuy" ? typeof(UIButton) : n == "ScrollView/Grid" ? typeof(UIGrid) : typeof(UILabel));
         }
         var row = Prefab(holder, "Scenes/LunchBox/SlotSaveListItem");
@@ -354,7 +354,7 @@ public class LunchBoxTests
     }
 
     [Fact]
-    public void BuyingAHigherLimitRaisesItUpToTheLast()
+    public void ARefusedLimitBuyKeepsNothingAndBuyingRaisesItUpToTheLast()
     {
         using var w = new TestWorld();
         // The server's price list gets the two limit steps (shop category LunchBox_Limit), beside what it holds.
@@ -364,10 +364,19 @@ public class LunchBoxTests
             list["records"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse($"{{\"id\":{id},\"category\":{(int)Constants.SHOP_CATEGORY.LunchBox_Limit},\"price\":{price},\"pay_type\":1}}"));
         File.WriteAllText(file, list.ToJsonString());
         var user = TestWorld.Server.LoadUser(w.Global.user.guid);
-        user["present_jewel"] = 30;
+        user["present_jewel"] = 5;
         TestWorld.Server.SaveUser(w.Global.user.guid, user);
-        w.Global.user.goldGP = 30;
+        w.Global.user.goldGP = 30; // a stale balance: the server refuses, and a later check grants nothing
         var m = Open(w);
+        m.labelObjectCount.OnButtonLimitUnLock();
+        Popup<PopupBuyLunchBoxLimit>().OnClickBuy();
+        TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Any());
+        Assert.False(w.Global.user.IsBuyDataFile());
+        Engine.Reset();
+        w.Boot();
+        TestWorld.Server.EditUser(w.Global.user.guid, u => u["present_jewel"] = 30);
+        w.Global.user.goldGP = 30;
+        m = Open(w);
 
         for (int id = 1; id <= 2; id++)
         {
