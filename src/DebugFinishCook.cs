@@ -21,7 +21,7 @@ public class DebugFinishCook : GMonoBehaviour
 		case TYPE.COOK_FINISH:
 			foreach( var cookWare in globalObject.userItems.cookWareDatas ) 
 			{
-				if( cookWare.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE ){
+				if( cookWare.cooking_state == CookWareKitchenData.PROCESS_STATE.NOT_COOKING ){
 					continue;
 				}
 				cookWare.SetFinishProcessingTime( 1 );
@@ -32,7 +32,7 @@ public class DebugFinishCook : GMonoBehaviour
 		case TYPE.TIME_OVER:
 			foreach( var cookWare in globalObject.userItems.cookWareDatas ) 
 			{
-				if( cookWare.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE ){
+				if( cookWare.cooking_state == CookWareKitchenData.PROCESS_STATE.NOT_COOKING ){
 					continue;
 				}
 				// A fixed date far in the past makes every running timer read as already overdue.
