@@ -29,9 +29,6 @@ public class CookWareKitchenData
 	const string SAVE_NAME_COMPLETE_FLAG = "is_complete_flag";
 	const string SAVE_NAME_AD_RETRY_FLAG = "is_ad_retry_flag";
 
-	public readonly string filePath;
-	public readonly string bkFilePath;
-
 	public int cookWareId;
 	public List<int> unlock_recipe_ids = new List<int>();
 	public HomeStateCooking.eCOOKING_STATE cooking_state;
@@ -58,8 +55,7 @@ public class CookWareKitchenData
 
 	public CookWareKitchenData(string filePath, string bkFilePath)
 	{
-		this.filePath = filePath;
-		this.bkFilePath = bkFilePath;
+		// The data lives in the SaveLoad slot of its cookware (Save), not in these files.
 	}
 
 	/// <summary>調理器具(1..4)の新しいデータにする</summary>
