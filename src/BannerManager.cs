@@ -2,18 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps the ad banners: the footer banner, the popup banner shown every few openings of a screen
-/// (the interval from s_ad_nend_data), and the pure ad banners the server lists.
+/// Keeps the ad banners: the footer banner and the pure ad banners the server lists.
 /// </summary>
 public class BannerManager : MonoBehaviour
 {
 	public static BannerManager Instance { get; private set; }
 
 	public bool isFooterBannerActive { get; private set; }
-	public Constants.eAdNendId lastPopupAdNendId { get; private set; }
 	public List<AdServer.PureAdData> pureAdBanners = new List<AdServer.PureAdData>();
 
-	readonly Dictionary<Constants.ePopupBannerId, int> mPopupOpenCounts = new Dictionary<Constants.ePopupBannerId, int>();
 	string mGuid;
 
 	public static void Init(string guid)
@@ -46,20 +43,12 @@ public class BannerManager : MonoBehaviour
 		isFooterBannerActive = active;
 	}
 
-	/// <summary>Counts the openings of a screen and shows its popup banner once every interval.</summary>
+	// The nend stand-in never fills: no popup banner, fake-egg present banner or app-end banner is
+	// shown here, so there is nothing to show, nor to hide before a scene change.
 	public void ShowPopupAdBanner(Constants.ePopupBannerId popup_banner_id, Constants.eAdNendId ios_id, Constants.eAdNendId android_id)
 	{
-		int count;
-		mPopupOpenCounts.TryGetValue(popup_banner_id, out count);
-		mPopupOpenCounts[popup_banner_id] = ++count;
-		double interval = StaticDataLoader.GetAdNendIntervalByPopupBannerId(popup_banner_id);
-		if (interval > 0 && count % (int)interval == 0) {
-			lastPopupAdNendId = android_id;
-		}
 	}
 
-	// Nothing in the game shows the fake-egg present banner or the app-end banner here (the nend
-	// stand-in never fills), so there is nothing to hide before a scene change.
 	public void HideNisetamaPresentBanner()
 	{
 	}
