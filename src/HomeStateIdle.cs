@@ -85,7 +85,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			// The announce is shown if any cookware has unlocked recipes and is idle; one match is
 			// enough.
 			foreach(CookWareKitchenData data in cookWareKitchenDatas) {
-				if(data.unlock_recipe_ids.Count>0 && data.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE){
+				if(data.unlock_recipe_ids.Count>0 && data.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE){
 					createCookingAnnounce.SetActive(true);
 					break;
 				}
@@ -173,7 +173,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			System.TimeSpan n = UserServer.GetNowDataTime() - mCookingAnnounce;
 			if (n.TotalMinutes >= 1.0) {
 				mCookingAnnounce = UserServer.GetNowDataTime();
-				if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE || 
+				if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE || 
 				    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA) {
 					createCookingAnnounce.SetActive(false);
 					// Deactivating then activating restarts whatever plays on the announce
@@ -189,7 +189,7 @@ public class HomeStateIdle : HomeStateObjectBase
 			GameObject createFinishIcon = createFinishIcons [cookWareKitchenDatas.IndexOf (cookWareKitchenData)];
 			// These states show no icon; otherwise the finish icon appears once the finish time
 			// has passed, and the cooking icon before that.
-			if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE || 
+			if (cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.NONE || 
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA ||
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER ||
 			    cookWareKitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.COOKING_SERVER) {
