@@ -9,11 +9,6 @@ public class LunchBoxUndo : MonoBehaviour
 {
 	private List<LunchBoxCommand> mCommands = new List<LunchBoxCommand>();
 
-	public int Count
-	{
-		get { return mCommands.Count; }
-	}
-
 	public void PushCommand( LunchBoxCommand command )
 	{
 		mCommands.Add( command );
