@@ -9,7 +9,6 @@ public class PopupCommon : PopupController
 	public enum eType
 	{
 		OK,
-		YES_NO,
 		YES_NO_YNC,
 	}
 
