@@ -30,11 +30,6 @@ public class SceneEvent : GMonoBehaviour
 		}
 	}
 
-	public static void Boot()
-	{
-		SceneManager.Search().ChangeSceneWithAnimation("Event");
-	}
-
 	void Start()
 	{
 		BackButtonDispatcher.Clear();

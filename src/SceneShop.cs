@@ -29,11 +29,6 @@ public class SceneShop : GMonoBehaviour
 		}
 	}
 
-	public static void Boot()
-	{
-		SceneManager.Search().ChangeSceneWithAnimation( "Shop" );
-	}
-
 	void Start()
 	{
 		BackButtonDispatcher.Clear();
