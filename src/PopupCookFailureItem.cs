@@ -11,11 +11,7 @@ public class PopupCookFailureItem : PopupController
 	public void Init(int itemId, PopupDiscover popupDiscover)
 	{
 		mPopupDiscover = popupDiscover;
-		UILabel name = Common.ComponentFindChild<UILabel>(gameObject, "TransformObject/LabelName");
-		if (name != null)
-		{
-			name.text = StaticDataLoader.GetItemeNameByItemId(itemId);
-		}
+		Common.GoSetLabelText(Common.GoFindChild(gameObject, "TransformObject/LabelName"), StaticDataLoader.GetItemeNameByItemId(itemId));
 		s_item_lists.Record item = StaticDataLoader.GetItemDataByItemId(itemId);
 		UISprite icon = Common.ComponentFindChild<UISprite>(gameObject, "TransformObject/Icon");
 		if (icon != null && item != null)

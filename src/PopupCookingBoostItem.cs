@@ -49,10 +49,7 @@ public class PopupCookingBoostItem : PopupController
 				AddRow(item, have.count);
 			}
 		}
-		if (grid != null && grid.GetComponent<UIGrid>() != null)
-		{
-			grid.GetComponent<UIGrid>().Reposition();
-		}
+		Common.GoGridReset(Common.GoFindChild(gameObject, "TransformObject/Grid"));
 		UpdateView();
 		BackButtonDispatcher.Add(Close, false);
 	}
@@ -68,16 +65,8 @@ public class PopupCookingBoostItem : PopupController
 		row.transform.localPosition = Vector3.zero;
 		row.transform.localScale = Vector3.one;
 		row.name = "BoostItem" + item.id;
-		UILabel name = Common.ComponentFindChild<UILabel>(row, "LabelName");
-		if (name != null)
-		{
-			name.text = StaticDataLoader.GetItemeNameByItemId(item.id);
-		}
-		UILabel num = Common.ComponentFindChild<UILabel>(row, "LabelNum");
-		if (num != null)
-		{
-			num.text = count.ToString();
-		}
+		Common.GoSetLabelText(Common.GoFindChild(row, "LabelName"), StaticDataLoader.GetItemeNameByItemId(item.id));
+		Common.GoSetLabelText(Common.GoFindChild(row, "LabelNum"), count.ToString());
 		int id = item.id;
 		UIEventListener.Get(row).onClick = delegate(GameObject go) { OnClickItem(id); };
 		mRows[id] = row;
@@ -123,11 +112,7 @@ public class PopupCookingBoostItem : PopupController
 		int surpriseRate = 0;
 		foreach (KeyValuePair<int, GameObject> row in mRows)
 		{
-			GameObject check = Common.GoFindChild(row.Value, "Check");
-			if (check != null)
-			{
-				check.SetActive(IsSelected(selected, row.Key));
-			}
+			Common.GoSetActive(Common.GoFindChild(row.Value, "Check"), IsSelected(selected, row.Key));
 		}
 		if (selected != null)
 		{
@@ -139,11 +124,7 @@ public class PopupCookingBoostItem : PopupController
 				}
 			}
 		}
-		UILabel surprise = Common.ComponentFindChild<UILabel>(gameObject, "TransformObject/LabelSurprise");
-		if (surprise != null)
-		{
-			surprise.text = Mathf.RoundToInt(mRoulette.GetBaseSurpriseAmmount() * 100f + surpriseRate) + "%";
-		}
+		Common.GoSetLabelText(Common.GoFindChild(gameObject, "TransformObject/LabelSurprise"), Mathf.RoundToInt(mRoulette.GetBaseSurpriseAmmount() * 100f + surpriseRate) + "%");
 	}
 
 	private static bool IsSelected(List<Roulette.SelectedBoostItem> selected, int item_id)

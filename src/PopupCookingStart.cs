@@ -24,21 +24,13 @@ public class PopupCookingStart : PopupController
 		SetLabel("TransformObject/LabelName", StaticDataLoader.GetEggNameById(egg.egg_id));
 		SetLabel("TransformObject/LabelGP", GDUtillity.IntToCommaString(egg.need_gp));
 		SetLabel("TransformObject/LabelTime", GetTimeText(recipe.need_seconds));
-		GameObject okButton = Common.GoFindChild(gameObject, "TransformObject/ButtonOK");
-		if (okButton != null)
-		{
-			okButton.SetActive(CanPay());
-		}
+		Common.GoSetActive(Common.GoFindChild(gameObject, "TransformObject/ButtonOK"), CanPay());
 		BackButtonDispatcher.Add(Cancel, false);
 	}
 
 	private void SetLabel(string path, string text)
 	{
-		UILabel label = Common.ComponentFindChild<UILabel>(gameObject, path);
-		if (label != null)
-		{
-			label.text = text;
-		}
+		Common.GoSetLabelText(Common.GoFindChild(gameObject, path), text);
 	}
 
 	/// <summary>
