@@ -37,8 +37,7 @@ public class PopupLunchBoxSlotSaveList : PopupController
 	public int GetSlotNum()
 	{
 		int num = StaticDataLoader.GetConstantById( ( int )Constants.eConstants.LUNCHBOX_SAVE_SLOT_NUM_DEFAULT );
-		foreach( s_item_lists.Record item in StaticDataLoader.s_ItemLists.records ) {
-			if( item.category != ( int )Constants.ITEM_CATEGORY.LunchBoxSaveSlotOpen ) continue;
+		foreach( s_item_lists.Record item in StaticDataLoader.GetItemDatas( ( int )Constants.ITEM_CATEGORY.LunchBoxSaveSlotOpen ) ) {
 			if( !globalObject.userItems.dicUseful.ContainsKey( item.id ) ) continue;
 			num += globalObject.userItems.dicUseful[ item.id ].count * item.effect_rate;
 		}
