@@ -53,6 +53,6 @@ public class SelectGudetamaObject : SelectMenuObject
 			o.GetComponent<PopupSimpleLock>().Init(PopupSimpleLock.eLockObjectType.SECRET_EGG, mEgg.egg_id);
 			return;
 		}
-		mHomeStateCooking.ClickEventGudetamaMenu(StaticDataLoader.GetEggDataById(mEgg.egg_id));
+		mHomeStateCooking.ClickEventGudetamaMenu(mEgg);
 	}
 }
