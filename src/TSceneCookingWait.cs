@@ -26,13 +26,6 @@ public class TSceneCookingWait : TSceneBase {
 		}
 	}
 
-	/// <summary>
-	/// Empty on purpose: after its last text the step waits for the roulette instead of closing.
-	/// </summary>
-	protected override void EndScene()
-	{
-	}
-
 	protected override void CloseScene()
 	{
 		base.CloseScene();
