@@ -24,7 +24,6 @@ namespace GameServer
 
         public class Request
         {
-            public string Path;
             public Dictionary<string, string> Form;
             public string Uid;
         }
@@ -104,7 +103,7 @@ namespace GameServer
             Dictionary<string, object> answer;
             if (Maintenance) answer = new Dictionary<string, object> { ["result"] = "MAINTENANCE", ["error_message"] = "maintenance" };
             else if (!routes.TryGetValue(path, out h)) { Write(ctx.Response, 404, new byte[0], "text/plain"); return; }
-            else answer = h(new Request { Path = path, Form = form, Uid = form.TryGetValue("uid", out var uid) ? uid : null });
+            else answer = h(new Request { Form = form, Uid = form.TryGetValue("uid", out var uid) ? uid : null });
             Write(ctx.Response, 200, JsonSerializer.SerializeToUtf8Bytes(answer), "application/json");
         }
 
