@@ -12,9 +12,6 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// <summary>Lowest app version the server accepts; a greater one asks the client to update.</summary>
-        public int GameVersion;
-
         // Server-side settings sent with every user record, where settings.json does not set them.
         static readonly Dictionary<string, object> UserSettings = new Dictionary<string, object>
         {
@@ -96,7 +93,7 @@ namespace GameServer
             {
                 ["user_data"] = System.Text.Json.JsonSerializer.Serialize(data),
                 ["server_time"] = Now(),
-                ["game_version"] = GameVersion,
+                ["game_version"] = 0,   // no newer app version is asked for
             });
         }
     }
