@@ -2,7 +2,6 @@
 // <dataFolder>/purchase_items.json, {"item id": gold}) to the user's purchase jewels once per receipt
 // (a receipt sent again is answered without a second credit) and answers the new user record.
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -15,8 +14,7 @@ namespace GameServer
             {
                 var user = LoadUser(r.Uid);
                 if (user == null) return Fail("unknown user");
-                string file = DataPath("purchase_items.json");
-                var items = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
+                var items = PurchaseItems();
                 string itemId = r.Form.GetValueOrDefault("item_id", "");
                 string receipt = r.Form.GetValueOrDefault("receipt", "");
                 if (!items.ContainsKey(itemId)) return Fail("unknown item");
