@@ -3,7 +3,6 @@
 // user's unreceived presents (its "presents": {mId, mPresent_id, mContent_type, mContent_id,
 // mContent_num, mDesc, login}) and the present ids of the login bonuses among them.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -13,12 +12,7 @@ namespace GameServer
     {
         void RegisterInformation()
         {
-            Route("information/get_list", r =>
-            {
-                string file = DataPath("information.json");
-                var list = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsArray() : new JsonArray();
-                return Success(new Dictionary<string, object> { ["information_list"] = list.Select(i => i.ToJsonString()).ToArray() });
-            });
+            Route("information/get_list", r => Success(new Dictionary<string, object> { ["information_list"] = DataList("information.json") }));
             Route("present/get_list", r =>
             {
                 var user = LoadUser(r.Uid);
