@@ -127,11 +127,7 @@ namespace GameServer
                     case GachaGold:
                         int price = (int)course["price_gold_egg"];
                         if (priceValue != price || price <= 0) return Fail("wrong price");
-                        int present = (int)user["present_jewel"], purchase = (int)user["purchase_jewel"];
-                        if (present + purchase < price) return Fail("not enough gold");
-                        int fromPresent = Math.Min(present, price);
-                        user["present_jewel"] = present - fromPresent;
-                        user["purchase_jewel"] = purchase - (price - fromPresent);
+                        if (!PayGold(user, price)) return Fail("not enough gold");
                         break;
                     case GachaAdvertising:
                         if ((bool?)catalogue["popup_advertising"] != true || (int)counts["ad"] >= 1) return Fail("no advert draw left");

@@ -21,6 +21,17 @@ namespace GameServer
             return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
         }
 
+        /// <summary>Takes price gold from the user, present jewels first; false, taking none, when the user has less.</summary>
+        static bool PayGold(JsonObject user, int price)
+        {
+            int present = (int)user["present_jewel"], purchase = (int)user["purchase_jewel"];
+            if (present + purchase < price) return false;
+            int fromPresent = System.Math.Min(present, price);
+            user["present_jewel"] = present - fromPresent;
+            user["purchase_jewel"] = purchase - (price - fromPresent);
+            return true;
+        }
+
         void RegisterShop()
         {
             Route("shop/buy", r =>
@@ -34,12 +45,7 @@ namespace GameServer
                         if (rec["id"].ToString() == r.Form.GetValueOrDefault("shop_id", "")
                             && (rec["category"] == null || rec["category"].ToString() == r.Form.GetValueOrDefault("category", ""))) record = rec;
                 if (record == null || (int)record["pay_type"] != 1) return Fail("unknown item");
-                int price = (int)record["price"];
-                int present = (int)user["present_jewel"], purchase = (int)user["purchase_jewel"];
-                if (present + purchase < price) return Fail("not enough gold");
-                int fromPresent = System.Math.Min(present, price);
-                user["present_jewel"] = present - fromPresent;
-                user["purchase_jewel"] = purchase - (price - fromPresent);
+                if (!PayGold(user, (int)record["price"])) return Fail("not enough gold");
                 SaveUser(r.Uid, user);
                 return UserAnswer(user);
             });
