@@ -8,7 +8,6 @@
 // one free gold egg. Both answer the new user record.
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -37,14 +36,8 @@ namespace GameServer
                     if (!rewards.ContainsKey(rewardId)) return Fail("unknown reward");
                     int n = (int)rewards[rewardId];
                     if (rewardType == RewardTypeGoldEgg) user["present_jewel"] = (int)user["present_jewel"] + n;
-                    else
-                    {
-                        var list = user["presents"] as JsonArray;
-                        if (list == null) user["presents"] = list = new JsonArray();
-                        int id = list.Select(p => (int)p["mId"]).DefaultIfEmpty(0).Max() + 1;
-                        list.Add(rewardType == RewardTypeGP ? NewPresent(id, 0, "Achievement", PresentGP, 0, n, "Achievement reward", false)
-                            : NewPresent(id, 0, "Achievement", PresentItem, n, 1, "Achievement reward", false));
-                    }
+                    else if (rewardType == RewardTypeGP) AddPresent(user, 0, "Achievement", PresentGP, 0, n, "Achievement reward", false);
+                    else AddPresent(user, 0, "Achievement", PresentItem, n, 1, "Achievement reward", false);
                 }
                 claimed.Add(achievementId);
                 user["claimed_achievements"] = claimed.DeepClone();

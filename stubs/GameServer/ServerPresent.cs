@@ -64,13 +64,20 @@ namespace GameServer
             lock (gate)
             {
                 var user = LoadUser(uid);
-                var list = user["presents"] as JsonArray;
-                if (list == null) user["presents"] = list = new JsonArray();
-                int id = list.Select(p => (int)p["mId"]).DefaultIfEmpty(0).Max() + 1;
-                list.Add(NewPresent(id, presentId, desc, type, contentId, num, desc, login));
+                int id = AddPresent(user, presentId, desc, type, contentId, num, desc, login);
                 SaveUser(uid, user);
                 return id;
             }
+        }
+
+        /// <summary>Adds a present to the user's record under the next free mId; returns that id.</summary>
+        static int AddPresent(JsonObject user, int presentId, string title, int type, int contentId, int num, string desc, bool login)
+        {
+            var list = user["presents"] as JsonArray;
+            if (list == null) user["presents"] = list = new JsonArray();
+            int id = list.Select(p => (int)p["mId"]).DefaultIfEmpty(0).Max() + 1;
+            list.Add(NewPresent(id, presentId, title, type, contentId, num, desc, login));
+            return id;
         }
     }
 }
