@@ -42,15 +42,13 @@ namespace UnityEngine
 
         internal class Routine
         {
-            public MonoBehaviour owner;
-            public IEnumerator root;
             public Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public object waiting;
             public float waitUntil;
             public int waitFrame;
             public Coroutine handle;
         }
-        internal class Invocation { public string method; public float at; public float repeat; }
+        internal class Invocation { public string method; public float at; }
 
         /// <summary>Advances one frame of deltaTime seconds.</summary>
         public static void Tick(float deltaTime = 1f / 30f)
@@ -195,7 +193,7 @@ namespace UnityEngine
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
-            var r = new Routine { owner = owner, root = e, handle = new Coroutine() };
+            var r = new Routine { handle = new Coroutine() };
             r.stack.Push(e);
             owner.routines.Add(r);
             Step(r);
@@ -220,7 +218,6 @@ namespace UnityEngine
                 case null: return r.waitFrame < frameCount;
                 case WaitForSeconds _: return Time.time >= r.waitUntil;
                 case Coroutine c: return c.done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }
@@ -249,7 +246,7 @@ namespace UnityEngine
             foreach (var i in b.invokes.ToArray())
             {
                 if (Time.time < i.at) continue;
-                if (i.repeat < 0) b.invokes.Remove(i); else i.at += Math.Max(i.repeat, 0.0001f);
+                b.invokes.Remove(i);
                 CallMessage(b, i.method, null, false);
             }
         }
@@ -389,18 +386,8 @@ namespace UnityEngine
         }
     }
 
-    public static class TransformExtensions
-    {
-        internal static void SetParentRaw(this Transform t, Transform p)
-        {
-            var f = typeof(Transform).GetField("mParent", BindingFlags.Instance | BindingFlags.NonPublic);
-            f.SetValue(t, p);
-            p.children.Add(t);
-        }
-    }
-
     public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { internal bool done; internal string methodName; }
+    public sealed class Coroutine : YieldInstruction { internal bool done; }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator

@@ -89,10 +89,6 @@ namespace UnityEngine
             Engine.FillSerializedFields(c, 0);
             c.Attach(this);
             components.Add(c);
-            if (type.GetCustomAttributes(typeof(RequireComponent), true) is RequireComponent[] req)
-                foreach (var r in req)
-                    foreach (var rt in new[] { r.m_Type0, r.m_Type1 })
-                        if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             Engine.ComponentAdded(c);
             return c;
         }
@@ -102,11 +98,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        }
+        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
@@ -204,18 +196,14 @@ namespace UnityEngine
         internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            var m = Engine.FindMethod(GetType(), methodName, 0);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            var c = StartCoroutine(e);
-            c.methodName = methodName;
-            return c;
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, repeat = -1 }); }
+        public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time }); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
     }
 
@@ -223,11 +211,5 @@ namespace UnityEngine
     {
         public static ScriptableObject CreateInstance(Type type) { var o = (ScriptableObject)Activator.CreateInstance(type, true); o.name = type.Name; return o; }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1;
     }
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
             bool isActive = gameObject.activeInHierarchy;
             if (wasActive != isActive) Engine.HierarchyActiveChanged(gameObject, isActive);
         }
+        internal void SetParentRaw(Transform p) { mParent = p; p.children.Add(this); }
         internal IEnumerable<Transform> Children() { return children.ToArray(); }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public int childCount { get { return children.Count; } }
