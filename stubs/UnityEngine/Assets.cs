@@ -1,6 +1,6 @@
 // Stand-in for the engine's assets and components without a renderer: Resources (JSON files under the
-// Resources root), AssetBundle, WWW (real HTTP through HttpClient), Animator/Animation (record what is played;
-// no clips, so no animation events fire), colliders, Rigidbody, Renderer, textures, materials, fonts, audio.
+// Resources root), AssetBundle, WWW (real HTTP through HttpClient), Animator (records the state played) and
+// Animation (no clips, so no animation events fire), colliders, Rigidbody, Renderer, textures, materials, fonts, audio.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,36 +159,25 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public bool IsName(string name) { return stateName == name || stateName != null && stateName.EndsWith("." + name); }
     }
-    /// <summary>Records what is played and set. No clips: a played state counts as finished (normalizedTime 1).</summary>
+    /// <summary>Records the state played. No clips: a played state counts as finished (normalizedTime 1).</summary>
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public readonly List<string> played = new List<string>();
         public string currentState { get; private set; }
-        public void Play(string stateName) { Play(stateName, -1, 0); }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; played.Add(stateName); }
+        public void Play(string stateName) { currentState = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { stateName = currentState, normalizedTime = 1f }; }
     }
 
     public class AnimationClip : Object { }
-    public class AnimationState
+    /// <summary>No clips: nothing stays playing.</summary>
+    public class Animation : Behaviour
     {
-        public string name;
-        public AnimationClip clip;
-    }
-    /// <summary>Records what is played. No clips: nothing stays playing.</summary>
-    public class Animation : Behaviour, System.Collections.IEnumerable
-    {
-        public readonly List<string> played = new List<string>();
-        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public AnimationState this[string name] { get { if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { name = name }; return s; } }
         public bool isPlaying { get { return false; } }
         public bool IsPlaying(string name) { return false; }
-        public bool Play(string name) { played.Add(name); return true; }
+        public bool Play(string name) { return true; }
         public void Stop() { }
-        public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
-        public System.Collections.IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+        public void AddClip(AnimationClip c, string name) { }
     }
 
     public class Collider : Component
@@ -200,8 +189,7 @@ namespace UnityEngine
     public class SphereCollider : Collider { public float radius = 0.5f; }
     public class Rigidbody : Component
     {
-        bool sleeping;
-        public void WakeUp() { sleeping = false; }
+        public void WakeUp() { }
     }
 
     public class Material : Object { }
@@ -229,16 +217,15 @@ namespace UnityEngine
     public class Font : Object { }
 
     public class AudioClip : Object { }
-    /// <summary>Records what is played; no sound device.</summary>
+    /// <summary>No sound device: a source with a clip counts as playing until stopped.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public readonly List<string> played = new List<string>();
-        public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip.name); }
-        public void PlayOneShot(AudioClip c) { if (c != null) played.Add(c.name); }
+        public void Play() { isPlaying = clip != null; }
+        public void PlayOneShot(AudioClip c) { }
         public void Stop() { isPlaying = false; }
     }
 }

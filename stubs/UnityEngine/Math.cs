@@ -165,7 +165,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static int seed { get { return 0; } set { rng = new System.Random(value); } }
+        public static int seed { set { rng = new System.Random(value); } }
         public static void InitState(int s) { rng = new System.Random(s); }
         /// <summary>Integer range: max exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's services: Time, Debug, Application, Screen, Input, Camera, SystemInfo, attributes,
-// physics queries (nothing is hit: there is no renderer) and AndroidJavaClass (no Java VM: calls return default).
+// physics queries (nothing is hit: there is no renderer) and AndroidJavaClass (no Java VM: calls do nothing).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,21 +11,20 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; } = 1f / 30f;
         public static float unscaledDeltaTime { get; private set; } = 1f / 30f;
-        public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; private set; }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; deltaTime = dt * timeScale;
-            time += deltaTime; unscaledTime += dt; realtimeSinceStartup += dt;
+            time += deltaTime; realtimeSinceStartup += dt;
         }
         internal static void Reset() { timeScale = 1f; }
     }
 
     public static class Debug
     {
-        /// <summary>Where the log goes; the host prints it, tests may read it.</summary>
-        public static Action<string, string> sink = (level, msg) => { if (level != "Log" || Environment.GetEnvironmentVariable("UNITY_LOG") == "1") Console.Error.WriteLine(level + ": " + msg); };
+        /// <summary>Where the log goes: standard error (Log only with UNITY_LOG=1).</summary>
+        static readonly Action<string, string> sink = (level, msg) => { if (level != "Log" || Environment.GetEnvironmentVariable("UNITY_LOG") == "1") Console.Error.WriteLine(level + ": " + msg); };
         public static readonly List<string> errors = new List<string>();
         public static void Log(object m) { sink("Log", "" + m); }
         public static void LogWarning(object m) { sink("Warning", "" + m); }
@@ -50,12 +49,9 @@ namespace UnityEngine
         }
         public static int targetFrameRate { get; set; } = 30;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static readonly List<string> openedUrls = new List<string>();
-        public static readonly List<string> loadedLevels = new List<string>();
-        public static string loadedLevelName { get; private set; } = "";
         public static bool HasProLicense() { return true; }
-        public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
-        public static void LoadLevel(string name) { loadedLevels.Add(name); loadedLevelName = name; Debug.Log("LoadLevel " + name); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+        public static void LoadLevel(string name) { Debug.Log("LoadLevel " + name); }
         public static void Quit() { Debug.Log("Quit"); }
         /// <summary>No renderer: writes a blank 1x1 PNG image.</summary>
         public static void CaptureScreenshot(string filename)
@@ -95,7 +91,7 @@ namespace UnityEngine
         public static Touch GetTouch(int i) { return touchList[i]; }
         public static Vector3 mousePosition { get; set; }
         public static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
-        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
         public static bool anyKey { get { return keysHeld.Count > 0 || mouseHeld[0] || mouseHeld[1] || mouseHeld[2]; } }
         public static bool GetMouseButton(int b) { return mouseHeld[b]; }
         public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
@@ -104,7 +100,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
-            keysDown.Clear(); keysUp.Clear();
+            keysUp.Clear();
         }
         internal static void Reset() { EndFrame(); touchList.Clear(); keysHeld.Clear(); for (int i = 0; i < 3; i++) mouseHeld[i] = false; }
     }
@@ -157,15 +153,10 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), Vector3.forward); }
     }
 
-    public class AndroidJavaObject : IDisposable
+    /// <summary>No Java VM here: static calls do nothing.</summary>
+    public class AndroidJavaClass
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Dispose() { }
-    }
-    /// <summary>No Java VM here: static calls do nothing and return the default.</summary>
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
         public void CallStatic(string method, params object[] args) { }
     }
 
