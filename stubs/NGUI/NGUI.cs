@@ -11,7 +11,6 @@ public class UIRect : MonoBehaviour
     public float alpha = 1f;
     /// <summary>The nearest UIRect above this one.</summary>
     public UIRect parent { get { return transform.parent == null ? null : transform.parent.GetComponentInParent<UIRect>(); } }
-    public virtual void Invalidate(bool includeChildren) { }
 }
 
 public class UIWidget : UIRect
@@ -59,7 +58,6 @@ public class UILabel : UIWidget
 public class UIPanel : UIRect
 {
     public int depth;
-    public Vector2 clipOffset;
 }
 
 public class UIRoot : MonoBehaviour
@@ -69,12 +67,7 @@ public class UIRoot : MonoBehaviour
 
 public class UICamera : MonoBehaviour { }
 
-public class UIButtonColor : UIWidgetContainer
-{
-    public enum State { Normal, Disabled }
-    public State state { get; set; }
-    public virtual void SetState(State s, bool instant) { state = s; }
-}
+public class UIButtonColor : UIWidgetContainer { }
 
 public class UIWidgetContainer : MonoBehaviour { }
 
@@ -86,7 +79,7 @@ public class UIButton : UIButtonColor
     public virtual bool isEnabled
     {
         get { return mEnabled && enabled; }
-        set { mEnabled = value; SetState(value ? State.Normal : State.Disabled, true); }
+        set { mEnabled = value; }
     }
     /// <summary>What NGUI does on a tap: runs onClick with UIButton.current set.</summary>
     protected virtual void OnClick()
@@ -100,23 +93,18 @@ public class UIButton : UIButtonColor
 
 public class UIProgressBar : UIWidgetContainer
 {
-    public static UIProgressBar current;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue = 1f;
     public float value
     {
         get { return mValue; }
-        set { var v = Mathf.Clamp01(value); if (v == mValue) return; mValue = v; current = this; EventDelegate.Execute(onChange); current = null; }
+        set { mValue = Mathf.Clamp01(value); }
     }
 }
 public class UISlider : UIProgressBar { }
 
 public class UIInput : UIWidgetContainer
 {
-    public static UIInput current;
-    public UILabel label;
     public int characterLimit;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
     string mValue = "";
     public string value
     {
@@ -125,10 +113,7 @@ public class UIInput : UIWidgetContainer
         {
             var v = value ?? "";
             if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-            if (v == mValue) return;
             mValue = v;
-            if (label != null) label.text = v;
-            current = this; EventDelegate.Execute(onChange); current = null;
         }
     }
 }
@@ -138,50 +123,29 @@ public class UIPopupList : UIWidgetContainer
     public static UIPopupList current;
     public List<string> items = new List<string>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public UILabel textLabel;
     string mSelection;
     public string value
     {
         get { return mSelection; }
-        set { if (mSelection == value) return; mSelection = value; if (textLabel != null) textLabel.text = value; current = this; EventDelegate.Execute(onChange); current = null; }
+        set { if (mSelection == value) return; mSelection = value; current = this; EventDelegate.Execute(onChange); current = null; }
     }
 }
 
-/// <summary>Lays its active children out in rows or columns of cellWidth x cellHeight.</summary>
+/// <summary>Lays its active children out in one row, cellWidth apart, in child order (NGUI's default arrangement).</summary>
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal }
-    public enum Sorting { None, Alphabetic, Custom }
-    public Arrangement arrangement;
-    public Sorting sorting;
-    public int maxPerLine;
     public float cellWidth = 200f, cellHeight = 200f;
-    public bool hideInactive = true, sorted;
-    public System.Comparison<Transform> onCustomSort;
-    public List<Transform> GetChildList()
-    {
-        var list = new List<Transform>();
-        foreach (Transform t in transform) if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorting == Sorting.Alphabetic || sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
-        return list;
-    }
     public void Reposition()
     {
-        int x = 0, y = 0;
-        foreach (var t in GetChildList())
-        {
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-        }
+        int x = 0;
+        foreach (Transform t in transform)
+            if (t.gameObject.activeSelf) t.localPosition = new Vector3(cellWidth * x++, 0, t.localPosition.z);
     }
 }
 
 public class UIScrollView : MonoBehaviour
 {
-    public UIPanel panel { get { return GetComponent<UIPanel>(); } }
-    public void ResetPosition() { transform.localPosition = Vector3.zero; var p = panel; if (p != null) p.clipOffset = Vector2.zero; }
+    public void ResetPosition() { transform.localPosition = Vector3.zero; }
 }
 
 public class UIEventListener : MonoBehaviour
@@ -207,7 +171,6 @@ public class EventDelegate
     public delegate void Callback();
     public MonoBehaviour target;
     public string methodName;
-    public bool oneShot;
     Callback mCallback;
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
@@ -236,21 +199,18 @@ public class EventDelegate
         {
             if (d == null) continue;
             d.Execute();
-            if (d.oneShot) list.Remove(d);
         }
     }
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        var d = new EventDelegate(callback) { oneShot = oneShot };
+        var d = new EventDelegate(callback);
         list.Add(d);
         return d;
     }
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev.oneShot); }
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    public static void Add(List<EventDelegate> list, EventDelegate ev)
     {
         if (list.Any(d => d != null && d.Equals(ev))) return;
-        list.Add(new EventDelegate(ev.target, ev.methodName) { oneShot = oneShot, mCallback = ev.mCallback });
+        list.Add(new EventDelegate(ev.target, ev.methodName) { mCallback = ev.mCallback });
     }
     public override bool Equals(object obj)
     {
