@@ -1,4 +1,4 @@
-// Stand-in for the Unibill billing SDK wrapper: no store here. SetUp records the host object.
+// Stand-in for the Unibill billing SDK wrapper: no store here.
 // initiatePurchase records the product and answers the caller one frame later, as a store does:
 // unpaid by default (the caller's SetNewState(IDLE): refused, nothing bought); only a test that sets
 // `paid` gets onPurchased(PurchasableItem) with a fresh receipt.
@@ -9,10 +9,9 @@ using UnityEngine;
 
 public static class UnibillHelper
 {
-    public static GameObject host { get; private set; }
     public static bool paid;
     public static readonly List<string> requests = new List<string>();
-    public static void SetUp(GameObject go) { host = go; }
+    public static void SetUp(GameObject go) { }
 
     public static void initiatePurchase(string productId, MonoBehaviour caller)
     {
