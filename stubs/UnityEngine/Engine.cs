@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop. Engine.Tick() advances one frame: Start (once), Update,
-// coroutines, Invoke, LateUpdate, then the objects destroyed during the frame. The host and the tests call it.
+// Invoke, coroutines, LateUpdate, then the objects destroyed during the frame. The host and the tests call it.
 // An exception thrown in a message is logged and the frame goes on, as in Unity.
 using System;
 using System.Collections;
