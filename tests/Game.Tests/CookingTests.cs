@@ -20,7 +20,6 @@ public class CookingTests
         readonly GameObject prefabs = new GameObject("Prefabs");
 
         public CookWareKitchenData Chop => G.userItems.cookWareDatas[0];
-        public SceneRoot Scene => SceneManager.Search().sceneRoot;
 
         public Kitchen(GlobalObject g, bool tutorialDone = true)
         {

@@ -24,9 +24,9 @@ public class HomeTests : IDisposable
     static GameObject Find(GameObject root, string path) { return root.transform.Find(path).gameObject; }
 
     /// <summary>Registers the home prefabs and loads the scene as the blinder's close animation would.</summary>
-    void BootHome(bool tutorialDone = true)
+    void BootHome()
     {
-        if (tutorialDone) foreach (int id in new[] { 0, 1, 2, 4 }) user.gameflags[Flag(id)] = 1;
+        foreach (int id in new[] { 0, 1, 2, 4 }) user.gameflags[Flag(id)] = 1;
         user.tableEgg = StaticDataLoader.GetEggDataById(1);
         w.Global.isHomeInfoPoped = true;
         var prefabs = Holder();

@@ -34,12 +34,11 @@ public class ServerTests : IDisposable
         Assert.True(done());
     }
 
-    static string CreateUser()
+    static void CreateUser()
     {
         UserServer.ReqServerCreateUser(null);
         TickUntil(UserServer.IsFinishRequest);
         Assert.True(UserServer.IsSuccess());
-        return UserServer.GetUserData().mGuid;
     }
 
     static SaveLoad Device(string name) { return SaveLoad.SetUp(new GameObject(name)); }

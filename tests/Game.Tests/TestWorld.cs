@@ -39,11 +39,10 @@ public sealed class TestWorld : IDisposable
     }
 
     /// <summary>Builds the start scene and ticks until the boot ends; asserts it reached STANDBY.</summary>
-    public GlobalObject Boot()
+    public void Boot()
     {
         Global = World.BuildStartScene().GetComponent<GlobalObject>();
         Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(Global));
-        return Global;
     }
 
     /// <summary>Ticks frames until the condition holds (HTTP answers come on other threads).</summary>
