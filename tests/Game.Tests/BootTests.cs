@@ -22,7 +22,7 @@ public class BootTests
     public void APendingReceiptIsCreditedAtBootThenDeleted()
     {
         using var w = new TestWorld();
-        File.WriteAllText(Path.Combine(TestWorld.ServerFolder, "purchase_items.json"), "{\"gold_pack_1\": 120}");
+        File.WriteAllText(TestWorld.Server.DataPath("purchase_items.json"), "{\"gold_pack_1\": 120}");
         UserPurchase.mPurchaseInfo = new UserPurchase.PurchaseInfo("gold_pack_1", "receipt-" + w.Global.user.guid, 1, false, "Gold", "JPY", 120, "120", 120);
         Assert.True(UserPurchase.WriteReceiptFile());
 

@@ -154,7 +154,7 @@ public class CookingTests
             start.DestroySelf();   // the Close animation's event
         }
 
-        public static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)typeof(SelectGudetamaObject).GetField("mEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b)).egg_id; }
+        public static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)Field(b, "mEgg")).egg_id; }
 
         /// <summary>Cooking done: the time passed, tap the dish, the curtain and cut-in play out.</summary>
         public void OpenRoulette()
@@ -177,7 +177,7 @@ public class CookingTests
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE, k.Cooking.GetCurrentState());
         Assert.Equal("CookWare_Manaita_G01", k.UI.Find("CookingObjects/ObjectsManaita/Manaita").GetComponent<UISprite>().spriteName);
         var recipes = k.Buttons<SelectRecipeObject>();
-        Assert.Equal(new[] { 101 }, recipes.Select(r => ((s_cooking_recipes.Record)typeof(SelectRecipeObject).GetField("mRecipe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(r)).recipe_id));
+        Assert.Equal(new[] { 101 }, recipes.Select(r => ((s_cooking_recipes.Record)Field(r, "mRecipe")).recipe_id));
         // Grade 1 shows page 0 only: page 1 (recipe 102) counts as empty until the grade-up.
         Assert.Equal(0, k.Cooking.GetCountActiveRecipePage(1));
     }

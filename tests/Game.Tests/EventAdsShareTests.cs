@@ -39,8 +39,7 @@ public class EventAdsShareTests : IDisposable
 
     void ServerData(string name, string json)
     {
-        string file = Path.Combine(TestWorld.ServerFolder, name);
-        Directory.CreateDirectory(TestWorld.ServerFolder);
+        string file = TestWorld.Server.DataPath(name);
         File.WriteAllText(file, json);
         dataFiles.Add(file);
     }

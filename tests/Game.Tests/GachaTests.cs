@@ -177,10 +177,7 @@ public class GachaTests : IDisposable
     public void AGoldDrawChargesTheGoldOnTheServerAndGrantsThePrize()
     {
         Enter();
-        var record = TestWorld.Server.LoadUser(User.guid);
-        record["present_jewel"] = 3;
-        record["purchase_jewel"] = 4;
-        TestWorld.Server.SaveUser(User.guid, record);
+        TestWorld.Server.EditUser(User.guid, u => { u["present_jewel"] = 3; u["purchase_jewel"] = 4; });
         UserServer.ReqServerGetUser(User.guid, null);
         TestWorld.TickUntil(UserServer.IsFinishRequest);
         User.SetServerUserData();
@@ -188,7 +185,7 @@ public class GachaTests : IDisposable
 
         Draw(gold: true);
         Assert.Equal(2, User.goldGP);
-        record = TestWorld.Server.LoadUser(User.guid);
+        var record = TestWorld.Server.LoadUser(User.guid);
         Assert.Equal((0, 2), ((int)record["present_jewel"], (int)record["purchase_jewel"]));
         Assert.Equal(2, Spice);
         Assert.Equal((3, 5), (Gacha.gachaLogs.Single().price_type, Gacha.gachaLogs.Single().price_value));

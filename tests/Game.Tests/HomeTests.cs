@@ -362,7 +362,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void TheNewsBadgeShowsWhileANewsIdIsUnreadOrAPresentWaits()
     {
-        string file = Path.Combine(TestWorld.ServerFolder, "information.json");
+        string file = TestWorld.Server.DataPath("information.json");
         File.WriteAllText(file, "[{\"mId\":41,\"mTitle\":\"News\",\"mText\":\"Text\"}]");
         try
         {

@@ -358,14 +358,12 @@ public class LunchBoxTests
     {
         using var w = new TestWorld();
         // The server's price list gets the two limit steps (shop category LunchBox_Limit), beside what it holds.
-        string file = Path.Combine(TestWorld.ServerFolder, "shop_list.json");
+        string file = TestWorld.Server.DataPath("shop_list.json");
         var list = File.Exists(file) ? System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file)) : System.Text.Json.Nodes.JsonNode.Parse("{\"records\":[]}");
         foreach (var (id, price) in new[] { (1, 10), (2, 20) })
             list["records"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse($"{{\"id\":{id},\"category\":{(int)Constants.SHOP_CATEGORY.LunchBox_Limit},\"price\":{price},\"pay_type\":1}}"));
         File.WriteAllText(file, list.ToJsonString());
-        var user = TestWorld.Server.LoadUser(w.Global.user.guid);
-        user["present_jewel"] = 5;
-        TestWorld.Server.SaveUser(w.Global.user.guid, user);
+        TestWorld.Server.EditUser(w.Global.user.guid, u => u["present_jewel"] = 5);
         w.Global.user.goldGP = 30; // a stale balance: the server refuses, and a later check grants nothing
         var m = Open(w);
         m.labelObjectCount.OnButtonLimitUnLock();

@@ -187,7 +187,7 @@ public class OptionsTests
         World.SetField(helpPrefab, "targetPopup", contents);
 
         var help = OpenWith<PopupOptionHelp>(helpPrefab);
-        var tabs = help.transform.Find("TransformObject/ScrollView/Grid").Children().ToList();
+        var tabs = help.transform.Find("TransformObject/ScrollView/Grid").Cast<Transform>().ToList();
         Assert.Equal(new[] { "1", "2", "3" }, tabs.Select(t => t.name));
         Assert.Equal("Eggs", Text(tabs[1], "Label"));
 
@@ -451,10 +451,5 @@ static class OptionsTestsExtensions
     {
         var items = GameObject.Find("Global").GetComponent<GlobalObject>().userItems.dicUseful;
         return items.TryGetValue(id, out var item) ? item.count : 0;
-    }
-
-    public static System.Collections.Generic.IEnumerable<Transform> Children(this Transform t)
-    {
-        for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
     }
 }

@@ -103,10 +103,7 @@ public class ShopTests
 
     static void ServerGold(User user, int gold)
     {
-        var record = TestWorld.Server.LoadUser(user.guid);
-        record["present_jewel"] = gold;
-        record["purchase_jewel"] = 0;
-        TestWorld.Server.SaveUser(user.guid, record);
+        TestWorld.Server.EditUser(user.guid, u => { u["present_jewel"] = gold; u["purchase_jewel"] = 0; });
         UserServer.ReqServerGetUser(user.guid, null);
         TestWorld.TickUntil(UserServer.IsFinishRequest);
         user.SetServerUserData();
