@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
 public class ServerTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
@@ -28,16 +26,10 @@ public class ServerTests : IDisposable
 
     public void Dispose() { server.Dispose(); Directory.Delete(folder, true); }
 
-    static void TickUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++) { Engine.Tick(); Thread.Sleep(5); }
-        Assert.True(done());
-    }
-
     static void CreateUser()
     {
         UserServer.ReqServerCreateUser(null);
-        TickUntil(UserServer.IsFinishRequest);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
         Assert.True(UserServer.IsSuccess());
     }
 
@@ -48,7 +40,7 @@ public class ServerTests : IDisposable
     {
         bool called = false;
         UserServer.ReqServerCreateUser(() => called = UserServer.GetUserData() != null);
-        TickUntil(UserServer.IsFinishRequest);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
         Assert.True(called);
         var created = UserServer.GetUserData();
         Assert.False(string.IsNullOrEmpty(created.mGuid));
@@ -56,12 +48,12 @@ public class ServerTests : IDisposable
         server.Dispose();
         StartServer();
         UserServer.ReqServerGetUser(created.mGuid, null);
-        TickUntil(UserServer.IsFinishRequest);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
         Assert.True(UserServer.IsSuccess());
         Assert.Equal(created.mUserCode, UserServer.GetUserData().mUserCode);
 
         UserServer.ReqServerGetUser("unknown", null);
-        TickUntil(UserServer.IsFinishRequest);
+        TestWorld.TickUntil(UserServer.IsFinishRequest);
         Assert.False(UserServer.IsSuccess());
         Assert.False(UserServer.IsMaintaince());
     }
@@ -75,12 +67,12 @@ public class ServerTests : IDisposable
         device.SetStrUserItemsCookware(Constants.CookWareType.Frypan, "{\"grade\":\"2\"}");
         Assert.True(device.SetEventPoint(7, 500L));
         device.ReqServerSave(true, false, true);
-        TickUntil(device.IsFinishedServerSave);
+        TestWorld.TickUntil(device.IsFinishedServerSave);
         Assert.True(device.IsSuccessServerSave);
 
         var fresh = Device("B");
         fresh.ReqServerLoad();
-        TickUntil(fresh.IsFinishedServerLoad);
+        TestWorld.TickUntil(fresh.IsFinishedServerLoad);
         Assert.True(fresh.IsSuccessServerLoad);
         Assert.Equal("{\"gp\":\"120\"}", fresh.StrUserData);
         Assert.Equal("{\"grade\":\"2\"}", fresh.GetStrUserItemsCookware(Constants.CookWareType.Frypan));
@@ -99,26 +91,26 @@ public class ServerTests : IDisposable
         var second = Device("B");
         first.ReqServerLoad();
         second.ReqServerLoad();
-        TickUntil(() => first.IsFinishedServerLoad() && second.IsFinishedServerLoad());
+        TestWorld.TickUntil(() => first.IsFinishedServerLoad() && second.IsFinishedServerLoad());
 
         first.StrUserData = "first";
         first.ReqServerSave(false, false, true);
-        TickUntil(first.IsFinishedServerSave);
+        TestWorld.TickUntil(first.IsFinishedServerSave);
         Assert.True(first.IsSuccessServerSave);
 
         second.StrUserData = "second";
         second.ReqServerSave(false, false, true);
-        TickUntil(second.IsFinishedServerSave);
+        TestWorld.TickUntil(second.IsFinishedServerSave);
         Assert.False(second.IsSuccessServerSave);
         Assert.True(second.IsClashServerSave);
 
         var check = Device("C");
         check.ReqServerLoad();
-        TickUntil(check.IsFinishedServerLoad);
+        TestWorld.TickUntil(check.IsFinishedServerLoad);
         Assert.Equal("first", check.StrUserData);
 
         second.ReqServerSave(false, true, false);
-        TickUntil(second.IsFinishedServerSave);
+        TestWorld.TickUntil(second.IsFinishedServerSave);
         Assert.True(second.IsSuccessServerSave);
     }
 }
