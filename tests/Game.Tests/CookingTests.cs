@@ -119,12 +119,7 @@ public class CookingTests
             return r;
         }
 
-        public GameObject Prefab(string path, params Type[] types)
-        {
-            var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
-            Resources.Register(path, go);
-            return go;
-        }
+        public GameObject Prefab(string path, params Type[] types) { return TestWorld.Prefab(prefabs, path, types); }
 
         GameObject Popup(string path, Type type) { return Prefab(path, typeof(UIPanel), typeof(Animator), type); }
 

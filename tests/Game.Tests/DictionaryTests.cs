@@ -12,12 +12,7 @@ public class DictionaryTests
 {
     GameObject prefabs;
 
-    GameObject Prefab(string path, params Type[] types)
-    {
-        var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
-        Resources.Register(path, go);
-        return go;
-    }
+    GameObject Prefab(string path, params Type[] types) { return TestWorld.Prefab(prefabs, path, types); }
 
     GameObject Popup(string name, Type type, params string[] labels)
     {
@@ -245,16 +240,6 @@ public class DictionaryTests
         World.Node(Popup("PopupFailedConnectGameNotice", typeof(PopupFailedConnectGameNotice), "LabelTitle", "Explain/Label"), "TransformObject/Button");
     }
 
-    /// <summary>Lets an opened popup finish its opening, as its animation would.</summary>
-    static T Idle<T>() where T : PopupController
-    {
-        Engine.Tick();
-        Engine.Tick();
-        var p = Opened<T>();
-        p.FinishOpen();
-        return p;
-    }
-
     [Fact]
     public void TheAchievementListShowsProgressAndHidesAchievementsBehindAnUnclearedOne()
     {
@@ -301,7 +286,7 @@ public class DictionaryTests
         // Announced again, the claim is refused: the announcement is kept and the failure shown.
         g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.CLEAR_ACHIEVEMENT, 3);
         Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
-        var popup = Idle<PopupAnnounceAchievement>();
+        var popup = TestWorld.Opened<PopupAnnounceAchievement>();
         Assert.Equal(StaticDataLoader.GetAchievementExplainById(3), Text(popup, "TransformObject/Explain/LabelExplain"));
         popup.OnClickOK();
         TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Length > 0);
@@ -328,7 +313,7 @@ public class DictionaryTests
         File.WriteAllText(TestWorld.Server.DataPath("achievement_rewards.json"), "{\"" + StaticDataLoader.GetAchieveRewardDataByAchieveId(6).reward_id + "\": 25}");
         g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.CLEAR_ACHIEVEMENT, 6);
         Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
-        var popup = Idle<PopupAnnounceAchievement>();
+        var popup = TestWorld.Opened<PopupAnnounceAchievement>();
         int backEntries = BackButtonDispatcher.Count();
 
         popup.OnClickOK();
@@ -362,7 +347,7 @@ public class DictionaryTests
         TestWorld.TickUntil(UserServer.IsFinishRequest);
         g.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SILVER_EGG_EXCHANGE);
         Assert.True(g.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
-        var popup = Idle<PopupAnnounceSilverEggExchange>();
+        var popup = TestWorld.Opened<PopupAnnounceSilverEggExchange>();
         int gold = g.user.goldGP;
         popup.OnClickExchange();
         TestWorld.TickUntil(() => UserServer.GetUserData().mEggSpallCount == 0);

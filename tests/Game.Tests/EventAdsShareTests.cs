@@ -24,10 +24,8 @@ public class EventAdsShareTests : IDisposable
     {
         var holder = new GameObject("prefabs");
         holder.SetActive(false);
-        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
-        Resources.Register(path, go);
         registered.Add(path);
-        return go;
+        return TestWorld.Prefab(holder, path, components);
     }
 
     /// <summary>A popup prefab under Panels/ (the popup camera it opens on too).</summary>

@@ -77,12 +77,7 @@ public class GachaTests : IDisposable
 
     public void Dispose() { w.Dispose(); }
 
-    GameObject Prefab(string path, params Type[] types)
-    {
-        var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
-        Resources.Register(path, go);
-        return go;
-    }
+    GameObject Prefab(string path, params Type[] types) { return TestWorld.Prefab(prefabs, path, types); }
 
     GameObject Popup(string name, Type type) { return Prefab("Panels/" + name, typeof(UIPanel), typeof(Animator), type); }
 
@@ -177,11 +172,7 @@ public class GachaTests : IDisposable
     public void AGoldDrawChargesTheGoldOnTheServerAndGrantsThePrize()
     {
         Enter();
-        TestWorld.Server.EditUser(User.guid, u => { u["present_jewel"] = 3; u["purchase_jewel"] = 4; });
-        UserServer.ReqServerGetUser(User.guid, null);
-        TestWorld.TickUntil(UserServer.IsFinishRequest);
-        User.SetServerUserData();
-        Assert.Equal(7, User.goldGP);
+        TestWorld.ServerGold(User, 3, 4);
 
         Draw(gold: true);
         Assert.Equal(2, User.goldGP);

@@ -15,13 +15,6 @@ public class LunchBoxTests
     const int EggPiece = 1001, Dish = 1101, Stamp = 1201; // egg piece opened by egg 9's eat count
     static readonly Vector3 Centre = new Vector3(320, 568);
 
-    static GameObject Prefab(GameObject holder, string path, params Type[] components)
-    {
-        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
-        Resources.Register(path, go);
-        return go;
-    }
-
     /// <summary>Boots, opens eggs and box 2001 to the user, places the scene and piece prefabs, enters the editor.</summary>
     static LunchBoxManager Open(TestWorld w, int eggs = 3)
     {
@@ -31,7 +24,7 @@ public class LunchBoxTests
 
         var holder = new GameObject("Prefabs");
         holder.SetActive(false);
-        var scene = Prefab(holder, "Scenes/LunchBox", typeof(SceneRoot), typeof(SceneLunchBox));
+        var scene = TestWorld.Prefab(holder, "Scenes/LunchBox", typeof(SceneRoot), typeof(SceneLunchBox));
         var m = World.Node(scene, "LunchBoxManager", typeof(LunchBoxManager));
         m.transform.localScale = Vector3.one * (2f / 1136);
         foreach (string n in new[] { "FoodObjectSourcesParent", "FoodObjectParent", "ButtonUIPanel", "OperationPanel/Button" }) World.Node(m, n);
@@ -53,24 +46,24 @@ public class LunchBoxTests
         World.Node(m, "ButtonTop", typeof(LunchBoxButtonUI));
         World.Node(m, "CaptureScreen", typeof(CaptureScreen));
 
-        Prefab(holder, "Scenes/LunchBox/FoodObject", typeof(FoodObject), typeof(BoxCollider));
-        Prefab(holder, "Scenes/LunchBox/FoodSprite", typeof(UISprite)).GetComponent<UISprite>().SetDimensions(100, 80);
-        World.Node(Prefab(holder, "Scenes/LunchBox/FoodIcon", typeof(UISprite), typeof(BoxCollider), typeof(FoodIcon)), "Label", typeof(UILabel));
-        World.Node(Prefab(holder, "Scenes/LunchBox/BoxIcon", typeof(UISprite), typeof(BoxIcon)), "SelectedIcon", typeof(UISprite));
-        Prefab(holder, "Scenes/LunchBox/LunchBoxCollider", typeof(BoxCollider), typeof(SphereCollider), typeof(Rigidbody)).tag = "LunchBoxCollider";
-        var share = Prefab(holder, "Scenes/LunchBox/LunchBoxSharePanel");
+        TestWorld.Prefab(holder, "Scenes/LunchBox/FoodObject", typeof(FoodObject), typeof(BoxCollider));
+        TestWorld.Prefab(holder, "Scenes/LunchBox/FoodSprite", typeof(UISprite)).GetComponent<UISprite>().SetDimensions(100, 80);
+        World.Node(TestWorld.Prefab(holder, "Scenes/LunchBox/FoodIcon", typeof(UISprite), typeof(BoxCollider), typeof(FoodIcon)), "Label", typeof(UILabel));
+        World.Node(TestWorld.Prefab(holder, "Scenes/LunchBox/BoxIcon", typeof(UISprite), typeof(BoxIcon)), "SelectedIcon", typeof(UISprite));
+        TestWorld.Prefab(holder, "Scenes/LunchBox/LunchBoxCollider", typeof(BoxCollider), typeof(SphereCollider), typeof(Rigidbody)).tag = "LunchBoxCollider";
+        var share = TestWorld.Prefab(holder, "Scenes/LunchBox/LunchBoxSharePanel");
         World.Node(share, "Diagnostication/Label", typeof(UILabel));
         World.Node(World.Node(share, "FortuneResult", typeof(LunchBoxFortuneResult)), "Label", typeof(UILabel));
-        Prefab(holder, "Scenes/Empty", typeof(SceneRoot));
-        Prefab(holder, "Camera/Camera(20)Pop");
+        TestWorld.Prefab(holder, "Scenes/Empty", typeof(SceneRoot));
+        TestWorld.Prefab(holder, "Camera/Camera(20)Pop");
         foreach (var t in new[] { typeof(PopupBuyLunchBoxLimit), typeof(PopupController), typeof(PopupConfirmAllDeleteFood), typeof(PopupLunchBoxSlotSaveList), typeof(PopupFailedConnectGameNotice) })
         {
             string name = t == typeof(PopupController) ? "PopupMaxLunchBoxLimit" : t.Name;
-            var popup = Prefab(holder, "Panels/" + name, typeof(UIPanel), typeof(Animator), t);
+            var popup = TestWorld.Prefab(holder, "Panels/" + name, typeof(UIPanel), typeof(Animator), t);
             foreach (string n in new[] { "LabelLimit", "LabelPrice", "Warning", "ButtonBuy", "ScrollView/Grid", "LabelTitle", "Explain/Label", "Button" })
                 World.Node(popup, "TransformObject/" + n, n == "ButtonBuy" ? typeof(UIButton) : n == "ScrollView/Grid" ? typeof(UIGrid) : typeof(UILabel));
         }
-        var row = Prefab(holder, "Scenes/LunchBox/SlotSaveListItem");
+        var row = TestWorld.Prefab(holder, "Scenes/LunchBox/SlotSaveListItem");
         World.Node(row, "LabelName", typeof(UILabel));
         foreach (string b in new[] { "ButtonSave", "ButtonLoad", "ButtonDelete" }) World.Node(row, b, typeof(UIButton));
         return Enter(w);
@@ -94,14 +87,6 @@ public class LunchBoxTests
     static string Count(LunchBoxManager m) { return m.transform.Find("CountObject/ButtonIcon/Labels/LabelNum").GetComponent<UILabel>().text; }
 
     static void Undo(LunchBoxManager m) { m.GetComponentInChildren<LunchBoxUndo>().SendMessage("OnClick"); }
-
-    static T Popup<T>() where T : Component
-    {
-        var p = UnityEngine.Object.FindObjectsOfType<T>().Last();
-        Engine.Tick(); Engine.Tick();
-        (p as PopupController)?.FinishOpen(); // the open animation's event
-        return p;
-    }
 
     /// <summary>Presses a piece, drags the mouse to a screen point over some frames, releases (TouchMove, then NGUI's OnPress(false)).</summary>
     static void Drag(FoodObject food, Vector3 to)
@@ -165,7 +150,7 @@ public class LunchBoxTests
         Assert.Equal("010", Count(m));
         dish.SendMessage("OnDragStart"); // a drag out of the icon at the limit goes the tap's way: the buy popup, warning shown
         Assert.Equal(10, m.foodObjects.Count);
-        var popup = Popup<PopupBuyLunchBoxLimit>();
+        var popup = TestWorld.Opened<PopupBuyLunchBoxLimit>();
         Assert.True(popup.transform.Find("TransformObject/Warning").gameObject.activeSelf);
 
         Undo(m); // the last tap's piece goes
@@ -284,7 +269,7 @@ public class LunchBoxTests
         BackButtonDispatcher.PopAndExecute(); // the back key answers no
         Assert.Equal(2, m.foodObjects.Count);
         top.OnLuchBoxAllDelete(); // not locked by the first popup
-        Popup<PopupConfirmAllDeleteFood>().OnClickYes();
+        TestWorld.Opened<PopupConfirmAllDeleteFood>().OnClickYes();
         Engine.Tick();
         Assert.Empty(m.foodObjects);
         Assert.Equal(3, egg.have);
@@ -301,7 +286,7 @@ public class LunchBoxTests
         Icon<FoodIcon>(m, EggPiece).SendMessage("OnClick");
         Icon<BoxIcon>(m, 2001).SendMessage("OnClick");
         m.OnClickOpenSlotList();
-        var list = Popup<PopupLunchBoxSlotSaveList>();
+        var list = TestWorld.Opened<PopupLunchBoxSlotSaveList>();
         var grid = list.transform.Find("TransformObject/ScrollView/Grid");
         Assert.Equal(3, grid.childCount); // s_constants: three slots to start with
         grid.Find("Slot02/ButtonSave").SendMessage("OnClick");
@@ -318,7 +303,7 @@ public class LunchBoxTests
         Assert.Equal(2, Icon<FoodIcon>(m, EggPiece).have);
 
         m.OnClickOpenSlotList();
-        list = Popup<PopupLunchBoxSlotSaveList>();
+        list = TestWorld.Opened<PopupLunchBoxSlotSaveList>();
         list.OnClickDelete(2);
         Assert.Empty(LunchBoxSaveData.Load().slot_save_datas);
         Assert.False(list.transform.Find("TransformObject/ScrollView/Grid/Slot02/ButtonLoad").GetComponent<UIButton>().isEnabled); // rows rebuilt
@@ -326,7 +311,7 @@ public class LunchBoxTests
         // The slot shop opened from the list refreshes it once a slot item is bought.
         var holder = new GameObject("SlotShopPrefabs");
         holder.SetActive(false);
-        var shop = Prefab(holder, "Panels/PopupBuyLunchBoxSlotSave", typeof(UIPanel), typeof(Animator), typeof(PopupBuyLunchBoxSlotSave));
+        var shop = TestWorld.Prefab(holder, "Panels/PopupBuyLunchBoxSlotSave", typeof(UIPanel), typeof(Animator), typeof(PopupBuyLunchBoxSlotSave));
         World.Node(shop, "TransformObject/Grid", typeof(UIGrid));
         var item = World.Node(holder, "SlotItem", typeof(ButtonBuyLunchboxSlotItem));
         foreach (string n in new[] { "Frame/LabelGp", "Frame/Name" }) World.Node(item, n, typeof(UILabel));
@@ -334,7 +319,7 @@ public class LunchBoxTests
         shop.GetComponent<PopupBuyLunchBoxSlotSave>().buttonPrefab = item;
         list.OnClickBuySlot();
         w.Global.user.AddItem(701, 1);
-        Popup<PopupBuyLunchBoxSlotSave>().Reflesh();
+        TestWorld.Opened<PopupBuyLunchBoxSlotSave>().Reflesh();
         Assert.Equal(4, list.transform.Find("TransformObject/ScrollView/Grid").childCount);
     }
 
@@ -367,7 +352,7 @@ public class LunchBoxTests
         w.Global.user.goldGP = 30; // a stale balance: the server refuses, and a later check grants nothing
         var m = Open(w);
         m.labelObjectCount.OnButtonLimitUnLock();
-        Popup<PopupBuyLunchBoxLimit>().OnClickBuy();
+        TestWorld.Opened<PopupBuyLunchBoxLimit>().OnClickBuy();
         TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupFailedConnectGameNotice>().Any());
         Assert.False(w.Global.user.IsBuyDataFile());
         Engine.Reset();
@@ -379,7 +364,7 @@ public class LunchBoxTests
         for (int id = 1; id <= 2; id++)
         {
             m.labelObjectCount.OnButtonLimitUnLock();
-            var popup = Popup<PopupBuyLunchBoxLimit>();
+            var popup = TestWorld.Opened<PopupBuyLunchBoxLimit>();
             Assert.False(popup.transform.Find("TransformObject/Warning").gameObject.activeSelf);
             popup.OnClickBuy();
             TestWorld.TickUntil(() => w.Global.user.lunchBoxLimitId == id);

@@ -14,9 +14,7 @@ public class ShopTests
     GameObject Prefab(string path, params Type[] components)
     {
         if (holder == null) { holder = new GameObject("Prefabs"); holder.SetActive(false); }
-        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
-        if (path.Contains('/')) Resources.Register(path, go);
-        return go;
+        return TestWorld.Prefab(holder, path, components);
     }
 
     GameObject Popup(string name, Type component) { return Prefab("Panels/" + name, typeof(UIPanel), typeof(Animator), component); }
@@ -26,15 +24,6 @@ public class ShopTests
     static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     static string Text(Component c, string path) { return c.transform.Find(path).GetComponent<UILabel>().text; }
     static bool Shown(Component c, string path) { return c.transform.Find(path).gameObject.activeSelf; }
-
-    // The open animation's end.
-    static T Opened<T>() where T : PopupController
-    {
-        Engine.Tick(); Engine.Tick();
-        var p = All<T>().Last();
-        p.FinishOpen();
-        return p;
-    }
 
     // The close animation's end, for each popup closing.
     static void CloseAnimationsEnd()
@@ -99,16 +88,7 @@ public class ShopTests
     static ButtonShopItem Row(int id) { return Rows().Single(r => r.shop_data.id == id); }
     static ButtonShopTab Tab(Cat c) { return GameObject.Find("ShopManager").transform.Find("Tabs/" + c).GetComponent<ButtonShopTab>(); }
 
-    static PopupBuyItem OpenBuy(int id) { Row(id).OnClick(); return Opened<PopupBuyItem>(); }
-
-    static void ServerGold(User user, int gold)
-    {
-        TestWorld.Server.EditUser(user.guid, u => { u["present_jewel"] = gold; u["purchase_jewel"] = 0; });
-        UserServer.ReqServerGetUser(user.guid, null);
-        TestWorld.TickUntil(UserServer.IsFinishRequest);
-        user.SetServerUserData();
-        Assert.Equal(gold, user.goldGP);
-    }
+    static PopupBuyItem OpenBuy(int id) { Row(id).OnClick(); return TestWorld.Opened<PopupBuyItem>(); }
 
     static int ServerJewels(User user) { var r = TestWorld.Server.LoadUser(user.guid); return (int)r["present_jewel"] + (int)r["purchase_jewel"]; }
 
@@ -220,7 +200,7 @@ public class ShopTests
         using var w = new TestWorld();
         var user = w.Global.user;
         OpenShop();
-        ServerGold(user, 15);
+        TestWorld.ServerGold(user, 15);
         Tab(Cat.RateSerifRateUp).ChangeTab();
         Engine.Tick();
 
@@ -241,7 +221,7 @@ public class ShopTests
         using var w = new TestWorld();
         var user = w.Global.user;
         OpenShop();
-        ServerGold(user, 5);
+        TestWorld.ServerGold(user, 5);
         user.goldGP = 100; // a stale balance on the device
         Tab(Cat.RateSerifRateUp).ChangeTab();
         Engine.Tick();
@@ -267,13 +247,13 @@ public class ShopTests
     ButtonPurchaseItem OpenPaidGoldList(TestWorld w, out PopupBuyItem buy)
     {
         OpenShop();
-        ServerGold(w.Global.user, 1);
+        TestWorld.ServerGold(w.Global.user, 1);
         Tab(Cat.RateSerifRateUp).ChangeTab();
         Engine.Tick();
         buy = OpenBuy(601);
         Assert.True(Shown(buy, "TransformObject/ButtonBuyGoldEgg"));
         buy.OnClickButtonBuyGoldEgg();
-        var list = Opened<PopupPurchase>();
+        var list = TestWorld.Opened<PopupPurchase>();
         TestWorld.TickUntil(() => list.GetComponentInChildren<ButtonPurchaseItem>() != null);
         var row = list.GetComponentInChildren<ButtonPurchaseItem>();
         Assert.Equal("Count: 50", Text(row, "Frame/ItemCount/Label"));
@@ -374,17 +354,17 @@ public class ShopTests
     {
         using var w = new TestWorld();
         var cooking = Cooking(w);
-        ServerGold(w.Global.user, 8);
+        TestWorld.ServerGold(w.Global.user, 8);
         var finish = w.Global.userItems.cookWareDatas[0].finishProcessingTime;
 
         cooking.transform.Find("UsefulItemObj").GetComponent<ButtonUsefulItem>().OpenUsefulItem();
-        var list = Opened<PopupUsefulItem>();
+        var list = TestWorld.Opened<PopupUsefulItem>();
         var rows = list.GetComponentsInChildren<UsefulItem>();
         Assert.Equal(new[] { "Quick timer", "Big quick timer" }, rows.Select(r => r.nameLabel.text));
         Assert.Equal("x5", rows[0].payPrice.text);
 
         rows[0].OnClcikUseConfirm();
-        var confirm = Opened<PopupUsefulItemConfirm>();
+        var confirm = TestWorld.Opened<PopupUsefulItemConfirm>();
         Assert.True(confirm.buyButton.isEnabled);
         confirm.OnClickUseItem();
         TestWorld.TickUntil(() => !confirm.IsIdle());
@@ -402,12 +382,12 @@ public class ShopTests
     {
         using var w = new TestWorld();
         var cooking = Cooking(w);
-        ServerGold(w.Global.user, 3);
+        TestWorld.ServerGold(w.Global.user, 3);
         w.Global.user.goldGP = 100; // a stale balance on the device
         var finish = w.Global.userItems.cookWareDatas[0].finishProcessingTime;
         cooking.transform.Find("UsefulItemObj").GetComponent<ButtonUsefulItem>().OpenUsefulItem();
-        Opened<PopupUsefulItem>().GetComponentsInChildren<UsefulItem>()[0].OnClcikUseConfirm();
-        var confirm = Opened<PopupUsefulItemConfirm>();
+        TestWorld.Opened<PopupUsefulItem>().GetComponentsInChildren<UsefulItem>()[0].OnClcikUseConfirm();
+        var confirm = TestWorld.Opened<PopupUsefulItemConfirm>();
 
         confirm.OnClickUseItem();
         TickForPopup<PopupFailedConnectGameNotice>();
@@ -424,7 +404,7 @@ public class ShopTests
         using var w = new TestWorld();
         var cooking = Cooking(w);
         cooking.transform.Find("UsefulItemObj").GetComponent<ButtonUsefulItem>().OpenUsefulItem();
-        var list = Opened<PopupUsefulItem>();
+        var list = TestWorld.Opened<PopupUsefulItem>();
         w.Global.userItems.cookWareDatas[0].finishProcessingTime = UserServer.GetNowDataTime().AddSeconds(-1);
 
         int backEntries = BackButtonDispatcher.Count();
@@ -448,14 +428,14 @@ public class ShopTests
         Add(button, typeof(UILabel), "Frame/LabelGp", "Frame/Name");
         Add(button, typeof(UISprite), "Frame", "Frame/ItemImage");
         slots.GetComponent<PopupBuyLunchBoxSlotSave>().buttonPrefab = button;
-        ServerGold(w.Global.user, 40);
+        TestWorld.ServerGold(w.Global.user, 40);
 
         slots.GetComponent<PopupController>().OpenByChildAndGetInstance().GetComponent<PopupBuyLunchBoxSlotSave>().Init(null);
-        var list = Opened<PopupBuyLunchBoxSlotSave>();
+        var list = TestWorld.Opened<PopupBuyLunchBoxSlotSave>();
         var item = list.GetComponentInChildren<ButtonBuyLunchboxSlotItem>();
         Assert.Equal("Save slot", Text(item, "Frame/Name"));
         item.OnClickButton();
-        var buy = Opened<PopupBuyItem>();
+        var buy = TestWorld.Opened<PopupBuyItem>();
         buy.OnClickBuyButton();
         var done = TickForPopup<PopupCommon>();
         Assert.Equal("1 save slot added.", Text(done, "TransformObject/Explain/Label"));
@@ -482,7 +462,7 @@ public class ShopTests
         recipe.Init(202);
 
         recipe.OnClick();
-        var hint = Opened<PopupSimpleLock>();
+        var hint = TestWorld.Opened<PopupSimpleLock>();
         Assert.Equal("Frying panRecipe 202", Text(hint, "TransformObject/LabelName"));
         Assert.Equal("Make every egg of Frying panRecipe 202.", Text(hint, "TransformObject/Lock/LabelCondition"));
         recipe.OnClick(); // a second lock popup does not stack

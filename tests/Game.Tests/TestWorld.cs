@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +52,33 @@ public sealed class TestWorld : IDisposable
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (clock.Elapsed.TotalSeconds < maxSeconds && !condition()) { Engine.Tick(); System.Threading.Thread.Sleep(1); }
         Assert.True(condition(), "condition not reached");
+    }
+
+    /// <summary>A prefab built in code: a tree under the (inactive) holder, placed at its Resources path.</summary>
+    public static GameObject Prefab(GameObject holder, string path, params Type[] components)
+    {
+        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
+        Resources.Register(path, go);
+        return go;
+    }
+
+    /// <summary>The popup of this type opened last, once its open animation has ended (the animation's event).</summary>
+    public static T Opened<T>() where T : PopupController
+    {
+        Engine.Tick(); Engine.Tick();
+        var p = UnityEngine.Object.FindObjectsOfType<T>().Last();
+        p.FinishOpen();
+        return p;
+    }
+
+    /// <summary>Sets the user's gold on the server (free, paid) and fetches it as the device does.</summary>
+    public static void ServerGold(User user, int present, int purchase = 0)
+    {
+        Server.EditUser(user.guid, u => { u["present_jewel"] = present; u["purchase_jewel"] = purchase; });
+        UserServer.ReqServerGetUser(user.guid, null);
+        TickUntil(UserServer.IsFinishRequest);
+        user.SetServerUserData();
+        Assert.Equal(present + purchase, user.goldGP);
     }
 
     public void Dispose()
