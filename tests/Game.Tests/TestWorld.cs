@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A fresh device folder for a test, and the start scene booted on it against the game server stand-in.
-/// The server is one for the test run (the game reads its address once), so each test makes its own user.
+/// The server is one for the test run, so each test makes its own user.
 /// </summary>
 public sealed class TestWorld : IDisposable
 {
