@@ -539,7 +539,7 @@ public class CookingTests
         var k = new Kitchen(w.Global);
         var itemPopup = k.Prefab("Panels/PopupCookFailureItem", typeof(UIPanel), typeof(Animator), typeof(PopupCookFailureItem));
         World.Node(itemPopup, "TransformObject/LabelName", typeof(UILabel));
-        Func<int, int> count = id => w.Global.userItems.dicUseful.TryGetValue(id, out var d) ? d.count : 0;
+        Func<int, int> count = w.ItemCount;
         var before = new[] { 201, 301 }.ToDictionary(id => id, count);   // recipe 101's failure items
         w.Global.user.cookItemIds.Add(StaticDataLoader.GetItemDataByEffectId(5).id);   // stop by tap
         k.StartCooking(1);

@@ -114,7 +114,7 @@ public class GachaTests : IDisposable
         Engine.Tick();
     }
 
-    int Spice => w.Global.userItems.dicUseful.TryGetValue(301, out var item) ? item.count : 0;
+    int Spice => w.ItemCount(301);
 
     [Fact]
     public void EnteringTheSceneListsTheCoursesAndTheCarouselTurnsToTheNext()

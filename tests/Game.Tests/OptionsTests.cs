@@ -290,16 +290,16 @@ public class OptionsTests
         Assert.Equal(new[] { "GP present", "Gold present", "Item present" }, rows.Select(r => Text(r, "Title")));
         Assert.True(popup.transform.Find("TransformObject/TabPresent/IconNew").gameObject.activeSelf);
 
-        int gp = user.gp, gold = user.PresentJewel, items = user.ItemCount(301);
+        int gp = user.gp, gold = user.PresentJewel, items = w.ItemCount(301);
         for (int i = rows.Length - 1; i >= 0; i--) // each row claims its own present only
         {
             rows[i].SendMessage("OnClick");
             TestWorld.TickUntil(() => popup.GetState() == PopupOptionInformation.eState.IDLE);
             Assert.Equal(rows.Select((r, k) => k >= i), rows.Select(r => r.transform.Find("ReceivedIcon").gameObject.activeSelf));
-            if (i == 2) Assert.Equal((gp, items + 2), (user.gp, user.ItemCount(301)));
+            if (i == 2) Assert.Equal((gp, items + 2), (user.gp, w.ItemCount(301)));
         }
         TestWorld.TickUntil(() => user.PresentJewel == gold + 3);
-        Assert.Equal((gp + 50, items + 2), (user.gp, user.ItemCount(301)));
+        Assert.Equal((gp + 50, items + 2), (user.gp, w.ItemCount(301)));
         Assert.Equal(3, Count<PopupPresent>());
         Assert.False(popup.transform.Find("TransformObject/TabPresent/IconNew").gameObject.activeSelf);
         rows[0].SendMessage("OnClick"); // received already: no second request
@@ -442,14 +442,5 @@ public class OptionsTests
         Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(w.Global));
         Assert.NotEqual(guid, user.guid);
         Assert.Equal(0, user.gp);
-    }
-}
-
-static class OptionsTestsExtensions
-{
-    public static int ItemCount(this User user, int id)
-    {
-        var items = GameObject.Find("Global").GetComponent<GlobalObject>().userItems.dicUseful;
-        return items.TryGetValue(id, out var item) ? item.count : 0;
     }
 }

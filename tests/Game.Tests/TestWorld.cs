@@ -46,6 +46,9 @@ public sealed class TestWorld : IDisposable
         Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(Global));
     }
 
+    /// <summary>How many of a useful item the user has.</summary>
+    public int ItemCount(int id) { return Global.userItems.dicUseful.TryGetValue(id, out var item) ? item.count : 0; }
+
     /// <summary>Ticks frames until the condition holds (HTTP answers come on other threads).</summary>
     public static void TickUntil(Func<bool> condition, int maxSeconds = 30)
     {
