@@ -42,15 +42,8 @@ public class EventAdsShareTests : IDisposable
         dataFiles.Add(file);
     }
 
-    /// <summary>The user's record on the server, read again while the server is writing it.</summary>
-    static JsonObject ServerUser(TestWorld w)
-    {
-        for (int i = 0; ; i++)
-        {
-            try { return TestWorld.Server.LoadUser(w.Global.user.guid); }
-            catch (Exception e) when (i < 20 && (e is IOException || e is System.Text.Json.JsonException)) { System.Threading.Thread.Sleep(5); }
-        }
-    }
+    /// <summary>The user's record on the server (written whole, so never read half-written).</summary>
+    static JsonObject ServerUser(TestWorld w) { return TestWorld.Server.LoadUser(w.Global.user.guid); }
 
     static T Opened<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().Single(); }
 
