@@ -20,7 +20,6 @@ public class CookingTests
         readonly GameObject prefabs = new GameObject("Prefabs");
 
         public CookWareKitchenData Chop => G.userItems.cookWareDatas[0];
-        public SceneRoot Scene => SceneManager.Search().sceneRoot;
 
         public Kitchen(GlobalObject g, bool tutorialDone = true)
         {
@@ -120,12 +119,7 @@ public class CookingTests
             return r;
         }
 
-        public GameObject Prefab(string path, params Type[] types)
-        {
-            var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
-            Resources.Register(path, go);
-            return go;
-        }
+        public GameObject Prefab(string path, params Type[] types) { return TestWorld.Prefab(prefabs, path, types); }
 
         GameObject Popup(string path, Type type) { return Prefab(path, typeof(UIPanel), typeof(Animator), type); }
 
@@ -155,7 +149,7 @@ public class CookingTests
             start.DestroySelf();   // the Close animation's event
         }
 
-        public static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)typeof(SelectGudetamaObject).GetField("mEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b)).egg_id; }
+        public static int Egg(SelectGudetamaObject b) { return ((s_egg.Record)Field(b, "mEgg")).egg_id; }
 
         /// <summary>Cooking done: the time passed, tap the dish, the curtain and cut-in play out.</summary>
         public void OpenRoulette()
@@ -178,7 +172,7 @@ public class CookingTests
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE, k.Cooking.GetCurrentState());
         Assert.Equal("CookWare_Manaita_G01", k.UI.Find("CookingObjects/ObjectsManaita/Manaita").GetComponent<UISprite>().spriteName);
         var recipes = k.Buttons<SelectRecipeObject>();
-        Assert.Equal(new[] { 101 }, recipes.Select(r => ((s_cooking_recipes.Record)typeof(SelectRecipeObject).GetField("mRecipe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(r)).recipe_id));
+        Assert.Equal(new[] { 101 }, recipes.Select(r => ((s_cooking_recipes.Record)Field(r, "mRecipe")).recipe_id));
         // Grade 1 shows page 0 only: page 1 (recipe 102) counts as empty until the grade-up.
         Assert.Equal(0, k.Cooking.GetCountActiveRecipePage(1));
     }
@@ -545,7 +539,7 @@ public class CookingTests
         var k = new Kitchen(w.Global);
         var itemPopup = k.Prefab("Panels/PopupCookFailureItem", typeof(UIPanel), typeof(Animator), typeof(PopupCookFailureItem));
         World.Node(itemPopup, "TransformObject/LabelName", typeof(UILabel));
-        Func<int, int> count = id => w.Global.userItems.dicUseful.TryGetValue(id, out var d) ? d.count : 0;
+        Func<int, int> count = w.ItemCount;
         var before = new[] { 201, 301 }.ToDictionary(id => id, count);   // recipe 101's failure items
         w.Global.user.cookItemIds.Add(StaticDataLoader.GetItemDataByEffectId(5).id);   // stop by tap
         k.StartCooking(1);

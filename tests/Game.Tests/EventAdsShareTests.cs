@@ -24,10 +24,8 @@ public class EventAdsShareTests : IDisposable
     {
         var holder = new GameObject("prefabs");
         holder.SetActive(false);
-        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
-        Resources.Register(path, go);
         registered.Add(path);
-        return go;
+        return TestWorld.Prefab(holder, path, components);
     }
 
     /// <summary>A popup prefab under Panels/ (the popup camera it opens on too).</summary>
@@ -39,21 +37,13 @@ public class EventAdsShareTests : IDisposable
 
     void ServerData(string name, string json)
     {
-        string file = Path.Combine(TestWorld.ServerFolder, name);
-        Directory.CreateDirectory(TestWorld.ServerFolder);
+        string file = TestWorld.Server.DataPath(name);
         File.WriteAllText(file, json);
         dataFiles.Add(file);
     }
 
-    /// <summary>The user's record on the server, read again while the server is writing it.</summary>
-    static JsonObject ServerUser(TestWorld w)
-    {
-        for (int i = 0; ; i++)
-        {
-            try { return TestWorld.Server.LoadUser(w.Global.user.guid); }
-            catch (Exception e) when (i < 20 && (e is IOException || e is System.Text.Json.JsonException)) { System.Threading.Thread.Sleep(5); }
-        }
-    }
+    /// <summary>The user's record on the server (written whole, so never read half-written).</summary>
+    static JsonObject ServerUser(TestWorld w) { return TestWorld.Server.LoadUser(w.Global.user.guid); }
 
     static T Opened<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().Single(); }
 

@@ -77,12 +77,7 @@ public class GachaTests : IDisposable
 
     public void Dispose() { w.Dispose(); }
 
-    GameObject Prefab(string path, params Type[] types)
-    {
-        var go = World.Node(prefabs, path.Substring(path.LastIndexOf('/') + 1), types);
-        Resources.Register(path, go);
-        return go;
-    }
+    GameObject Prefab(string path, params Type[] types) { return TestWorld.Prefab(prefabs, path, types); }
 
     GameObject Popup(string name, Type type) { return Prefab("Panels/" + name, typeof(UIPanel), typeof(Animator), type); }
 
@@ -119,7 +114,7 @@ public class GachaTests : IDisposable
         Engine.Tick();
     }
 
-    int Spice => w.Global.userItems.dicUseful.TryGetValue(301, out var item) ? item.count : 0;
+    int Spice => w.ItemCount(301);
 
     [Fact]
     public void EnteringTheSceneListsTheCoursesAndTheCarouselTurnsToTheNext()
@@ -177,18 +172,11 @@ public class GachaTests : IDisposable
     public void AGoldDrawChargesTheGoldOnTheServerAndGrantsThePrize()
     {
         Enter();
-        var record = TestWorld.Server.LoadUser(User.guid);
-        record["present_jewel"] = 3;
-        record["purchase_jewel"] = 4;
-        TestWorld.Server.SaveUser(User.guid, record);
-        UserServer.ReqServerGetUser(User.guid, null);
-        TestWorld.TickUntil(UserServer.IsFinishRequest);
-        User.SetServerUserData();
-        Assert.Equal(7, User.goldGP);
+        TestWorld.ServerGold(User, 3, 4);
 
         Draw(gold: true);
         Assert.Equal(2, User.goldGP);
-        record = TestWorld.Server.LoadUser(User.guid);
+        var record = TestWorld.Server.LoadUser(User.guid);
         Assert.Equal((0, 2), ((int)record["present_jewel"], (int)record["purchase_jewel"]));
         Assert.Equal(2, Spice);
         Assert.Equal((3, 5), (Gacha.gachaLogs.Single().price_type, Gacha.gachaLogs.Single().price_value));

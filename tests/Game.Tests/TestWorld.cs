@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A fresh device folder for a test, and the start scene booted on it against the game server stand-in.
-/// The server is one for the test run (the game reads its address once), so each test makes its own user.
+/// The server is one for the test run, so each test makes its own user.
 /// </summary>
 public sealed class TestWorld : IDisposable
 {
@@ -39,12 +40,14 @@ public sealed class TestWorld : IDisposable
     }
 
     /// <summary>Builds the start scene and ticks until the boot ends; asserts it reached STANDBY.</summary>
-    public GlobalObject Boot()
+    public void Boot()
     {
         Global = World.BuildStartScene().GetComponent<GlobalObject>();
         Assert.Equal(GlobalObject.eState.STANDBY, World.RunBoot(Global));
-        return Global;
     }
+
+    /// <summary>How many of a useful item the user has.</summary>
+    public int ItemCount(int id) { return Global.userItems.dicUseful.TryGetValue(id, out var item) ? item.count : 0; }
 
     /// <summary>Ticks frames until the condition holds (HTTP answers come on other threads).</summary>
     public static void TickUntil(Func<bool> condition, int maxSeconds = 30)
@@ -52,6 +55,33 @@ public sealed class TestWorld : IDisposable
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (clock.Elapsed.TotalSeconds < maxSeconds && !condition()) { Engine.Tick(); System.Threading.Thread.Sleep(1); }
         Assert.True(condition(), "condition not reached");
+    }
+
+    /// <summary>A prefab built in code: a tree under the (inactive) holder, placed at its Resources path.</summary>
+    public static GameObject Prefab(GameObject holder, string path, params Type[] components)
+    {
+        var go = World.Node(holder, path.Substring(path.LastIndexOf('/') + 1), components);
+        Resources.Register(path, go);
+        return go;
+    }
+
+    /// <summary>The popup of this type opened last, once its open animation has ended (the animation's event).</summary>
+    public static T Opened<T>() where T : PopupController
+    {
+        Engine.Tick(); Engine.Tick();
+        var p = UnityEngine.Object.FindObjectsOfType<T>().Last();
+        p.FinishOpen();
+        return p;
+    }
+
+    /// <summary>Sets the user's gold on the server (free, paid) and fetches it as the device does.</summary>
+    public static void ServerGold(User user, int present, int purchase = 0)
+    {
+        Server.EditUser(user.guid, u => { u["present_jewel"] = present; u["purchase_jewel"] = purchase; });
+        UserServer.ReqServerGetUser(user.guid, null);
+        TickUntil(UserServer.IsFinishRequest);
+        user.SetServerUserData();
+        Assert.Equal(present + purchase, user.goldGP);
     }
 
     public void Dispose()
