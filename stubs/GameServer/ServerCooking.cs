@@ -1,7 +1,7 @@
 // Game server stand-in: cooking. cooking/send_log takes the client's pending cooking log ("user_log":
 // {"user_logs": "[\"{...mEggSpall...}\", ...]"}, as UserLogs writes it), adds the logged egg shells to
-// the user, turns every full set of egg_spall_max shells into a gold egg (kept as gold_egg_count on
-// the user), and answers with the user record, the shells added and the gold eggs made.
+// the user, turns every full set of egg_spall_max shells into a gold egg (added to present_jewel),
+// and answers with the user record, the shells added and the gold eggs made.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -27,7 +27,7 @@ namespace GameServer
                 int total = (int)user["egg_spall_count"] + added;
                 int gold = max > 0 ? total / max : 0;
                 user["egg_spall_count"] = max > 0 ? total % max : total;
-                user["gold_egg_count"] = (user["gold_egg_count"] == null ? 0 : (int)user["gold_egg_count"]) + gold;
+                user["present_jewel"] = (int)user["present_jewel"] + gold;
                 SaveUser(r.Uid, user);
                 var answer = UserAnswer(user);
                 answer["egg_spall_count"] = added;

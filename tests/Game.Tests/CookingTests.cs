@@ -342,7 +342,8 @@ public class CookingTests
         k.Chop.cookingEggId = 1; k.Chop.cookingRecipeId = 101; k.Chop.completeEggId = 4;
         k.Chop.cooking_result = eROULETTE_ATTRIBUTE.FAILURE;
         k.Chop.cooking_state = HomeStateCooking.eCOOKING_STATE.POPUP_DICSCOVER;
-        int gp = user.gp, shells = StaticDataLoader.GetGoldEggSpallData(101);
+        int gp = user.gp, shells = StaticDataLoader.GetGoldEggSpallData(101), gold = user.goldGP;
+        TestWorld.Server.EditUser(user.guid, u => u["egg_spall_count"] = (int)u["egg_spall_max"] - 1);   // a shell short of a gold egg
         k.Enter();
         var discover = k.Opened<PopupDiscover>();
         Assert.Equal(gp + StaticDataLoader.GetEggDataById(4).born_GP, user.gp);
@@ -352,7 +353,7 @@ public class CookingTests
         TestWorld.TickUntil(() => UnityEngine.Object.FindObjectsOfType<PopupAnnounceEggSpall>().Any());
         Assert.True(CookingServer.IsSuccess());
         Assert.Equal(shells, CookingServer.GetEggSpallCount());
-        Assert.Equal(shells, user.eggSpall);
+        Assert.Equal((1, shells - 1, gold + 1), (CookingServer.GetGoldEggCount(), user.eggSpall, user.goldGP));   // the full set became a gold egg
         Assert.False(UserLogs.IsUserLogFile());
         Assert.Equal(HomeStateCooking.eCOOKING_STATE.SELECT_TABLE_GUDETAMA, k.Chop.cooking_state);
 
