@@ -554,7 +554,7 @@ public class Common
 		// Splits the angle into a whole part and a fraction so the wrap loops work on integers.
 		// For example, 725.5 becomes 725 and 0.5; 725 wraps to 5, giving 5.5.
 		int iangle = Mathf.FloorToInt(angle);
-		float num = angle % 1.0f;
+		float num = angle - iangle;
 
 		for ( ; iangle < 0; iangle += 360) {}
 		for ( ; iangle >= 360; iangle -= 360) {}
