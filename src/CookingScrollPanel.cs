@@ -36,6 +36,10 @@ public class CookingScrollPanel : GMonoBehaviour
 			return;
 		}
 
+		if(mDragFingerId != -1 && (!InputWrapper.IsFinger(mDragFingerId) || InputWrapper.GetFingerPhase(mDragFingerId) == TouchPhase.Canceled)) {
+			mDragFingerId = -1;
+		}
+
 		//	タッチ毎に位置を記録
 		for(int i=0;i<InputWrapper.touchCount;i++){
 			if(InputWrapper.GetTouchPhase(i) == TouchPhase.Began){

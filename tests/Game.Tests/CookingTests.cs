@@ -256,6 +256,29 @@ public class CookingTests
     }
 
     [Fact]
+    public void ASwipeAfterATouchLostWithoutItsEndStillTurnsThePage()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.Enter();
+        k.UI.gameObject.AddComponent<CookingScrollPanel>();
+        k.UI.localScale = Vector3.one * 0.002f;   // as under the UI root: a panel unit is about a pixel
+        Arrow(k, CookingArrow.LR_Arrow.RIGHT_ARROW).gameObject.name = "Arrow_R";
+        void Touch(int finger, float x, TouchPhase phase)
+        {
+            Input.touchList.Clear();
+            Input.touchList.Add(new Touch { fingerId = finger, position = new Vector2(x, 0), phase = phase });
+            Engine.Tick();
+        }
+        Touch(0, 0, TouchPhase.Began);
+        Input.touchList.Clear();   // the touch is gone without an Ended phase
+        Engine.Tick();
+        Touch(1, 0, TouchPhase.Began);
+        Touch(1, -300, TouchPhase.Ended);
+        Assert.Equal("Cooking_MoveRight", k.MoveBlinder.currentState);
+    }
+
+    [Fact]
     public void PickingRecipeAndEggStartsCookingAndReentryResumesTheTimer()
     {
         using var w = new TestWorld();
