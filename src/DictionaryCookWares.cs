@@ -47,14 +47,16 @@ public class DictionaryCookWares : MonoBehaviour
 			go.GetComponent<ButtonDictionaryCookWare>().Init( (CookWareData)loadedObjects[ i++ ] );
 		}
 		
-		// Destroy is deferred to frame end, so old children are still present during this layout.
+		// Destroy is deferred to frame end, so old children are detached first and left out of this layout.
 		grid.Reposition();
 	}
 	
 	private void DestroyGridChildren()
 	{
-		for( int i = 0; i < grid.transform.childCount; i++ ) {
-			Destroy( grid.transform.GetChild( i ).gameObject );
+		for( int i = grid.transform.childCount - 1; i >= 0; i-- ) {
+			Transform child = grid.transform.GetChild( i );
+			child.parent = null;
+			Destroy( child.gameObject );
 		}
 	}
 }
