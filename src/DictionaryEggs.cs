@@ -107,9 +107,11 @@ public class DictionaryEggs : GMonoBehaviour
 
     void DestroyGridChildren()
     {
-        for (int i = 0; i < grid.transform.childCount; ++i)
+        for (int i = grid.transform.childCount - 1; i >= 0; --i)
         {
-            Destroy(grid.transform.GetChild(i).gameObject);
+            Transform child = grid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
         }
     }
     
