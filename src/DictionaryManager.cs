@@ -141,6 +141,9 @@ public class DictionaryManager : GMonoBehaviour
 
         // Init always starts on the all-eggs tab, so ChangeToAll right after does nothing.
         mCurrentTab = eTab.Number;
+        tabRecipe.SetActive(false);
+        tabCategory.SetActive(false);
+        tabAll.SetActive(true);
         state = eState.STANDBY;
         isInitialized = true;
 

@@ -141,6 +141,15 @@ public class DictionaryTests
         Assert.False(categories[0].Find("RecipeComp").gameObject.activeSelf);
         Assert.True(categories[4].Find("RecipeComp").gameObject.activeSelf);
         Assert.Equal("DictionarySilver", categories[4].Find("RecipeComp").GetComponent<UISprite>().spriteName);
+
+        // Opened again: back on the all-eggs tab, its cells laid out from the first place on.
+        manager.Init();
+        Engine.Tick();
+        Assert.True(manager.transform.Find("Tab/TabAll").gameObject.activeSelf);
+        Assert.False(manager.transform.Find("Tab/TabCategory").gameObject.activeSelf);
+        var cells = all.transform.Find("Grid").Cast<Transform>().ToArray();
+        Assert.Equal(eggs.Length, cells.Length);
+        Assert.Equal(0f, cells.Min(c => c.localPosition.x));
     }
 
     [Fact]
