@@ -98,6 +98,7 @@ public class EggSerif : GMonoBehaviour
 	public void InitDictionary(string serif_id)
 	{
 		serifSprite.spriteName = serif_id;
+		int.TryParse(serif_id, out mSerifId);
 		globalObject.soundManager.PlayVoice(serif_id, false);
 	}
 }
