@@ -54,6 +54,7 @@ public class FoodIcon : MonoBehaviour
 		if( have > 0 ) {
 			// The collider turns back on once stock is above zero.
 			collider.enabled = true;
+			label.gameObject.SetActive( true );
 		}
 	}
 
