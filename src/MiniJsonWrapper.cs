@@ -400,7 +400,7 @@ public class MiniJsonWrapper
                     object v = readValue (elem_type, entry);
 
                     if (v == null) {
-                        break;
+                        continue;
                     }
                     pvdest.Add (v);
                 }
@@ -409,7 +409,7 @@ public class MiniJsonWrapper
                     object v = readValue (elem_type, entry);
 
                     if (v == null) {
-                        break;
+                        continue;
                     }
                     pvdest.Add (v);
                 }
@@ -531,11 +531,12 @@ public class MiniJsonWrapper
         if (obj is Enum) {
             Type underlying_type = Enum.GetUnderlyingType (type);
 
-            if (underlying_type == typeof (Int64) || underlying_type == typeof (UInt32)
-                    || underlying_type == typeof (UInt64)) {
-                return (ulong)obj;
+            if (underlying_type == typeof (UInt64)) {
+                return Convert.ToUInt64 (obj);
+            } else if (underlying_type == typeof (Int64) || underlying_type == typeof (UInt32)) {
+                return Convert.ToInt64 (obj);
             } else {
-                return (int)obj;
+                return Convert.ToInt32 (obj);
             }
         }
 
@@ -546,7 +547,8 @@ public class MiniJsonWrapper
                 object t = excValue (entry);
 
                 if (t == null) {
-                    break;
+                    result.Add (null);
+                    continue;
                 }
                 result.Add (t);
             }
@@ -558,7 +560,8 @@ public class MiniJsonWrapper
                 object t = excValue (entry);
 
                 if (t == null) {
-                    break;
+                    result.Add (null);
+                    continue;
                 }
                 result.Add (t);
             }
