@@ -537,15 +537,15 @@ public class Roulette : GMonoBehaviour
 				}
 	 		}
 		} else if(add_suprizeAmount > 0f) {
-			// A surprise boost is taken first from failure. If failure runs out, the rest comes
-			// from success. For example, with a base of 0.5/0.1/0.4 and a boost of 0.5, failure
-			// drops to 0 and success drops by 0.1.
-			successAmount = 0f;
+			// A surprise boost, together with any success boost, is taken first from failure. If
+			// failure runs out, the rest comes from success. For example, with a base of
+			// 0.5/0.1/0.4 and a surprise boost of 0.5, failure drops to 0 and success drops by 0.1.
+			successAmount -= mBaseSuccessAmount;
 			float target_surprise = add_suprizeAmount;
-			float target_failure = -add_suprizeAmount;
+			float target_failure = -add_suprizeAmount - successAmount;
 			
 			if(target_failure + mBaseFailureAmount < 0f) {
-				successAmount = target_failure + mBaseFailureAmount;
+				successAmount += target_failure + mBaseFailureAmount;
 				target_failure = - mBaseFailureAmount;
 				if(successAmount + mBaseSuccessAmount < 0f) {
 					successAmount = - mBaseSuccessAmount;

@@ -325,6 +325,27 @@ public class CookingTests
     }
 
     [Fact]
+    public void ASurpriseItemKeepsTheSuccessItemsBoost()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(2);   // rarity 3: failure 25 %, surprise 10 %
+        k.OpenRoulette();
+        Have(w, 301);   // ingredient: success +20 %
+        Have(w, 304);   // surprise ingredient: surprise +20 %
+        k.Roulette.OnClickBoostItem();
+        var popup = k.Opened<PopupCookingBoostItem>();
+        popup.OnClickItem(301);
+        popup.OnClickItem(304);
+        popup.OnClickClose();
+        popup.DestroySelf();
+        // Both boosts are taken from failure; the 15 % it lacks comes off the success boost.
+        Assert.Equal(0.7f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0.3f, Share(k.Roulette, eROULETTE_ATTRIBUTE.SURPRIZE), 3);
+        Assert.Equal(0f, Share(k.Roulette, eROULETTE_ATTRIBUTE.FAILURE), 3);
+    }
+
+    [Fact]
     public void SpinStoppedByTapSavesTheEggAndOpensTheDiscovery()
     {
         using var w = new TestWorld();
