@@ -43,6 +43,7 @@ public class SceneRoot : GMonoBehaviour {
 	private string panelNameFormat = "Panel({0}){1}";
 
 	public static GameObject popCamera = null;
+	private GameObject _popCamera = null;
 
 	private bool _isTutorialMode;
 	public bool	isTutorialMode{
@@ -75,14 +76,14 @@ public class SceneRoot : GMonoBehaviour {
 		// The first popup creates the shared popup camera; later ones reuse it.
 		if ( popDepth <= popDepthOffset ) {
 			if( !isTutorialMode ){
-				popCamera = LoadCamera("Camera(20)Pop");
+				popCamera = _popCamera = LoadCamera("Camera(20)Pop");
 			}else{
-				popCamera = LoadCamera("Camera(75)TPop");
+				popCamera = _popCamera = LoadCamera("Camera(75)TPop");
 			}
 		}
 
 		// Named by depth, for example Panel(20)Shop for the first popup.
-		GameObject go = GL3UIUtility.LoadPrefab("Panels/" + popupName, popCamera.transform, string.Format(panelNameFormat,popDepth,popupName));
+		GameObject go = GL3UIUtility.LoadPrefab("Panels/" + popupName, _popCamera.transform, string.Format(panelNameFormat,popDepth,popupName));
 		go.transform.localScale = Vector3.one;
 		UIPanel panel = go.GetComponent<UIPanel>();
 		panel.depth = popDepth;
@@ -93,7 +94,7 @@ public class SceneRoot : GMonoBehaviour {
 		popDepth++;
 		popDepth++;
 
-		popCamera.transform.localPosition = new Vector3( 0f, 0f, 10f);
+		_popCamera.transform.localPosition = new Vector3( 0f, 0f, 10f);
 		return go;
 	}
 
@@ -104,9 +105,9 @@ public class SceneRoot : GMonoBehaviour {
 		}
 		if ( popDepth <= popDepthOffset ) {
 			if( !isTutorialMode ){
-				popCamera = LoadCamera("Camera(20)Pop");
+				popCamera = _popCamera = LoadCamera("Camera(20)Pop");
 			}else{
-				popCamera = LoadCamera("Camera(75)TPop");
+				popCamera = _popCamera = LoadCamera("Camera(75)TPop");
 			}
 		}
 
@@ -116,7 +117,7 @@ public class SceneRoot : GMonoBehaviour {
 		panelObject.name = string.Format(panelNameFormat,popDepth,panelObject.name);
 		Vector3 localPosition = panelObject.transform.localPosition;
 
-		panelObject.transform.parent = popCamera.transform;
+		panelObject.transform.parent = _popCamera.transform;
 		panelObject.transform.localPosition = localPosition;
 		panelObject.transform.localScale = Vector3.one;
 
@@ -128,7 +129,7 @@ public class SceneRoot : GMonoBehaviour {
 		popDepth++;
 		popDepth++;
 		
-		popCamera.transform.localPosition = new Vector3( 0f, 0f, 10f);
+		_popCamera.transform.localPosition = new Vector3( 0f, 0f, 10f);
 		return panelObject;
 	}
 
@@ -145,7 +146,7 @@ public class SceneRoot : GMonoBehaviour {
 		popDepth--;
 		if( popupStack.Count == 0 ){
 			// The camera is destroyed only after the last popup closes.
-			Destroy(popCamera);
+			Destroy(_popCamera);
 		}
 	}
 	
