@@ -259,7 +259,7 @@ public class UserDictionary : GMonoBehaviour
 	//コンプリート率を出す
 	public int GetCompleteRate()
 	{
-		return Mathf.FloorToInt((float)RegistCount / (float)StaticDataLoader.GetEggDatas().Length);
+		return Mathf.FloorToInt((float)RegistCount * 100f / (float)StaticDataLoader.GetEggDatas().Length);
 	}
 
 	/// <summary>
