@@ -256,6 +256,29 @@ public class CookingTests
     }
 
     [Fact]
+    public void ASwipeAfterATouchLostWithoutItsEndStillTurnsThePage()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.Enter();
+        k.UI.gameObject.AddComponent<CookingScrollPanel>();
+        k.UI.localScale = Vector3.one * 0.002f;   // as under the UI root: a panel unit is about a pixel
+        Arrow(k, CookingArrow.LR_Arrow.RIGHT_ARROW).gameObject.name = "Arrow_R";
+        void Touch(int finger, float x, TouchPhase phase)
+        {
+            Input.touchList.Clear();
+            Input.touchList.Add(new Touch { fingerId = finger, position = new Vector2(x, 0), phase = phase });
+            Engine.Tick();
+        }
+        Touch(0, 0, TouchPhase.Began);
+        Input.touchList.Clear();   // the touch is gone without an Ended phase
+        Engine.Tick();
+        Touch(1, 0, TouchPhase.Began);
+        Touch(1, -300, TouchPhase.Ended);
+        Assert.Equal("Cooking_MoveRight", k.MoveBlinder.currentState);
+    }
+
+    [Fact]
     public void PickingRecipeAndEggStartsCookingAndReentryResumesTheTimer()
     {
         using var w = new TestWorld();
@@ -298,6 +321,27 @@ public class CookingTests
         popup.OnClickClose();
         popup.DestroySelf();
         Assert.Equal(0.9f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0f, Share(k.Roulette, eROULETTE_ATTRIBUTE.FAILURE), 3);
+    }
+
+    [Fact]
+    public void ASurpriseItemKeepsTheSuccessItemsBoost()
+    {
+        using var w = new TestWorld();
+        var k = new Kitchen(w.Global);
+        k.StartCooking(2);   // rarity 3: failure 25 %, surprise 10 %
+        k.OpenRoulette();
+        Have(w, 301);   // ingredient: success +20 %
+        Have(w, 304);   // surprise ingredient: surprise +20 %
+        k.Roulette.OnClickBoostItem();
+        var popup = k.Opened<PopupCookingBoostItem>();
+        popup.OnClickItem(301);
+        popup.OnClickItem(304);
+        popup.OnClickClose();
+        popup.DestroySelf();
+        // Both boosts are taken from failure; the 15 % it lacks comes off the success boost.
+        Assert.Equal(0.7f, Share(k.Roulette, eROULETTE_ATTRIBUTE.NORMAL), 3);
+        Assert.Equal(0.3f, Share(k.Roulette, eROULETTE_ATTRIBUTE.SURPRIZE), 3);
         Assert.Equal(0f, Share(k.Roulette, eROULETTE_ATTRIBUTE.FAILURE), 3);
     }
 
