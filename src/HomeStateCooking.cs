@@ -412,17 +412,17 @@ public class HomeStateCooking : HomeStateObjectBase
 		{
 			createRecipePage();
 		}
-		int num = (int)type;
-		if (num >= 5)
+		int cookWareIndex = (int)type;
+		if (cookWareIndex >= 5)
 		{
 			for (int i = 0; i < mActiveRecipePageList.Count; i++)
 			{
 				mActiveRecipePageList[i] = 0;
 			}
 		}
-		else if (num >= 1)
+		else if (cookWareIndex >= 1)
 		{
-			mActiveRecipePageList[num] = 0;
+			mActiveRecipePageList[cookWareIndex] = 0;
 		}
 	}
 
@@ -478,14 +478,14 @@ public class HomeStateCooking : HomeStateObjectBase
 		cookingMoveBlinder.gameObject.SetActive(true);
 		selectRecipeParent.SetActive(false);
 		foodStuffs.ClearFoodStuff();
-		Transform transform = cookingParent.transform.FindChild("ObjectsManaita");
-		Transform transform2 = cookingParent.transform.FindChild("ObjectsFlypan");
-		Transform transform3 = cookingParent.transform.FindChild("ObjectsNabe");
-		Transform transform4 = cookingParent.transform.FindChild("ObjectsMicrowave");
-		transform.gameObject.SetActive(false);
-		transform2.gameObject.SetActive(false);
-		transform3.gameObject.SetActive(false);
-		transform4.gameObject.SetActive(false);
+		Transform manaitaObjects = cookingParent.transform.FindChild("ObjectsManaita");
+		Transform frypanObjects = cookingParent.transform.FindChild("ObjectsFlypan");
+		Transform nabeObjects = cookingParent.transform.FindChild("ObjectsNabe");
+		Transform microwaveObjects = cookingParent.transform.FindChild("ObjectsMicrowave");
+		manaitaObjects.gameObject.SetActive(false);
+		frypanObjects.gameObject.SetActive(false);
+		nabeObjects.gameObject.SetActive(false);
+		microwaveObjects.gameObject.SetActive(false);
 		switch (m_homeStateManagement.GetCurrentState())
 		{
 		case eHOME_STATE.COOKING_MANAITA:
@@ -500,97 +500,97 @@ public class HomeStateCooking : HomeStateObjectBase
 			// Tool index 1 is the chop board. Frypan, pot and microwave follow as 2, 3 and 4, and
 			// these must match Constants.CookWareType.
 			mActiveCookWareIndex = 1;
-			int levCookWare = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.ChopBoard);
-			UISprite uISprite = Common.ComponentFindChild<UISprite>(transform.gameObject, "Manaita");
-			if (uISprite != null)
+			int manaitaLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.ChopBoard);
+			UISprite manaitaSprite = Common.ComponentFindChild<UISprite>(manaitaObjects.gameObject, "Manaita");
+			if (manaitaSprite != null)
 			{
 				// Sprite names carry the tool level as two digits. For example, level 3 gives
 				// CookWare_Manaita_G03.
-				uISprite.spriteName = $"CookWare_Manaita_G{levCookWare:D2}";
+				manaitaSprite.spriteName = $"CookWare_Manaita_G{manaitaLevel:D2}";
 			}
-			transform.gameObject.SetActive(true);
-			cookingObject = transform.FindChild("ChopBoardAnim").GetComponent<MainCookWareAnim>();
+			manaitaObjects.gameObject.SetActive(true);
+			cookingObject = manaitaObjects.FindChild("ChopBoardAnim").GetComponent<MainCookWareAnim>();
 			cookingObject.Init("ChopBoard");
 			break;
 		case eHOME_STATE.COOKING_FLYPAN:
 		{
 			mActiveCookWareIndex = 2;
-			int levCookWare2 = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Frypan);
-			UISprite uISprite2 = Common.ComponentFindChild<UISprite>(transform2.gameObject, "FrypanAnim/Flypan_Center/Frypan_Front");
-			if (uISprite2 != null)
+			int frypanLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Frypan);
+			UISprite frypanSprite = Common.ComponentFindChild<UISprite>(frypanObjects.gameObject, "FrypanAnim/Flypan_Center/Frypan_Front");
+			if (frypanSprite != null)
 			{
-				uISprite2.spriteName = $"CookWare_FrypanFront_G{levCookWare2:D2}";
+				frypanSprite.spriteName = $"CookWare_FrypanFront_G{frypanLevel:D2}";
 			}
-			uISprite2 = Common.ComponentFindChild<UISprite>(transform2.gameObject, "FrypanAnim/Flypan_Center/Frypan_Back");
-			if (uISprite2 != null)
+			frypanSprite = Common.ComponentFindChild<UISprite>(frypanObjects.gameObject, "FrypanAnim/Flypan_Center/Frypan_Back");
+			if (frypanSprite != null)
 			{
-				uISprite2.spriteName = $"CookWare_FrypanBack_G{levCookWare2:D2}";
+				frypanSprite.spriteName = $"CookWare_FrypanBack_G{frypanLevel:D2}";
 			}
-			transform2.gameObject.SetActive(true);
-			cookingObject = transform2.FindChild("FrypanAnim").GetComponent<MainCookWareAnim>();
+			frypanObjects.gameObject.SetActive(true);
+			cookingObject = frypanObjects.FindChild("FrypanAnim").GetComponent<MainCookWareAnim>();
 			cookingObject.Init("Frypan");
 			break;
 		}
 		case eHOME_STATE.COOKING_NABE:
 		{
 			mActiveCookWareIndex = 3;
-			int levCookWare3 = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Pot);
-			UISprite uISprite3 = Common.ComponentFindChild<UISprite>(transform3.gameObject, "PotAnim/Pot_Center/Pot_Front");
-			if (uISprite3 != null)
+			int potLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Pot);
+			UISprite potSprite = Common.ComponentFindChild<UISprite>(nabeObjects.gameObject, "PotAnim/Pot_Center/Pot_Front");
+			if (potSprite != null)
 			{
-				uISprite3.spriteName = $"CookWare_NabeFront_G{levCookWare3:D2}";
+				potSprite.spriteName = $"CookWare_NabeFront_G{potLevel:D2}";
 			}
-			uISprite3 = Common.ComponentFindChild<UISprite>(transform3.gameObject, "PotAnim/Pot_Center/Pot_Back");
-			if (uISprite3 != null)
+			potSprite = Common.ComponentFindChild<UISprite>(nabeObjects.gameObject, "PotAnim/Pot_Center/Pot_Back");
+			if (potSprite != null)
 			{
-				uISprite3.spriteName = $"CookWare_NabeBack_G{levCookWare3:D2}";
+				potSprite.spriteName = $"CookWare_NabeBack_G{potLevel:D2}";
 			}
-			transform3.gameObject.SetActive(true);
-			cookingObject = transform3.FindChild("PotAnim").GetComponent<MainCookWareAnim>();
+			nabeObjects.gameObject.SetActive(true);
+			cookingObject = nabeObjects.FindChild("PotAnim").GetComponent<MainCookWareAnim>();
 			cookingObject.Init("Pot");
 			break;
 		}
 		case eHOME_STATE.COOKING_MICROWAVE:
 		{
 			mActiveCookWareIndex = 4;
-			int levCookWare4 = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Microwave);
-			UISprite uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/MicrowaveBase");
-			if (uISprite4 != null)
+			int microwaveLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Microwave);
+			UISprite microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/MicrowaveBase");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveBase_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveBase_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Handle");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Handle");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveHandle_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveHandle_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Dish");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Dish");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveDish_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveDish_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Futa/SideR");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Futa/SideR");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveWindowSideR_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveWindowSideR_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Futa/SideL");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Futa/SideL");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveWindowSideL_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveWindowSideL_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Futa/FutaGlassTop");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Futa/FutaGlassTop");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveWindowTop_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveWindowTop_G{microwaveLevel:D2}";
 			}
-			uISprite4 = Common.ComponentFindChild<UISprite>(transform4.gameObject, "MicrowaveAnim/Futa/FutaGlassUnder");
-			if (uISprite4 != null)
+			microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/Futa/FutaGlassUnder");
+			if (microwaveSprite != null)
 			{
-				uISprite4.spriteName = $"CookWare_MicrowaveWindowUnder_G{levCookWare4:D2}";
+				microwaveSprite.spriteName = $"CookWare_MicrowaveWindowUnder_G{microwaveLevel:D2}";
 			}
-			transform4.gameObject.SetActive(true);
-			cookingObject = transform4.FindChild("MicrowaveAnim").GetComponent<MainCookWareAnim>();
+			microwaveObjects.gameObject.SetActive(true);
+			cookingObject = microwaveObjects.FindChild("MicrowaveAnim").GetComponent<MainCookWareAnim>();
 			cookingObject.Init("Microwave");
 			break;
 		}
@@ -612,8 +612,8 @@ public class HomeStateCooking : HomeStateObjectBase
 		}
 		// Saved progress is moved forward to finished cooking once the timer has run out, whether the
 		// state is cooking or the start effect was interrupted.
-		bool flag = GDUtillity.IsFinshCooking(UserServer.GetNowDataTime(), activeCookWare.finishProcessingTime);
-		if ((activeCookWare.cooking_state == eCOOKING_STATE.COOKING_GUDETAMA || activeCookWare.cooking_state == eCOOKING_STATE.START_GUDETAMA_EFF) && flag)
+		bool isCookingTimeUp = GDUtillity.IsFinshCooking(UserServer.GetNowDataTime(), activeCookWare.finishProcessingTime);
+		if ((activeCookWare.cooking_state == eCOOKING_STATE.COOKING_GUDETAMA || activeCookWare.cooking_state == eCOOKING_STATE.START_GUDETAMA_EFF) && isCookingTimeUp)
 		{
 			activeCookWare.cooking_state = eCOOKING_STATE.COOKING_END_GUDETAMA;
 		}
@@ -727,11 +727,11 @@ public class HomeStateCooking : HomeStateObjectBase
 		if (shopDataById != null)
 		{
 			PopupBuyItem.OnBuySuccess onBuySuccessCallback = onBuySuccess;
-			GameObject gameObject = Resources.Load<PopupBuyItem>("Panels/BuyPopup_Item").OpenByChildAndGetInstance();
-			PopupBuyItem component = gameObject.GetComponent<PopupBuyItem>();
-			component.Init(shopDataById, $"Itemkitchen{shopDataById.image_id:D4}");
-			component.EntryOnBuySuccess(onBuySuccessCallback);
-			BackButtonDispatcher.Add(component.OnClickClose);
+			GameObject popupObject = Resources.Load<PopupBuyItem>("Panels/BuyPopup_Item").OpenByChildAndGetInstance();
+			PopupBuyItem buyPopup = popupObject.GetComponent<PopupBuyItem>();
+			buyPopup.Init(shopDataById, $"Itemkitchen{shopDataById.image_id:D4}");
+			buyPopup.EntryOnBuySuccess(onBuySuccessCallback);
+			BackButtonDispatcher.Add(buyPopup.OnClickClose);
 		}
 	}
 
@@ -769,47 +769,47 @@ public class HomeStateCooking : HomeStateObjectBase
 	{
 		DestroyAllRecipeList();
 		SelectEnableParent(eCOOKING_STATE.SELECT_RECIPE, true);
-		GameObject gameObject = Common.GoFindChild(cookingParent.gameObject, "ButtonGradeUp");
-		gameObject.GetComponent<ButtonGradeUp>().Init(mActiveCookWareIndex);
-		Common.GoSetCallBackButtonOnClickEvent(gameObject, this, "OnTapGradeUp");
-		bool flag = !SceneManager.Search().IsTutorialMode();
-		if (flag)
+		GameObject gradeUpButton = Common.GoFindChild(cookingParent.gameObject, "ButtonGradeUp");
+		gradeUpButton.GetComponent<ButtonGradeUp>().Init(mActiveCookWareIndex);
+		Common.GoSetCallBackButtonOnClickEvent(gradeUpButton, this, "OnTapGradeUp");
+		bool showGradeUpButton = !SceneManager.Search().IsTutorialMode();
+		if (showGradeUpButton)
 		{
-			flag = canUpGradeActiveRecipe();
+			showGradeUpButton = canUpGradeActiveRecipe();
 		}
-		if (flag)
+		if (showGradeUpButton)
 		{
-			flag = false;
+			showGradeUpButton = false;
 			int needItemIdActiveRecipe = getNeedItemIdActiveRecipe();
 			if (needItemIdActiveRecipe != 0)
 			{
 				s_shop_list.Record shopDataById = StaticDataLoader.GetShopDataById(needItemIdActiveRecipe);
 				if (shopDataById != null && globalObject.user.IsConditionCheck(shopDataById))
 				{
-					flag = true;
+					showGradeUpButton = true;
 				}
 			}
 		}
-		Common.GoSetActive(gameObject, flag);
+		Common.GoSetActive(gradeUpButton, showGradeUpButton);
 		s_cooking_recipes.Record[] reipeDatasByCookWareId = StaticDataLoader.GetReipeDatasByCookWareId(mActiveCookWareIndex, mActiveRecipePageList[mActiveCookWareIndex]);
-		List<RecipeOpenState> list = new List<RecipeOpenState>();
-		List<EventServer.EventInfo> list2 = new List<EventServer.EventInfo>();
-		EventServer.EventInfo enableEventInfo = EventServer.GetEnableEventInfo(EventServer.eCategory.COOKING_PRACTICE);
-		if (enableEventInfo != null)
+		List<RecipeOpenState> recipeStates = new List<RecipeOpenState>();
+		List<EventServer.EventInfo> runningEvents = new List<EventServer.EventInfo>();
+		EventServer.EventInfo practiceEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.COOKING_PRACTICE);
+		if (practiceEvent != null)
 		{
-			list2.Add(enableEventInfo);
+			runningEvents.Add(practiceEvent);
 		}
-		EventServer.EventInfo enableEventInfo2 = EventServer.GetEnableEventInfo(EventServer.eCategory.COOKING_PARTY);
-		if (enableEventInfo2 != null)
+		EventServer.EventInfo partyEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.COOKING_PARTY);
+		if (partyEvent != null)
 		{
-			list2.Add(enableEventInfo2);
+			runningEvents.Add(partyEvent);
 		}
 		List<EventServer.EventInfo> enableEventInfos = EventServer.GetEnableEventInfos(EventServer.eCategory.LIMITED_RECIPES);
-		list2.AddRange(enableEventInfos);
+		runningEvents.AddRange(enableEventInfos);
 		for (int i = 0; i < reipeDatasByCookWareId.Length; i++)
 		{
 			int recipe_id = reipeDatasByCookWareId[i].recipe_id;
-			if (!IsRunningEventRecipe(reipeDatasByCookWareId[i], list2))
+			if (!IsRunningEventRecipe(reipeDatasByCookWareId[i], runningEvents))
 			{
 				continue;
 			}
@@ -822,7 +822,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			}
 			if (activeCookWare.unlock_recipe_ids.Contains(reipeDatasByCookWareId[i].recipe_id))
 			{
-				list.Add(new RecipeOpenState(reipeDatasByCookWareId[i], SelectRecipeObject.eRecipeOpenState.HAVED));
+				recipeStates.Add(new RecipeOpenState(reipeDatasByCookWareId[i], SelectRecipeObject.eRecipeOpenState.HAVED));
 			}
 			else if (!m_homeStateManagement.IsTutorial())
 			{
@@ -834,7 +834,7 @@ public class HomeStateCooking : HomeStateObjectBase
 				case SelectRecipeObject.eRecipeOpenState.OPEN_LOCK:
 				case SelectRecipeObject.eRecipeOpenState.OPEN:
 				case SelectRecipeObject.eRecipeOpenState.HAVED:
-					list.Add(new RecipeOpenState(reipeDatasByCookWareId[i], openState));
+					recipeStates.Add(new RecipeOpenState(reipeDatasByCookWareId[i], openState));
 					break;
 				default:
 					Debug.LogError("INVALID STATE:" + openState.ToString());
@@ -844,21 +844,21 @@ public class HomeStateCooking : HomeStateObjectBase
 		}
 		// Placement data is chosen by the number of buttons. It must hold at least that many
 		// entries, or the index below throws.
-		s_select_recipe_menu_pos.Record[] reipePlacementDatasByRecipeNum = StaticDataLoader.GetReipePlacementDatasByRecipeNum(list.Count);
-		selectRecipeObjects = new SelectRecipeObject[list.Count];
-		for (int j = 0; j < list.Count; j++)
+		s_select_recipe_menu_pos.Record[] reipePlacementDatasByRecipeNum = StaticDataLoader.GetReipePlacementDatasByRecipeNum(recipeStates.Count);
+		selectRecipeObjects = new SelectRecipeObject[recipeStates.Count];
+		for (int j = 0; j < recipeStates.Count; j++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(selectRecipePrefab) as GameObject;
-			gameObject2.transform.parent = selectRecipeParent.transform;
-			gameObject2.transform.localPosition = Vector3.zero;
-			gameObject2.transform.localScale = Vector3.one;
-			SelectRecipeObject component = gameObject2.GetComponent<SelectRecipeObject>();
-			selectRecipeObjects[j] = component;
-			component.Init(this, list[j].recipe, list[j].openState);
+			GameObject recipeButton = UnityEngine.Object.Instantiate(selectRecipePrefab) as GameObject;
+			recipeButton.transform.parent = selectRecipeParent.transform;
+			recipeButton.transform.localPosition = Vector3.zero;
+			recipeButton.transform.localScale = Vector3.one;
+			SelectRecipeObject recipeObject = recipeButton.GetComponent<SelectRecipeObject>();
+			selectRecipeObjects[j] = recipeObject;
+			recipeObject.Init(this, recipeStates[j].recipe, recipeStates[j].openState);
 			s_select_recipe_menu_pos.Record record = reipePlacementDatasByRecipeNum[j];
 			// Scale is stored in percent, so 100 gives 1.0. Each button starts 0.1 s after the
 			// previous one, so the fourth starts at 0.3 s.
-			component.SetTarget(new Vector3(record.pos_x, record.pos_y, 0f), new Vector2((float)record.scale / 100f, (float)record.scale / 100f), 0.18f, 0.1f * (float)j);
+			recipeObject.SetTarget(new Vector3(record.pos_x, record.pos_y, 0f), new Vector2((float)record.scale / 100f, (float)record.scale / 100f), 0.18f, 0.1f * (float)j);
 			mIsFinishEffectAnimation = false;
 		}
 	}
@@ -927,25 +927,25 @@ public class HomeStateCooking : HomeStateObjectBase
 		else
 		{
 			selectGudetamaObject = new SelectGudetamaObject[1];
-			s_select_gudetama_menu_pos.Record[] reipePlacementDatasByGudetamaNum2 = StaticDataLoader.GetReipePlacementDatasByGudetamaNum(1);
-			s_select_gudetama_menu_pos.Record placement2 = reipePlacementDatasByGudetamaNum2[0];
-			selectGudetamaObject[0] = CreateGudetamaButton(9, is_secret, placement2, 0f);
+			s_select_gudetama_menu_pos.Record[] tutorialPlacements = StaticDataLoader.GetReipePlacementDatasByGudetamaNum(1);
+			s_select_gudetama_menu_pos.Record tutorialPlacement = tutorialPlacements[0];
+			selectGudetamaObject[0] = CreateGudetamaButton(9, is_secret, tutorialPlacement, 0f);
 		}
 	}
 
 	private SelectGudetamaObject CreateGudetamaButton(int egg_id, bool is_secret, s_select_gudetama_menu_pos.Record placement, float delay)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(selectGudetamaPrefab) as GameObject;
-		gameObject.transform.parent = selectGudetamaParent.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localScale = Vector3.one;
-		SelectGudetamaObject component = gameObject.GetComponent<SelectGudetamaObject>();
-		component.Init(this, egg_id, is_secret);
+		GameObject gudetamaButton = UnityEngine.Object.Instantiate(selectGudetamaPrefab) as GameObject;
+		gudetamaButton.transform.parent = selectGudetamaParent.transform;
+		gudetamaButton.transform.localPosition = new Vector3(0f, 0f, 0f);
+		gudetamaButton.transform.localScale = Vector3.one;
+		SelectGudetamaObject gudetamaObject = gudetamaButton.GetComponent<SelectGudetamaObject>();
+		gudetamaObject.Init(this, egg_id, is_secret);
 		// The egg's own scale is multiplied by the placement scale in percent. For example, 1.2
 		// times 50 / 100 gives 0.6.
-		float num = StaticDataLoader.GetReipeGudetamaScaleDataById(egg_id) * ((float)placement.scale / 100f);
-		component.SetTarget(new Vector3(placement.pos_x, placement.pos_y, 0f), new Vector2(num, num), 0.18f, delay);
-		return component;
+		float scale = StaticDataLoader.GetReipeGudetamaScaleDataById(egg_id) * ((float)placement.scale / 100f);
+		gudetamaObject.SetTarget(new Vector3(placement.pos_x, placement.pos_y, 0f), new Vector2(scale, scale), 0.18f, delay);
+		return gudetamaObject;
 	}
 
 	private void DestroyAllGudetamaList()
@@ -971,9 +971,9 @@ public class HomeStateCooking : HomeStateObjectBase
 		eCurrentCookingState = eCOOKING_STATE.GUDETAMA_CONFIRM;
 		DestroyAllGudetamaList();
 		mSelectEgg = egg;
-		GameObject gameObject = Resources.Load<PopupCookingStart>("Panels/CookingPopup").OpenByChildAndGetInstance();
-		PopupCookingStart component = gameObject.GetComponent<PopupCookingStart>();
-		component.Init(this, mSelectEgg, mSelectRecipe);
+		GameObject popupObject = Resources.Load<PopupCookingStart>("Panels/CookingPopup").OpenByChildAndGetInstance();
+		PopupCookingStart cookingStartPopup = popupObject.GetComponent<PopupCookingStart>();
+		cookingStartPopup.Init(this, mSelectEgg, mSelectRecipe);
 	}
 
 	private void InitCookingGudeta()
@@ -1095,21 +1095,21 @@ public class HomeStateCooking : HomeStateObjectBase
 	{
 		bool complet_normal_OnCurrentLevel = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, false);
 		bool complet_success_OnCurrentLevel = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, true);
-		bool flag = globalObject.userDictionary.Add(egg_id);
-		activeCookWare.is_new_get = flag;
-		if (!flag)
+		bool isNewEgg = globalObject.userDictionary.Add(egg_id);
+		activeCookWare.is_new_get = isNewEgg;
+		if (!isNewEgg)
 		{
 			return;
 		}
 		globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.LEVEL_UP, globalObject.user.user_level);
-		bool flag2 = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, false);
-		bool flag3 = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, true);
-		if (!complet_success_OnCurrentLevel && flag3)
+		bool isNormalCompleteNow = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, false);
+		bool isSuccessCompleteNow = GDUtillity.IsCompleteRecipByRecipeId(activeCookWare.cookingRecipeId, true);
+		if (!complet_success_OnCurrentLevel && isSuccessCompleteNow)
 		{
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.RECIPE_COMPLETE_GOLD, activeCookWare.cookingRecipeId);
 			activeCookWare.is_complete_flag = true;
 		}
-		else if (!complet_normal_OnCurrentLevel && flag2)
+		else if (!complet_normal_OnCurrentLevel && isNormalCompleteNow)
 		{
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.RECIPE_COMPLETE_SILVER, activeCookWare.cookingRecipeId);
 		}
@@ -1127,26 +1127,26 @@ public class HomeStateCooking : HomeStateObjectBase
 			roulette.FinishRouletteEffect();
 		}
 		eCurrentCookingState = eCOOKING_STATE.POPUP_DICSCOVER;
-		GameObject gameObject = Resources.Load<PopupDiscover>("Panels/PopupDiscover").OpenAndGetInstance();
-		PopupDiscover component = gameObject.GetComponent<PopupDiscover>();
-		component.Init(this, activeCookWare.completeEggId, activeCookWare.is_complete_flag);
+		GameObject popupObject = Resources.Load<PopupDiscover>("Panels/PopupDiscover").OpenAndGetInstance();
+		PopupDiscover discoverPopup = popupObject.GetComponent<PopupDiscover>();
+		discoverPopup.Init(this, activeCookWare.completeEggId, activeCookWare.is_complete_flag);
 		HeaderAccessor.footerObject.SetActive(false);
 		s_item_lists.Record[] homeObjectItems = StaticDataLoader.GetHomeObjectItems();
-		s_item_lists.Record itemDataByEffectId = StaticDataLoader.GetItemDataByEffectId(9);
-		if (!globalObject.user.cookItemIds.Contains(itemDataByEffectId.id) && globalObject.user.user_level >= StaticDataLoader.GetConstantById(7))
+		s_item_lists.Record gachaOpenItem = StaticDataLoader.GetItemDataByEffectId(9);
+		if (!globalObject.user.cookItemIds.Contains(gachaOpenItem.id) && globalObject.user.user_level >= StaticDataLoader.GetConstantById(7))
 		{
-			globalObject.user.cookItemIds.Add(itemDataByEffectId.id);
-			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SYSTEM_OPEN, itemDataByEffectId.effect_id);
+			globalObject.user.cookItemIds.Add(gachaOpenItem.id);
+			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SYSTEM_OPEN, gachaOpenItem.effect_id);
 		}
 		s_item_lists.Record[] array = homeObjectItems;
 		foreach (s_item_lists.Record record in array)
 		{
 			if (globalObject.user.cookItemIds.Contains(record.id))
 			{
-				Transform transform = rootObject.transform.FindChild("CookWareItems/" + record.home_object);
-				if (!(transform == null))
+				Transform cookWareItem = rootObject.transform.FindChild("CookWareItems/" + record.home_object);
+				if (!(cookWareItem == null))
 				{
-					transform.gameObject.SetActive(true);
+					cookWareItem.gameObject.SetActive(true);
 				}
 			}
 		}
