@@ -127,39 +127,39 @@ public class CookItemCheck : GMonoBehaviour
 			mCookWareId = 1;
 			// The grade is formatted with two digits, so grade 3 gives the sprite name
 			// "CookWare_Manaita_G03"; the atlas must hold a sprite for every grade.
-			int grade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.ChopBoard );
+			int chopBoardGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.ChopBoard );
 
 			// まな板進化
-			UISprite object1 = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
-			if ( object1 != null ) object1.spriteName = "CookWare_Manaita_G" + grade.ToString( "D2" ) ;
+			UISprite chopBoardSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
+			if ( chopBoardSprite != null ) chopBoardSprite.spriteName = "CookWare_Manaita_G" + chopBoardGrade.ToString( "D2" ) ;
 			break;
 
 		case "Frypan":
 			mCookWareId = 2;
-			int grade2 = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Frypan );
+			int frypanGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Frypan );
 
 			// フライパン進化
-			UISprite object2 = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
-			if ( object2 != null ) object2.spriteName = "CookWare_Frypan_G" + grade2.ToString( "D2" );
+			UISprite frypanSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
+			if ( frypanSprite != null ) frypanSprite.spriteName = "CookWare_Frypan_G" + frypanGrade.ToString( "D2" );
 
 			break;
 
 		case "Nabe":
 			mCookWareId = 3;
-			int grade3 = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Pot );
+			int potGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Pot );
 
-			UISprite object3 = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
-			if ( object3 != null ) object3.spriteName = "CookWare_Nabe_G" + grade3.ToString( "D2" );
+			UISprite potSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
+			if ( potSprite != null ) potSprite.spriteName = "CookWare_Nabe_G" + potGrade.ToString( "D2" );
 
 			break;
 
 
 		case "Microwave":
 			mCookWareId = 4;
-			int grade4 = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Microwave );
+			int microwaveGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Microwave );
 
-			UISprite object4 = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
-			if ( object4 != null ) object4.spriteName = "CookWare_Microwave_G" + grade4.ToString( "D2" );
+			UISprite microwaveSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
+			if ( microwaveSprite != null ) microwaveSprite.spriteName = "CookWare_Microwave_G" + microwaveGrade.ToString( "D2" );
 
 			break;
 

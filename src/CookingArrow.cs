@@ -332,9 +332,9 @@ public class CookingArrow : GMonoBehaviour
 	/// <returns>If page available</returns>
 	private bool IsPageNext()
 	{
-		var isPrev = (0 < homeStateCooking.GetCountActiveRecipePage( homeStateCooking.GetPageActiveRecipe() + 1 ));
+		var isNext = (0 < homeStateCooking.GetCountActiveRecipePage( homeStateCooking.GetPageActiveRecipe() + 1 ));
 
-		return homeStateCooking.selectRecipeParent.activeSelf && isPrev;
+		return homeStateCooking.selectRecipeParent.activeSelf && isNext;
 	}
 	/// <summary>
 	/// 可視性の委譲処理を更新処理の更新で行います。

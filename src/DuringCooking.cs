@@ -187,10 +187,10 @@ public class DuringCooking : GMonoBehaviour
 	void SetTimeLabel()
 	{
 		// 終了時間を取得する
-		var finishSecond	=	homeStateCooking.activeCookWare.finishProcessingTime;
+		var finishTime	=	homeStateCooking.activeCookWare.finishProcessingTime;
 
 		// 残り時間を表示する
-		timeLabel.text	=	GDUtillity.GetDistanceTime( UserServer.GetNowDataTime() , finishSecond);
+		timeLabel.text	=	GDUtillity.GetDistanceTime( UserServer.GetNowDataTime() , finishTime);
 	}
 
 	/// <summary>
@@ -198,10 +198,10 @@ public class DuringCooking : GMonoBehaviour
 	/// </summary>
 	public void OnClick()
 	{
-		var finishSecond	=	homeStateCooking.activeCookWare.finishProcessingTime;
+		var finishTime	=	homeStateCooking.activeCookWare.finishProcessingTime;
 
 		// 調理が終了していない時や、ステートが調理終了アニメ以外のステートの時は処理をしない
-		if(!GDUtillity.IsFinshCooking( UserServer.GetNowDataTime() , finishSecond) ||
+		if(!GDUtillity.IsFinshCooking( UserServer.GetNowDataTime() , finishTime) ||
 		    homeStateCooking.GetCurrentState() != HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA)
 		{
 			return;

@@ -156,23 +156,23 @@ public class GameEggTable : GMonoBehaviour
 			// Fever multipliers start from constants 2 and 8 and are replaced only by a positive
 			// event value.
 			mFeverTapGPRate = StaticDataLoader.GetConstantById (2);
-			EventServer.EventInfo fevintInfo = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_TAP_GP );
-			if( fevintInfo != null ){
-				if( fevintInfo.mUnionInt > 0 ){
-					mFeverTapGPRate = fevintInfo.mUnionInt;
+			EventServer.EventInfo feverEvent = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_TAP_GP );
+			if( feverEvent != null ){
+				if( feverEvent.mUnionInt > 0 ){
+					mFeverTapGPRate = feverEvent.mUnionInt;
 				}
-				fevintInfo = null;
+				feverEvent = null;
 			}
 
 			mFeverVoiceGPRate = StaticDataLoader.GetConstantById (8);
-			fevintInfo = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_VOICE_GP );
-			if (fevintInfo != null)
+			feverEvent = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_VOICE_GP );
+			if (feverEvent != null)
 			{
-				if (fevintInfo.mUnionInt > 0)
+				if (feverEvent.mUnionInt > 0)
 				{
-					mFeverVoiceGPRate = fevintInfo.mUnionInt;
+					mFeverVoiceGPRate = feverEvent.mUnionInt;
 				}
-				fevintInfo = null;
+				feverEvent = null;
 			}
 		}
 

@@ -601,9 +601,9 @@ float ZOOM_OUT_SECOND = 1;		// 画面を縮小している時間(デフォルト
 		// zoom-up.
 		objectMainUI.SetActive(true);
 		// UIパネルを取得
-		UIPanel uiPanel_1 = objectCookingUI.GetComponent<UIPanel>();
-		uiPanel_1.enabled = true;	// アクティブに
-		uiPanel_1.alpha = 1.0f;
+		UIPanel uiPanel = objectCookingUI.GetComponent<UIPanel>();
+		uiPanel.enabled = true;	// アクティブに
+		uiPanel.alpha = 1.0f;
 	}
 
 

@@ -94,10 +94,10 @@ public class HomeStateInitialize : HomeStateObjectBase
 				SceneManager.Search().OpenTScene("TSceneLunchbox");
 				HomeStateManagement.GetHomeStateManagement().SetTutorial(true);
 			} else {
-				gameEggTable.Init(globalObject.user.tableEgg, /*bMoveAnimation=*/true, /*isDiscoverEggJingle=*/false, false);				
+				gameEggTable.Init(globalObject.user.tableEgg, /*isHome=*/true, /*isFerver=*/false, false);				
 			}
 		} else {
-			gameEggTable.Init(globalObject.user.tableEgg, /*bMoveAnimation=*/true, /*isDiscoverEggJingle=*/false, false);
+			gameEggTable.Init(globalObject.user.tableEgg, /*isHome=*/true, /*isFerver=*/false, false);
 		}
 
 		// リセてないなら、新規ぐでたま出現フラグ init

@@ -192,16 +192,16 @@ public class Roulette : GMonoBehaviour
 		image.MakePixelPerfect();
 		
 		float successAmount;
-		float suprizeAmpint;
+		float surpriseAmount;
 		float failureAmount;
-		CreateRouletteBase(mTargetEgg.rarity, out successAmount, out suprizeAmpint, out failureAmount);
+		CreateRouletteBase(mTargetEgg.rarity, out successAmount, out surpriseAmount, out failureAmount);
 		// クッキング完了時間を過ぎていたら比率を下げる
 		if(mIsTimeOver) {
 			// Overdue cooking keeps 30% of the success share and removes the surprise share
 			// entirely. For example, a success share of 0.6 becomes 0.18, and failure takes the
 			// remaining 0.82.
 			successAmount*= 0.3f;
-			suprizeAmpint = 0f;
+			surpriseAmount = 0f;
 			failureAmount = 1f - successAmount;
 		}
 		
@@ -219,10 +219,10 @@ public class Roulette : GMonoBehaviour
 		}
 		
 		mBaseSuccessAmount 	= successAmount;
-		mBaseSurpriseAmount	= suprizeAmpint;
+		mBaseSurpriseAmount	= surpriseAmount;
 		mBaseFailureAmount 	= failureAmount;
 		
-		mRoulettePanels = CreateRoulettePanels(successAmount, suprizeAmpint, failureAmount);
+		mRoulettePanels = CreateRoulettePanels(successAmount, surpriseAmount, failureAmount);
 		
 		// A deep copy of the panels made at start. SetTargetAmount always rebuilds widths from
 		// these, so item changes never stack up.
