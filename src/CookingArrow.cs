@@ -150,7 +150,7 @@ public class CookingArrow : GMonoBehaviour
 			{
 				nextState	=	eHOME_STATE.COOKING_MICROWAVE;
 			}
-			homeStateManagerment.ReserveNextState((eHOME_STATE)nextState);
+			homeStateManagerment.ReserveNextState(nextState);
 		}),
 		new EventDelegate(delegate () {
 			globalObject.blinderPanel.inputStealer.SetActive( false );
@@ -196,11 +196,11 @@ public class CookingArrow : GMonoBehaviour
 		mCookingMoveBlinder.MoveLeft(new EventDelegate(delegate()
 		                                               {
 			var	nextState	=	(eHOME_STATE)(state - moveCookwareNum);
-			if( (int)nextState <= (int)eHOME_STATE.COOKING_MANAITA )
+			if( nextState <= eHOME_STATE.COOKING_MANAITA )
 			{
 				nextState	=	eHOME_STATE.COOKING_MANAITA;
 			}
-			homeStateManagerment.ReserveNextState((eHOME_STATE)nextState);
+			homeStateManagerment.ReserveNextState(nextState);
 		}),
 		new EventDelegate(delegate () {
 			globalObject.blinderPanel.inputStealer.SetActive( false );
@@ -374,7 +374,7 @@ public class CookingArrow : GMonoBehaviour
 		eHOME_STATE	state	=	homeStateManagerment.GetCurrentState();
 		
 		// 調理器具の添え字に直して、表示するか,しないかを設定します。
-		arrowSprite.enabled	=	!((int)state <= (int)eHOME_STATE.COOKING_MANAITA);
+		arrowSprite.enabled	=	!(state <= eHOME_STATE.COOKING_MANAITA);
 	}
 
 	void UpdateTop()

@@ -22,7 +22,7 @@ public class HomeScreenshot : GMonoBehaviour
 		{
 			if (mCaptureScreen == null)
 			{
-				mCaptureScreen = GetComponent<CaptureScreen>() as CaptureScreen;
+				mCaptureScreen = GetComponent<CaptureScreen>();
 			}
 			return mCaptureScreen;
 		}

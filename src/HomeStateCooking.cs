@@ -1181,7 +1181,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			if (curtainParent.gameObject.activeSelf)
 			{
 				AnimatorStateInfo currentAnimatorStateInfo = mCurtain.GetCurrentAnimatorStateInfo(0);
-				if ((double)currentAnimatorStateInfo.normalizedTime >= 1.0)
+				if (currentAnimatorStateInfo.normalizedTime >= 1f)
 				{
 					curtainParent.gameObject.SetActive(false);
 				}

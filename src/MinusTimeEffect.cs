@@ -55,8 +55,8 @@ public class MinusTimeEffect : MonoBehaviour {
 		// Splits the value into decimal digits, e.g. 125 gives one=5, two=2, three=1. Values of
 		// 1000 or more lose their higher digits.
 		int one_digit = value % 10;
-		int two_digit = (int)(value / 10) % 10;
-		int three_digit = (int)(value / 100) % 10;
+		int two_digit = (value / 10) % 10;
+		int three_digit = (value / 100) % 10;
 
 		oneDigitSprite.spriteName = "Second"+one_digit;
 		twoDigitSprite.spriteName = "Second"+two_digit;

@@ -449,7 +449,7 @@ public class Roulette : GMonoBehaviour
 			if(i == divSuccessNum-1) {
 				add.width = restSuccessAmount;
 			} else {
-				add.width = (float)DIV_AMOUNT;
+				add.width = DIV_AMOUNT;
 				
 			}
 			roulettePanels.Add(add);
@@ -462,7 +462,7 @@ public class Roulette : GMonoBehaviour
 			if(i == divSurpriseNum-1) {
 				add.width = restSurpriseAmount;
 			} else {
-				add.width = (float)DIV_AMOUNT;
+				add.width = DIV_AMOUNT;
 				
 			}
 			roulettePanels.Add(add);
@@ -475,7 +475,7 @@ public class Roulette : GMonoBehaviour
 			if(i == divFailureNum-1) {
 				add.width = restFailureAmount;
 			} else {
-				add.width = (float)DIV_AMOUNT;
+				add.width = DIV_AMOUNT;
 				
 			}
 			roulettePanels.Add(add);
@@ -886,7 +886,7 @@ public class Roulette : GMonoBehaviour
 				rouletteObject.transform.localRotation = Quaternion.Euler(0, 0,  targetRebirthRouletteAngle);
 				SetState( eState.RESULT );
 			} else {
-				float param = (float)currentTime / (float)mTargetTime;
+				float param = currentTime / mTargetTime;
 				currentRebirthRouletteAngle = Mathf.Lerp(startRebirthRouletteAngle
 				                                         , targetRebirthRouletteAngle
 				                                         , param);
