@@ -233,8 +233,7 @@ public class GameEggTable : GMonoBehaviour
 
 		talkinggudetama = false;
 
-		var tap_animation = gudetamaAnimations;
-		tap_animation.Play(tapAnimSmallKey);
+		gudetamaAnimations.Play(tapAnimSmallKey);
 
 		// コイン発生場所初期化
 		emitterRects = new EmitterRect[EMITTER_MAX];
@@ -290,8 +289,7 @@ public class GameEggTable : GMonoBehaviour
 		gudeSprite.spriteName = "Chara_" + mEgg.image_id.ToString("D3");
 		gudeSprite.atlas = globalObject.atlases.GetContainAtlas (gudeSprite.spriteName);
 		
-		var idlieAnim = gudetamaAnimations;
-		idlieAnim.Play(tapAnimSmallKey);
+		gudetamaAnimations.Play(tapAnimSmallKey);
 	}
 
 	// フィールド
@@ -512,8 +510,7 @@ public class GameEggTable : GMonoBehaviour
 		bIsPress = isPress;
 
 		if( isPress ){
-			Animation animation = gudetamaAnimations;
-			animation.Play(GUDETAMA_PRESS_ANIM);
+			gudetamaAnimations.Play(GUDETAMA_PRESS_ANIM);
 		}
 	}
 	
@@ -774,9 +771,7 @@ public class GameEggTable : GMonoBehaviour
 		smokeObject.transform.parent = smokeParent;
 		smokeObject.transform.localScale = Vector3.one;
 		smokeObject.transform.localPosition = Vector3.zero;
-		SerifSmoke tmp = smokeObject.GetComponent<SerifSmoke>();
-
-		mSerifSmokeObject = tmp;
+		mSerifSmokeObject = smokeObject.GetComponent<SerifSmoke>();
 	}
 
 	private void CreateSmokeSerifCheck()

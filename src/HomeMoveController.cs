@@ -382,7 +382,6 @@ float ZOOM_OUT_SECOND = 1;		// 画面を縮小している時間(デフォルト
 		//--
 		// [LerpOperator.cs]で生成した位置サイズにlerpで移動
 		//--
-		float targetUiAlpha = t;
 		
 		// Both zooms read start and target from targetZoomTransform, so SetLerpTransform...ByState
 		// must run before the state changes to ZOOM_UP or ZOOM_OUT.
@@ -395,7 +394,7 @@ float ZOOM_OUT_SECOND = 1;		// 画面を縮小している時間(デフォルト
 		//--
 		UIPanel uiPanel = objectCookingUI.GetComponent<UIPanel>();
 		// The cooking UI fades in over the same fraction t as the zoom, going from 0 to 1.
-		uiPanel.alpha = targetUiAlpha;						// 透明度の補間適用
+		uiPanel.alpha = t;						// 透明度の補間適用
 	}
 	
 	private void UpdateZoomOut(){

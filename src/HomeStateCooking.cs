@@ -221,8 +221,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			{
 				return null;
 			}
-			List<CookWareKitchenData> cookWareDatas = globalObject.userItems.cookWareDatas;
-			return cookWareDatas[mActiveCookWareIndex - 1];
+			return globalObject.userItems.cookWareDatas[mActiveCookWareIndex - 1];
 		}
 	}
 
@@ -677,8 +676,7 @@ public class HomeStateCooking : HomeStateObjectBase
 		{
 		case eCOOKING_STATE.SELECT_RECIPE:
 		{
-			SelectRecipeObject[] array2 = selectRecipeObjects;
-			foreach (SelectRecipeObject selectRecipeObject in array2)
+			foreach (SelectRecipeObject selectRecipeObject in selectRecipeObjects)
 			{
 				if (!selectRecipeObject.IsPopAnimationFinish())
 				{
@@ -689,8 +687,7 @@ public class HomeStateCooking : HomeStateObjectBase
 		}
 		case eCOOKING_STATE.SELECT_GUDETAMA:
 		{
-			SelectGudetamaObject[] array = selectGudetamaObject;
-			foreach (SelectGudetamaObject gudetamaObject in array)
+			foreach (SelectGudetamaObject gudetamaObject in selectGudetamaObject)
 			{
 				if (!gudetamaObject.IsPopAnimationFinish())
 				{
@@ -726,11 +723,10 @@ public class HomeStateCooking : HomeStateObjectBase
 		s_shop_list.Record shopDataById = StaticDataLoader.GetShopDataById(needItemIdActiveRecipe);
 		if (shopDataById != null)
 		{
-			PopupBuyItem.OnBuySuccess onBuySuccessCallback = onBuySuccess;
 			GameObject popupObject = Resources.Load<PopupBuyItem>("Panels/BuyPopup_Item").OpenByChildAndGetInstance();
 			PopupBuyItem buyPopup = popupObject.GetComponent<PopupBuyItem>();
 			buyPopup.Init(shopDataById, $"Itemkitchen{shopDataById.image_id:D4}");
-			buyPopup.EntryOnBuySuccess(onBuySuccessCallback);
+			buyPopup.EntryOnBuySuccess(onBuySuccess);
 			BackButtonDispatcher.Add(buyPopup.OnClickClose);
 		}
 	}
@@ -1138,8 +1134,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			globalObject.user.cookItemIds.Add(gachaOpenItem.id);
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SYSTEM_OPEN, gachaOpenItem.effect_id);
 		}
-		s_item_lists.Record[] array = homeObjectItems;
-		foreach (s_item_lists.Record record in array)
+		foreach (s_item_lists.Record record in homeObjectItems)
 		{
 			if (globalObject.user.cookItemIds.Contains(record.id))
 			{
