@@ -124,7 +124,7 @@ public class CookItemCheck : GMonoBehaviour
 		switch ( this.name )
 		{
 		case "Manaita":
-			mCookWareId = 1;
+			mCookWareId = (int)Constants.CookWareType.ChopBoard;
 			// The grade is formatted with two digits, so grade 3 gives the sprite name
 			// "CookWare_Manaita_G03"; the atlas must hold a sprite for every grade.
 			int chopBoardGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.ChopBoard );
@@ -135,7 +135,7 @@ public class CookItemCheck : GMonoBehaviour
 			break;
 
 		case "Frypan":
-			mCookWareId = 2;
+			mCookWareId = (int)Constants.CookWareType.Frypan;
 			int frypanGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Frypan );
 
 			// フライパン進化
@@ -145,7 +145,7 @@ public class CookItemCheck : GMonoBehaviour
 			break;
 
 		case "Nabe":
-			mCookWareId = 3;
+			mCookWareId = (int)Constants.CookWareType.Pot;
 			int potGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Pot );
 
 			UISprite potSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );
@@ -155,7 +155,7 @@ public class CookItemCheck : GMonoBehaviour
 
 
 		case "Microwave":
-			mCookWareId = 4;
+			mCookWareId = (int)Constants.CookWareType.Microwave;
 			int microwaveGrade = CookWareGradeUp.GetLevCookWare( Constants.CookWareType.Microwave );
 
 			UISprite microwaveSprite = Common.ComponentFindChild<UISprite>( this.gameObject , "Button" );

@@ -113,7 +113,7 @@ public class CookingArrow : GMonoBehaviour
 		int	state		=	(int)homeStateManagerment.GetCurrentState();
 		// Cooking states are assumed to start at value 4 (COOKING_MANAITA), one per utensil; with
 		// 4 utensils the last state is 3 + 4 = 7.
-		int	lastState	=	(GDUtillity.GetCookWareNum() - 1) + 4;					//	Homeにある状態の最後の状態(調理器具の数-1+COOKING_MANAITA)
+		int	lastState	=	(GDUtillity.GetCookWareNum() - 1) + (int)eHOME_STATE.COOKING_MANAITA;					//	Homeにある状態の最後の状態(調理器具の数-1+COOKING_MANAITA)
 
 		// 最後の状態になっていると処理しない
 		if(lastState <= state)
@@ -122,7 +122,7 @@ public class CookingArrow : GMonoBehaviour
 		}
 
 		// 解放されているレシピがない調理器具は飛ばして移動します。
-		int	activeState	=	(state - 4);										// アクティブになっている調理器具の添え字
+		int	activeState	=	(state - (int)eHOME_STATE.COOKING_MANAITA);										// アクティブになっている調理器具の添え字
 		int	moveCookwareNum	=	1;												// 移動する調理器具の数
 		// Counts the utensils to skip: from index 0, if index 1 has no recipes and index 2 has
 		// some, the move is 2 steps. If no later utensil has recipes the count runs past the end
@@ -362,7 +362,7 @@ public class CookingArrow : GMonoBehaviour
 	void UpdateRight()
 	{
 		// 現在の状態を取得
-		var	state	=	((int)homeStateManagerment.GetCurrentState() - 4);
+		var	state	=	((int)homeStateManagerment.GetCurrentState() - (int)eHOME_STATE.COOKING_MANAITA);
 
 		// 状態数と調理器具の最大数を引いて求める。
 		arrowSprite.enabled	=	!(state >= (GDUtillity.GetCookWareNum() - 1));

@@ -153,9 +153,9 @@ public class GameEggTable : GMonoBehaviour
 
 		if (bIsFerver)
 		{
-			// Fever multipliers start from constants 2 and 8 and are replaced only by a positive
-			// event value.
-			mFeverTapGPRate = StaticDataLoader.GetConstantById (2);
+			// Fever multipliers start from constants FEVER_TAP_GP_RATE and 8 and are replaced only by a
+			// positive event value.
+			mFeverTapGPRate = StaticDataLoader.GetConstantById ((int)Constants.eConstants.FEVER_TAP_GP_RATE);
 			EventServer.EventInfo feverEvent = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_TAP_GP );
 			if( feverEvent != null ){
 				if( feverEvent.mUnionInt > 0 ){
@@ -242,9 +242,9 @@ public class GameEggTable : GMonoBehaviour
 		// Size 0 to 2 choose their own emitter set; any other size uses the largest one.
 		switch (mEgg.size)
 		{
-			case 0: prefabPath = "Scenes/Home/SEmitters"; break;
-			case 1: prefabPath = "Scenes/Home/MEmitters"; break;
-			case 2: prefabPath = "Scenes/Home/LEmitters"; break;
+			case (int)Constants.eEggSize.SMALL: prefabPath = "Scenes/Home/SEmitters"; break;
+			case (int)Constants.eEggSize.MEDIUM: prefabPath = "Scenes/Home/MEmitters"; break;
+			case (int)Constants.eEggSize.LARGE: prefabPath = "Scenes/Home/LEmitters"; break;
 			default: prefabPath = "Scenes/Home/LLEmitters"; break;
 		}
 		emitters = GL3UIUtility.LoadPrefab (prefabPath, transform, "Eitters");
@@ -627,17 +627,17 @@ public class GameEggTable : GMonoBehaviour
 		{
 		// Each size sets both the hit box and the anchor where line effects spawn; the largest
 		// size keeps the prefab's values.
-		case 0:	// 小
+		case (int)Constants.eEggSize.SMALL:	// 小
 			gudeCollider.center = new Vector3(0, 90, 0);
 			gudeCollider.size = new Vector3(240, 180, 1);
 			serifSpawn.transform.localPosition = new Vector3(0, 37, 0);
 			break;
-		case 1: // 中
+		case (int)Constants.eEggSize.MEDIUM: // 中
 			gudeCollider.center = new Vector3(0, 115, 0);
 			gudeCollider.size = new Vector3(300, 230, 1);
 			serifSpawn.transform.localPosition = new Vector3(20, 62, 0);
 			break;
-		case 2: // 大
+		case (int)Constants.eEggSize.LARGE: // 大
 			gudeCollider.center = new Vector3(0, 170, 0);
 			gudeCollider.size = new Vector3(300, 340, 1);
 			serifSpawn.transform.localPosition = new Vector3(50, 188, 0);
@@ -666,7 +666,7 @@ public class GameEggTable : GMonoBehaviour
 		}
 
 		// レアセリフを取得したけど、キッチンツールを持ってない時は通常セリフを検索
-		s_item_lists.Record itemRecord = StaticDataLoader.GetItemDataByEffectId(6);
+		s_item_lists.Record itemRecord = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_RARE_SERIF);
 		if( ( globalObject.user.cookItemIds.Contains( itemRecord.id ) == false ) && 
 		   ( serif == egg.unique_rare_voice )){
 			serif = egg.unique_voice;

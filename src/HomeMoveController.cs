@@ -610,15 +610,15 @@ float ZOOM_OUT_SECOND = 1;		// 画面を縮小している時間(デフォルト
 	// FreeCameraに紐づけてズーム
 	public void TutorialLunchBoxZoom(int flag)
 	{ 
-		if( flag == 0 ){
+		if( flag == Constants.eBuildingClickScene.ROOM ){
 			transformObjectHome.localPosition = Vector3.zero;
 			transformObjectHome.localScale = Vector3.one;
 		}
-		else if( flag == 1 ){
+		else if( flag == Constants.eBuildingClickScene.WIDGET ){
 			transformObjectHome.localPosition = new Vector2( -134,376 );
 			transformObjectHome.localScale = new Vector2( 1.8f,1.8f );
 		}
-		else if( flag == 2 ){
+		else if( flag == Constants.eBuildingClickScene.WIDGET_SELL ){
 			transformObjectHome.localPosition = new Vector2( -600,1000 );
 			transformObjectHome.localScale = new Vector2( 3,3 );
 		}

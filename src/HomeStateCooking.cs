@@ -10,8 +10,8 @@ using UnityEngine;
 public class HomeStateCooking : HomeStateObjectBase
 {
 	/// <summary>
-	/// The order matters. ClickEventRecipeMenu compares the state against 0, which is
-	/// SELECT_RECIPE, so that member must stay first.
+	/// The order matters. The state is saved by its number with each tool's data, so the members
+	/// must keep their values. NONE and INSTANTIATE_GUDETAMA are other names for SELECT_RECIPE (0).
 	/// </summary>
 	public enum eCOOKING_STATE
 	{
@@ -54,8 +54,8 @@ public class HomeStateCooking : HomeStateObjectBase
 	}
 
 	/// <summary>
-	/// Curtain wait in seconds. The code writes the literal 1 times the target frame rate instead
-	/// of naming this constant.
+	/// Curtain wait in seconds. It is multiplied by the target frame rate to give
+	/// mCurtain_anm_wait_time in frames.
 	/// </summary>
 	private const int CURTAIN_ANM_WAIT = 1;
 
@@ -395,7 +395,7 @@ public class HomeStateCooking : HomeStateObjectBase
 	private void createRecipePage()
 	{
 		mActiveRecipePageList.Clear();
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < (int)Constants.CookWareType.Max; i++)
 		{
 			mActiveRecipePageList.Add(0);
 		}
@@ -412,14 +412,14 @@ public class HomeStateCooking : HomeStateObjectBase
 			createRecipePage();
 		}
 		int cookWareIndex = (int)type;
-		if (cookWareIndex >= 5)
+		if (cookWareIndex >= (int)Constants.CookWareType.Max)
 		{
 			for (int i = 0; i < mActiveRecipePageList.Count; i++)
 			{
 				mActiveRecipePageList[i] = 0;
 			}
 		}
-		else if (cookWareIndex >= 1)
+		else if (cookWareIndex >= (int)Constants.CookWareType.Min)
 		{
 			mActiveRecipePageList[cookWareIndex] = 0;
 		}
@@ -490,15 +490,15 @@ public class HomeStateCooking : HomeStateObjectBase
 		case eHOME_STATE.COOKING_MANAITA:
 			// In the first tutorial the footer is hidden and the tutorial scene is opened. A flag
 			// value other than 1 is taken to mean the tutorial has not been done.
-			if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)] != 1)
+			if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.COOKING)] != 1)
 			{
 				HeaderAccessor.footerObject.SetActive(false);
 				HomeStateManagement.GetHomeStateManagement().SetTutorial(true);
 				SceneManager.Search().OpenTScene("TSceneCookingSelectRecipe");
 			}
-			// Tool index 1 is the chop board. Frypan, pot and microwave follow as 2, 3 and 4, and
-			// these must match Constants.CookWareType.
-			mActiveCookWareIndex = 1;
+			// The tool index is the Constants.CookWareType value: chop board 1, then frypan 2, pot 3
+			// and microwave 4.
+			mActiveCookWareIndex = (int)Constants.CookWareType.ChopBoard;
 			int manaitaLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.ChopBoard);
 			UISprite manaitaSprite = Common.ComponentFindChild<UISprite>(manaitaObjects.gameObject, "Manaita");
 			if (manaitaSprite != null)
@@ -513,7 +513,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			break;
 		case eHOME_STATE.COOKING_FLYPAN:
 		{
-			mActiveCookWareIndex = 2;
+			mActiveCookWareIndex = (int)Constants.CookWareType.Frypan;
 			int frypanLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Frypan);
 			UISprite frypanSprite = Common.ComponentFindChild<UISprite>(frypanObjects.gameObject, "FrypanAnim/Flypan_Center/Frypan_Front");
 			if (frypanSprite != null)
@@ -532,7 +532,7 @@ public class HomeStateCooking : HomeStateObjectBase
 		}
 		case eHOME_STATE.COOKING_NABE:
 		{
-			mActiveCookWareIndex = 3;
+			mActiveCookWareIndex = (int)Constants.CookWareType.Pot;
 			int potLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Pot);
 			UISprite potSprite = Common.ComponentFindChild<UISprite>(nabeObjects.gameObject, "PotAnim/Pot_Center/Pot_Front");
 			if (potSprite != null)
@@ -551,7 +551,7 @@ public class HomeStateCooking : HomeStateObjectBase
 		}
 		case eHOME_STATE.COOKING_MICROWAVE:
 		{
-			mActiveCookWareIndex = 4;
+			mActiveCookWareIndex = (int)Constants.CookWareType.Microwave;
 			int microwaveLevel = CookWareGradeUp.GetLevCookWare(Constants.CookWareType.Microwave);
 			UISprite microwaveSprite = Common.ComponentFindChild<UISprite>(microwaveObjects.gameObject, "MicrowaveAnim/MicrowaveBase");
 			if (microwaveSprite != null)
@@ -811,8 +811,8 @@ public class HomeStateCooking : HomeStateObjectBase
 			}
 			s_egg.Record[] eggDatasByRecipeId = StaticDataLoader.GetEggDatasByRecipeId(recipe_id, -1, false, true);
 			// A recipe is skipped if it has no eggs. An event recipe is also skipped below the
-			// level in constant 7, or while the tool has no unlocked recipes yet.
-			if (eggDatasByRecipeId.Length <= 0 || (reipeDatasByCookWareId[i].is_event > 0 && ((globalObject.user.user_level < StaticDataLoader.GetConstantById(7)) || activeCookWare.unlock_recipe_ids.Count <= 0)))
+			// level in constant GACHA_OPEN_LEVEL, or while the tool has no unlocked recipes yet.
+			if (eggDatasByRecipeId.Length <= 0 || (reipeDatasByCookWareId[i].is_event > 0 && ((globalObject.user.user_level < StaticDataLoader.GetConstantById((int)Constants.eConstants.GACHA_OPEN_LEVEL)) || activeCookWare.unlock_recipe_ids.Count <= 0)))
 			{
 				continue;
 			}
@@ -889,7 +889,7 @@ public class HomeStateCooking : HomeStateObjectBase
 	/// </summary>
 	public void ClickEventRecipeMenu(s_cooking_recipes.Record select_recipe)
 	{
-		if (eCurrentCookingState != 0)
+		if (eCurrentCookingState != eCOOKING_STATE.SELECT_RECIPE)
 		{
 			return;
 		}
@@ -989,9 +989,9 @@ public class HomeStateCooking : HomeStateObjectBase
 		if (isPopUpEnable)
 		{
 			mCurtain = curtainParent.GetComponent<Animator>();
-			// One second in frames. If Application.targetFrameRate is left at its default of -1,
-			// this is -1 and the wait ends on the first frame.
-			mCurtain_anm_wait_time = 1 * Application.targetFrameRate;
+			// CURTAIN_ANM_WAIT (one second) in frames. If Application.targetFrameRate is left at its
+			// default of -1, this is -1 and the wait ends on the first frame.
+			mCurtain_anm_wait_time = CURTAIN_ANM_WAIT * Application.targetFrameRate;
 			curtainParent.gameObject.SetActive(true);
 			mCurtain.Play("CurtainScrollIn");
 			globalObject.soundManager.PlaySE(SoundManager.eSEName.curtain.ToString());
@@ -1112,9 +1112,9 @@ public class HomeStateCooking : HomeStateObjectBase
 	}
 
 	/// <summary>
-	/// Shows the result popup. On first reaching the level in constant 7, it also grants and
-	/// announces the item with effect id 9. Home objects are then turned on for every owned cook
-	/// item.
+	/// Shows the result popup. On first reaching the level in constant GACHA_OPEN_LEVEL, it also
+	/// grants and announces the item with effect OPEN_GACHA. Home objects are then turned on for
+	/// every owned cook item.
 	/// </summary>
 	private void InitPopupDiscover()
 	{
@@ -1128,8 +1128,8 @@ public class HomeStateCooking : HomeStateObjectBase
 		discoverPopup.Init(this, activeCookWare.completeEggId, activeCookWare.is_complete_flag);
 		HeaderAccessor.footerObject.SetActive(false);
 		s_item_lists.Record[] homeObjectItems = StaticDataLoader.GetHomeObjectItems();
-		s_item_lists.Record gachaOpenItem = StaticDataLoader.GetItemDataByEffectId(9);
-		if (!globalObject.user.cookItemIds.Contains(gachaOpenItem.id) && globalObject.user.user_level >= StaticDataLoader.GetConstantById(7))
+		s_item_lists.Record gachaOpenItem = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_GACHA);
+		if (!globalObject.user.cookItemIds.Contains(gachaOpenItem.id) && globalObject.user.user_level >= StaticDataLoader.GetConstantById((int)Constants.eConstants.GACHA_OPEN_LEVEL))
 		{
 			globalObject.user.cookItemIds.Add(gachaOpenItem.id);
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SYSTEM_OPEN, gachaOpenItem.effect_id);
@@ -1301,7 +1301,7 @@ public class HomeStateCooking : HomeStateObjectBase
 			HeaderAccessor.footerObject.SetActive(false);
 			eCurrentCookingState = eCOOKING_STATE.ROULETTE_CLOSE;
 			curtainParent.gameObject.SetActive(true);
-			mCurtain_anm_wait_time = 1 * Application.targetFrameRate;
+			mCurtain_anm_wait_time = CURTAIN_ANM_WAIT * Application.targetFrameRate;
 			mCurtain.Play("CurtainScrollIn");
 			globalObject.soundManager.PlaySE(SoundManager.eSEName.curtain.ToString());
 			break;

@@ -58,9 +58,9 @@ public class HomeStateInitialize : HomeStateObjectBase
 		HomeScrollButtonRight.SetActive(false);	
 
 		// チュートリアル中はプレゼントを強制的に上書きしておく
-		if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)] != 1) 
+		if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.COOKING)] != 1) 
 		{
-			globalObject.userItems.cookWareDatas[0].CreateNew(1);
+			globalObject.userItems.cookWareDatas[0].CreateNew((int)Constants.CookWareType.ChopBoard);
 			globalObject.userItems.SaveUsefulData(true);
 		}
 		InitCookingWare();
@@ -70,24 +70,24 @@ public class HomeStateInitialize : HomeStateObjectBase
 		GameObject loginbonus = SceneManager.Search().sceneRoot.GetComponentInChildren<HomeLoginBonus>().gameObject;
 		loginbonus.SetActive (true);
 		// 最初のチュートリアル
-		if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(0)] != 1) {
+		if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.INTRODUCRION)] != 1) {
 			s_egg.Record defaultEgg = StaticDataLoader.GetEggDataById (1); 
 			SceneManager.Search ().OpenTScene ("TSceneIntroduction");
 			gameEggTable.Init (defaultEgg, true, false, true);
 			HomeStateManagement.GetHomeStateManagement ().SetTutorial (true);
 			loginbonus.SetActive (false);
-		} else if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(1)] != 1) {
+		} else if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.COOKING)] != 1) {
 			HeaderAccessor.headerUIObject.SetActive(false);
 			SceneManager.Search ().OpenTScene ("TSceneCooking");
 			HomeStateManagement.GetHomeStateManagement ().SetTutorial (true);
 			loginbonus.SetActive (false);
-		} else if (globalObject.user.gameflags [StaticDataLoader.GetTutorialFlagNameById(2)] != 1) {
+		} else if (globalObject.user.gameflags [StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.EGG_TAP)] != 1) {
 			SceneManager.Search ().OpenTScene ("TSceneTapEgg");
 			HomeStateManagement.GetHomeStateManagement ().SetTutorial (true);
 			loginbonus.SetActive (false);
-		} else if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById(4)] != 1) {
+		} else if (globalObject.user.gameflags[StaticDataLoader.GetTutorialFlagNameById((int)Constants.eTutorialFlagID.LUNCHBOX)] != 1) {
 			//ランチボックスの増加タイミングを変えたのでランチボックスチュートリアル調整
-			s_item_lists.Record lunchboxData = StaticDataLoader.GetItemDataByEffectId(1);
+			s_item_lists.Record lunchboxData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_LUNCHBOX);
 			// The lunchbox tutorial waits until the lunchbox item is owned; until then the normal
 			// egg table is shown.
 			if(globalObject.user.cookItemIds.Contains(lunchboxData.id)) {
@@ -148,11 +148,11 @@ public class HomeStateInitialize : HomeStateObjectBase
 		}
 		// ゲートボール抹茶小倉フラグ
 		globalObject.user.SerifSmokeCountMax = StaticDataLoader.GetSmokeVoiceTimeDatas().Length;
-		s_item_lists.Record gateballData = StaticDataLoader.GetItemDataByEffectId(7);
+		s_item_lists.Record gateballData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.INCREMENT_SERIF_SMOKE);
 		if(!globalObject.user.cookItemIds.Contains(gateballData.id)) {
-			// Without the gateball item the smoke voice count falls back to constant 6 instead of
-			// the full table length.
-			globalObject.user.SerifSmokeCountMax = StaticDataLoader.GetConstantById(6);
+			// Without the gateball item the smoke voice count falls back to constant
+			// SERIF_SMOKE_ITEM_NOT_POSSESSION instead of the full table length.
+			globalObject.user.SerifSmokeCountMax = StaticDataLoader.GetConstantById((int)Constants.eConstants.SERIF_SMOKE_ITEM_NOT_POSSESSION);
 		}
 	}
 	public override void Step()
@@ -182,7 +182,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 	{	
 		// Recipe unlocks are checked for cookware 1 through 4 before the cook items read that
 		// state.
-		for(var n=1; n<5; n++){
+		for(var n=(int)Constants.CookWareType.Min; n<(int)Constants.CookWareType.Max; n++){
 			GDUtillity.CheckUnlockRecipe(n);
 		}
 
@@ -197,9 +197,9 @@ public class HomeStateInitialize : HomeStateObjectBase
 	{
 		s_item_lists.Record[] dataArray = StaticDataLoader.GetHomeObjectItems();
 
-		s_item_lists.Record openItemData = StaticDataLoader.GetItemDataByEffectId(9);
+		s_item_lists.Record openItemData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_GACHA);
 		if(!globalObject.user.cookItemIds.Contains(openItemData.id)
-			&& globalObject.user.user_level >= StaticDataLoader.GetConstantById(7)){
+			&& globalObject.user.user_level >= StaticDataLoader.GetConstantById((int)Constants.eConstants.GACHA_OPEN_LEVEL)){
 			globalObject.user.cookItemIds.Add(openItemData.id);
 			globalObject.userAnnounce.ReserveAnnounce(Constants.eAnnounceCategory.SYSTEM_OPEN,openItemData.effect_id);
 		}
@@ -217,13 +217,13 @@ public class HomeStateInitialize : HomeStateObjectBase
 			}
 			o.gameObject.SetActive(true);
 		}
-		openItemData = StaticDataLoader.GetItemDataByEffectId(2);
+		openItemData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_DICTIONARY);
 		if (globalObject.user.cookItemIds.Contains (openItemData.id)) {
 			buttonDictionary.SetActive (true);
 		} else {
 			buttonDictionary.SetActive (false);
 		}
-		openItemData = StaticDataLoader.GetItemDataByEffectId(1);
+		openItemData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_LUNCHBOX);
 		if (globalObject.user.cookItemIds.Contains (openItemData.id)) {
 			buttonLunchBox.SetActive (true);
 		} else {
@@ -234,7 +234,8 @@ public class HomeStateInitialize : HomeStateObjectBase
 
     /// <summary>
     /// A NOTIFY_EVENT takes priority; otherwise a cooking practice or party event is used only
-    /// after item effect 9 is owned. Pack name example: id 42 gives "Event/event00042".
+    /// after the item with effect OPEN_GACHA is owned. Pack name example: id 42 gives
+    /// "Event/event00042".
     /// </summary>
     private void initLinkAttachEvent()
     {
@@ -242,7 +243,7 @@ public class HomeStateInitialize : HomeStateObjectBase
         lEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.NOTIFY_EVENT);
         if (lEvent == null)
         {
-            s_item_lists.Record openItemData = StaticDataLoader.GetItemDataByEffectId(9);
+            s_item_lists.Record openItemData = StaticDataLoader.GetItemDataByEffectId((int)Constants.eItemEffectType.OPEN_GACHA);
             if (!globalObject.user.cookItemIds.Contains(openItemData.id)) { return; }
 
             EventServer.eCategory[] categorys =

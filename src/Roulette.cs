@@ -277,19 +277,19 @@ public class Roulette : GMonoBehaviour
 		
 		scrollText.Init ();
 		
-		s_item_lists.Record itemIngredients = StaticDataLoader.GetItemDataByEffectId  (8);
+		s_item_lists.Record itemIngredients = StaticDataLoader.GetItemDataByEffectId  ((int)Constants.eItemEffectType.SLOWER_ROULETTE);
 		if(globalObject.user.cookItemIds.Contains(itemIngredients.id)) {
-			// A held cook item with effect id 8 slows the top speed by its percent. For example,
-			// 20 turns a speed of 500 into 400.
+			// A held cook item with effect SLOWER_ROULETTE slows the top speed by its percent. For
+			// example, 20 turns a speed of 500 into 400.
 			mSpeedMax -= mSpeedMax * (itemIngredients.effect_rate / 100f);
 			
-			scrollText.Add(3);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_SLOWER_ROULETTE);
 		}
 		if(IsTimeOverd()){
-			scrollText.Add(4);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_OVERTIME);
 		}
 		
-		s_item_lists.Record itemChora = StaticDataLoader.GetItemDataByEffectId  (5);
+		s_item_lists.Record itemChora = StaticDataLoader.GetItemDataByEffectId  ((int)Constants.eItemEffectType.OPEN_ROULETTE_STOP);
 		if(globalObject.user.cookItemIds.Contains(itemChora.id)) {
 			mStopSelf = true;
 		} else {
@@ -1115,16 +1115,16 @@ public class Roulette : GMonoBehaviour
 		
 		float itemRate = GetSelectedItemRate();
 		if(itemRate > 0f) {
-			scrollText.Add(2);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_ITEM);
 		} else {
-			scrollText.Remove(2);
+			scrollText.Remove((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_ITEM);
 		}
 		
 		float itemSuprizeRate = GetSelectedItemSupprizeRate();
 		if(itemSuprizeRate > 0f) {
-			scrollText.Add(5);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_SUPPRIZE_ITEM);
 		} else {
-			scrollText.Remove(5);
+			scrollText.Remove((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_SUPPRIZE_ITEM);
 		}
 		
 		if( scrollText.IsHaveText ()) {
