@@ -65,7 +65,7 @@ public class HomeStateCooking : HomeStateObjectBase
 	private eCOOKING_STATE eCurrentCookingState;
 
 	/// <summary>
-	/// Only declared here. No shown method reads or writes it.
+	/// Nothing reads or writes it.
 	/// </summary>
 	private eCOOKING_STATE eReserveCookingState;
 
