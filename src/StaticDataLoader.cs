@@ -1798,7 +1798,7 @@ public class StaticDataLoader
 	/// 指定が0であればすべてが返る
 	/// </summary>
 	/// <returns>The item datas.</returns>
-	/// <param name="cagegory">Cagegory.</param>
+	/// <param name="category">Category.</param>
 	public static s_item_lists.Record[] GetItemDatas( int category = 0 )
 	{
 		if( category != 0 ) 

@@ -22,7 +22,7 @@ public class User : GMonoBehaviour
 	private const string SAVE_NAME_ACCEPT_AGREEMENT = "accept_agreement";
 	private const string SAVE_NAME_GP = "gp";
 	private const string SAVE_NAME_USER_LEVEL = "user_level";
-	private const string SAVE_NAME_USER_PROCESSOR_COUNT = "useCookingCount";
+	private const string SAVE_NAME_USE_COOKING_COUNT = "useCookingCount";
 	private const string SAVE_NAME_SHARE_COUNT = "shareCount";
 	private const string SAVE_NAME_GUDETAMA = "SaveGudetama";
 	private const string SAVE_NAME_COOK_WARE_ID = "cookware";
@@ -368,16 +368,16 @@ public class User : GMonoBehaviour
 			if (File.Exists(filePath)) {
 				// Decryption of a damaged file yields an empty string. In that case the primary
 				// file is deleted and the backup copy is read instead.
-				string encode_str = CEncrypt.DecryptString(System.IO.File.ReadAllText(filePath), Constants.FILE_PASS);
+				string decryptedJson = CEncrypt.DecryptString(System.IO.File.ReadAllText(filePath), Constants.FILE_PASS);
 
 				//おかしくなってればBK使う
-				if(string.IsNullOrEmpty(encode_str) &&
+				if(string.IsNullOrEmpty(decryptedJson) &&
 				   File.Exists(bkfilePath)) {
 					File.Delete(filePath);
-					encode_str =  CEncrypt.DecryptString(System.IO.File.ReadAllText(bkfilePath), Constants.FILE_PASS);
+					decryptedJson =  CEncrypt.DecryptString(System.IO.File.ReadAllText(bkfilePath), Constants.FILE_PASS);
 				}
 
-				IDictionary decodedJSON = Json.Deserialize(encode_str) as IDictionary;
+				IDictionary decodedJSON = Json.Deserialize(decryptedJson) as IDictionary;
 
 				guid = decodedJSON[SAVE_NAME_GUID].ToString();
 			}
@@ -439,7 +439,7 @@ public class User : GMonoBehaviour
 		saveUserData [SAVE_NAME_ACCEPT_AGREEMENT] = isAcceptAgreement.ToString ();
 		saveUserData [SAVE_NAME_GP] = gp.ToString();
 		saveUserData [SAVE_NAME_USER_LEVEL] = user_level.ToString ();
-		saveUserData [SAVE_NAME_USER_PROCESSOR_COUNT] = useCookingCount.ToString ();
+		saveUserData [SAVE_NAME_USE_COOKING_COUNT] = useCookingCount.ToString ();
 		saveUserData [SAVE_NAME_SHARE_COUNT] = shareCount.ToString ();
 		saveUserData [SAVE_NAME_GUDETAMA] = gudetamaID.ToString();
 		saveUserData [SAVE_NAME_COOK_WARE_ID] = Json.Serialize (cookWareIds);
@@ -543,21 +543,15 @@ public class User : GMonoBehaviour
 		dic [SAVE_NAME_ACCEPT_AGREEMENT] = "false";
 		dic [SAVE_NAME_GP] = "0";
 		dic [SAVE_NAME_USER_LEVEL] = "1";
-		dic [SAVE_NAME_USER_PROCESSOR_COUNT] = "0";
+		dic [SAVE_NAME_USE_COOKING_COUNT] = "0";
 		dic [SAVE_NAME_SHARE_COUNT] = "0";
 		dic [SAVE_NAME_GUDETAMA] = "1";
-		var arry = new List<int> ();
-		dic [SAVE_NAME_COOK_WARE_ID] = Json.Serialize (arry);
-		var arry1 = new List<int> ();
-		dic [SAVE_NAME_COOK_ITEM_ID] = Json.Serialize (arry1);
-		var arry2 = new List<int> ();
-		dic [SAVE_NAME_UNLOCK_RECIPE] = Json.Serialize (arry2);
-		var arry3 = new List<int> ();
-		dic [SAVE_NAME_CHECK_INFO_LIST] = Json.Serialize (arry3);
-		var arry4 = new List<int> ();
-		dic [SAVE_NAME_LUNCH_BOX_OBJECT] = Json.Serialize (arry4);
-		var arry5 = new List<int> ();
-		dic [SAVE_NAME_DIAGOSTICATION_ID] = Json.Serialize (arry5);
+		dic [SAVE_NAME_COOK_WARE_ID] = Json.Serialize (new List<int> ());
+		dic [SAVE_NAME_COOK_ITEM_ID] = Json.Serialize (new List<int> ());
+		dic [SAVE_NAME_UNLOCK_RECIPE] = Json.Serialize (new List<int> ());
+		dic [SAVE_NAME_CHECK_INFO_LIST] = Json.Serialize (new List<int> ());
+		dic [SAVE_NAME_LUNCH_BOX_OBJECT] = Json.Serialize (new List<int> ());
+		dic [SAVE_NAME_DIAGOSTICATION_ID] = Json.Serialize (new List<int> ());
 		lunchBoxLimitId = 0;
 		dic [SAVE_NAME_LUNCH_BOX_LIMIT_ID] = lunchBoxLimitId.ToString ();
 		dic [SAVE_NAME_LAST_SHARE_TIME] = System.DateTime.MinValue.ToString ();
@@ -633,7 +627,7 @@ public class User : GMonoBehaviour
 			shareCount = int.Parse (decodedJSON [SAVE_NAME_SHARE_COUNT].ToString ());
 		}
 
-		useCookingCount = int.Parse (decodedJSON [SAVE_NAME_USER_PROCESSOR_COUNT].ToString ());
+		useCookingCount = int.Parse (decodedJSON [SAVE_NAME_USE_COOKING_COUNT].ToString ());
 		gudetamaID = int.Parse (decodedJSON [SAVE_NAME_GUDETAMA].ToString ());
 		cookWareIds = new List<int> ();
 		IList iList = Json.Deserialize (decodedJSON [SAVE_NAME_COOK_WARE_ID].ToString ()) as IList;
@@ -855,26 +849,26 @@ public class User : GMonoBehaviour
 	/// </summary>
 	public int GetTimeAdventSmokeCount(){
 		//スモークの投げられる時間計算
-		System.TimeSpan smoke = UserServer.GetNowDataTime () - LastEggTapTime;
+		System.TimeSpan elapsed = UserServer.GetNowDataTime () - LastEggTapTime;
 
-		int LastForceSmokeEggLastSec = (int)smoke.TotalSeconds;
+		int elapsedSeconds = (int)elapsed.TotalSeconds;
 
 		s_smoke_voice_time.Record[] smokevoiceTimeDatas = StaticDataLoader.GetSmokeVoiceTimeDatas();
-		int LastSeriflastSmokeCount = 0;
+		int smokeCount = 0;
 
-		foreach (s_smoke_voice_time.Record sYt in smokevoiceTimeDatas) {
-			if (sYt.time < LastForceSmokeEggLastSec) {
-				LastSeriflastSmokeCount = sYt.num;
+		foreach (s_smoke_voice_time.Record voiceTimeRow in smokevoiceTimeDatas) {
+			if (voiceTimeRow.time < elapsedSeconds) {
+				smokeCount = voiceTimeRow.num;
 			} else {
 				break;
 			}
 		}
 
-		if (LastSeriflastSmokeCount > SerifSmokeCountMax) {
-			LastSeriflastSmokeCount = SerifSmokeCountMax;
+		if (smokeCount > SerifSmokeCountMax) {
+			smokeCount = SerifSmokeCountMax;
 		}
 
-		return LastSeriflastSmokeCount;
+		return smokeCount;
 	}
 
 	public void AddUserLevel(int add_level = 1)
@@ -1262,10 +1256,10 @@ public class User : GMonoBehaviour
 					break;
 				}
 
-				s_item_lists.Record itemlist = StaticDataLoader.GetItemDataByItemId (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
+				s_item_lists.Record itemData = StaticDataLoader.GetItemDataByItemId (int.Parse (decodedJSON [SAVE_CONTENT_ID].ToString ()));
 				// Takes the item's effect seconds off the finish time, but never earlier than now.
 				// Example: 300 s left with a 600 s item finishes now, not 300 s in the past.
-				cookWareKitchenData.finishProcessingTime = cookWareKitchenData.finishProcessingTime.AddSeconds (-itemlist.effect_rate);//効果時間分マイナス
+				cookWareKitchenData.finishProcessingTime = cookWareKitchenData.finishProcessingTime.AddSeconds (-itemData.effect_rate);//効果時間分マイナス
 				if (cookWareKitchenData.finishProcessingTime <= UserServer.GetNowDataTime ()) {
 					cookWareKitchenData.finishProcessingTime = UserServer.GetNowDataTime ();
 				}

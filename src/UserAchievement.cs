@@ -649,19 +649,19 @@ public class UserAchievement
             // すでに実績データがあるなら飛ばす。
             if (myAchieve != null) continue;
             s_achievement.Record defaultData = StaticDataLoader.GetAchievementDataById(achieveData.achievement_id);
-            var ary = StaticDataLoader.GetAchievementDataByType(((Constants.eAchievementType)defaultData.type));
+            var sameTypeRecords = StaticDataLoader.GetAchievementDataByType(((Constants.eAchievementType)defaultData.type));
             // A new entry copies count, total_count and ids from the first existing entry of the
             // same type. The ids are copied into the new list, not shared with the source.
-            foreach (var samp in ary) {
-                var sampTypeRecord = samp;
-                Achievement sampleData = mAchievement.Find((obj) => { return (obj.achievement_id == sampTypeRecord.achievement_id); });
+            foreach (var typeRecord in sameTypeRecords) {
+                var sameTypeRecord = typeRecord;
+                Achievement sampleData = mAchievement.Find((obj) => { return (obj.achievement_id == sameTypeRecord.achievement_id); });
                 if (sampleData != null) {
                     // マイ実績作成
-                    var appData = this.CreateNewData(achieveData.achievement_id);
-                    appData.count = sampleData.count;
-                    appData.total_count = sampleData.total_count;
-                    appData.ids.AddRange(sampleData.ids);
-                    mAchievement.Add(appData);
+                    var newAchievement = this.CreateNewData(achieveData.achievement_id);
+                    newAchievement.count = sampleData.count;
+                    newAchievement.total_count = sampleData.total_count;
+                    newAchievement.ids.AddRange(sampleData.ids);
+                    mAchievement.Add(newAchievement);
                     break;
                 }
             }
@@ -681,7 +681,7 @@ public class UserAchievement
         // 圏外除外の全つゆダクセリフ コレクト数取得。
         int rareSerifTotal = globalObject.userDictionary.GetRareSerifTotalCount();
 
-        int maxFoodstuffUse_count = 0;
+        int lunchboxFinishCount = 0;
         Dictionary<int, int> egg_achiv_cout_dic = new Dictionary<int, int>();
         Dictionary<int, int> foodstuff_achiv_cout_dic = new Dictionary<int, int>();
 
@@ -715,10 +715,10 @@ public class UserAchievement
             foreach (var achi in mAchievement) {
                 if (achi.achievement_id != r.achievement_id) continue;
                 if (achi.count <= 0) continue;
-                maxFoodstuffUse_count = achi.total_count;
+                lunchboxFinishCount = achi.total_count;
                 break;
             }
-            if (maxFoodstuffUse_count > 0) break;
+            if (lunchboxFinishCount > 0) break;
         }
 
         // マスタ実績でループする。
@@ -799,11 +799,11 @@ public class UserAchievement
 
                     // つくったツユダク数系実績
                     case (int)Constants.eAchievementType.LUNCHBOX_FINISH:
-                        if (user.count != maxFoodstuffUse_count) {
-                            user.count = maxFoodstuffUse_count;
+                        if (user.count != lunchboxFinishCount) {
+                            user.count = lunchboxFinishCount;
                         }
-                        if (user.total_count != maxFoodstuffUse_count) {
-                            user.total_count = maxFoodstuffUse_count;
+                        if (user.total_count != lunchboxFinishCount) {
+                            user.total_count = lunchboxFinishCount;
                         }
                         if (user.total_count >= one.count) {
                             GetReward(one);
