@@ -43,12 +43,12 @@ public class PresentNisetama : GMonoBehaviour {
         transform.FindChild("Animator").gameObject.SetActive(false);
 
         int cool_time = UserServer.GetUserData().mNisetamaCoolTime;
-        EventServer.EventInfo event_egg_bonusrate = EventServer.GetEnableEventInfo(EventServer.eCategory.NISETAMA_COOL_TIME);
+        EventServer.EventInfo coolTimeEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.NISETAMA_COOL_TIME);
         // An active event overrides the cool time only with a positive value; zero or less keeps
         // the user's own cool time.
-        if (event_egg_bonusrate != null && event_egg_bonusrate.mUnionInt > 0)
+        if (coolTimeEvent != null && coolTimeEvent.mUnionInt > 0)
         {
-            cool_time = event_egg_bonusrate.mUnionInt;
+            cool_time = coolTimeEvent.mUnionInt;
         }
 
         // クールタイムが過ぎていればプレゼント回数をリセット

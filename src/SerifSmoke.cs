@@ -171,10 +171,10 @@ public class SerifSmoke : GMonoBehaviour
 
         // イベント中のしょうゆGP倍率取得
         mEventGpRate = 1;
-        EventServer.EventInfo event_egg_bonusrate = EventServer.GetEnableEventInfo(EventServer.eCategory.SMOKE_SOY_SAUCE_GP);
-        if (event_egg_bonusrate != null && event_egg_bonusrate.mUnionInt > 0)
+        EventServer.EventInfo soySauceGpEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.SMOKE_SOY_SAUCE_GP);
+        if (soySauceGpEvent != null && soySauceGpEvent.mUnionInt > 0)
         {
-            mEventGpRate = event_egg_bonusrate.mUnionInt;
+            mEventGpRate = soySauceGpEvent.mUnionInt;
         }
 
         // 出現タイムリミットゲージの本数を取得

@@ -79,10 +79,10 @@ public class SmokeSoySauce : GMonoBehaviour
 
         // イベント中のしょうゆGP倍率取得
         mEventGpRate = 1;
-        EventServer.EventInfo event_egg_bonusrate = EventServer.GetEnableEventInfo(EventServer.eCategory.SMOKE_SOY_SAUCE_GP);
-        if (event_egg_bonusrate != null && event_egg_bonusrate.mUnionInt > 0)
+        EventServer.EventInfo soySauceGpEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.SMOKE_SOY_SAUCE_GP);
+        if (soySauceGpEvent != null && soySauceGpEvent.mUnionInt > 0)
         {
-            mEventGpRate = event_egg_bonusrate.mUnionInt;
+            mEventGpRate = soySauceGpEvent.mUnionInt;
         }
     }
 
@@ -105,9 +105,9 @@ public class SmokeSoySauce : GMonoBehaviour
 
                 // Progress runs from 0 to 1 over mTargetTime after the delay, e.g. 0.15s into a
                 // 0.3s flight gives t 0.5.
-                float start_time = mCurrentTime - mDelayTime;
+                float elapsed = mCurrentTime - mDelayTime;
 
-                float t = start_time / mTargetTime;
+                float t = elapsed / mTargetTime;
 
                 // GP is paid once on arrival and mAddGP zeroed, so Finish cannot pay this drop a
                 // second time.

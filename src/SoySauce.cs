@@ -50,19 +50,19 @@ public class SoySauce : GMonoBehaviour
             mEventRate = StaticDataLoader.GetConstantById(9);
 
             // フィーバータイムでのしょうゆGP倍率取得
-            EventServer.EventInfo event_egg_bonusrate = EventServer.GetEnableEventInfo(EventServer.eCategory.FEVER_TIME_SOY_SAUCE_GP);
-            if (event_egg_bonusrate != null && event_egg_bonusrate.mUnionInt > 0)
+            EventServer.EventInfo feverSoySauceGpEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.FEVER_TIME_SOY_SAUCE_GP);
+            if (feverSoySauceGpEvent != null && feverSoySauceGpEvent.mUnionInt > 0)
             {
-                mEventRate = event_egg_bonusrate.mUnionInt;
+                mEventRate = feverSoySauceGpEvent.mUnionInt;
             }
         }
         else
         {
             // イベント中のしょうゆGP倍率取得
-            EventServer.EventInfo event_egg_bonusrate = EventServer.GetEnableEventInfo(EventServer.eCategory.SOY_SAUCE_GP);
-            if (event_egg_bonusrate != null && event_egg_bonusrate.mUnionInt > 0)
+            EventServer.EventInfo soySauceGpEvent = EventServer.GetEnableEventInfo(EventServer.eCategory.SOY_SAUCE_GP);
+            if (soySauceGpEvent != null && soySauceGpEvent.mUnionInt > 0)
             {
-                mEventRate = event_egg_bonusrate.mUnionInt;
+                mEventRate = soySauceGpEvent.mUnionInt;
             }
         }
     }
