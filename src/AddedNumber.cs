@@ -46,11 +46,11 @@ public class AddedNumber : MonoBehaviour {
             0.0f
         );
 
-        var deltaTime = timeOfDeath - Time.time;
+        var remainingTime = timeOfDeath - Time.time;
         // Fades over the last 0.25 s; 0.125 s left gives alpha 0.5, clamped to 0 after expiry.
-        if (deltaTime < 0.25f)
+        if (remainingTime < 0.25f)
         {
-            colorTranspency =  deltaTime / 0.25f;
+            colorTranspency =  remainingTime / 0.25f;
             colorTranspency = colorTranspency > 0.0f ? colorTranspency : 0.0f;
         }
             label.color = new Color(label.color.r, label.color.g, label.color.b, colorTranspency);

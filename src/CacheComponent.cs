@@ -52,9 +52,9 @@ public class CacheComponent<T> : CacheBase<T> where T : Behaviour {
 			break;
 		case FindType.FindGameOBjectWithTag:
 			// Only the first object found with the tag is checked for T.
-			GameObject obj2 = GameObject.FindGameObjectWithTag( targetName );
-			if( obj2 ) {
-				target = obj2.GetComponent<T>();
+			GameObject taggedObject = GameObject.FindGameObjectWithTag( targetName );
+			if( taggedObject ) {
+				target = taggedObject.GetComponent<T>();
 			}
 			break;
 		default:

@@ -17,9 +17,9 @@ public class SpriteFill : MonoBehaviour {
 	/// <summary>
 	/// Takes a fill fraction from 0 to 1, not degrees; Start sets half fill.
 	/// </summary>
-	public void SetFillAngle(float angle)
+	public void SetFillAngle(float fillAmount)
 	{
 		UISprite sprite = gameObject.GetComponent<UISprite> ();
-		sprite .fillAmount  = angle;
+		sprite .fillAmount  = fillAmount;
 	}
 }
