@@ -127,9 +127,9 @@ public class ABLoader : MonoBehaviour {
 	public static string ComputeHash(string file_name) {
 		string b64_hash_str = string.Empty;
 
-		using(HMACSHA256 sha256 = new HMACSHA256(Encoding.UTF8.GetBytes(HASH_KEY))) {
+		using(HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(HASH_KEY))) {
 			using(FileStream fs = new FileStream(file_name, FileMode.Open)) {
-				byte[] hash_value = sha256.ComputeHash(fs);
+				byte[] hash_value = hmac.ComputeHash(fs);
 				b64_hash_str = Convert.ToBase64String(hash_value);
 			}
 		}
@@ -777,22 +777,22 @@ public class ABLoader : MonoBehaviour {
 	private static bool restoreInfo(ABLinkInfo.Infos infos, GameObject prefab, string ab_name, string obj_name) {
 		if(infos == null || !prefab || string.IsNullOrEmpty(obj_name)) return false;
 
-		List<ABLinkInfo.Info> l = ABLinkInfo.GetInfo(infos.mDatas, obj_name);
-		if(l.Count == 0) return false;
+		List<ABLinkInfo.Info> objInfos = ABLinkInfo.GetInfo(infos.mDatas, obj_name);
+		if(objInfos.Count == 0) return false;
 
-		bool b = false;
+		bool restored = false;
 		if(infos.mIsCutSprite) {
 			//3Dスプライト画像がロードされていない部位の画像を補填
-			SpriteRenderer[] spr_arr = prefab.GetComponentsInChildren<SpriteRenderer>(true);
-			List<ABLinkInfo.Info> infos3d = ABLinkInfo.GetInfo(l, ABLinkInfo.TYPE.SPRITE);
+			SpriteRenderer[] spriteRenderers = prefab.GetComponentsInChildren<SpriteRenderer>(true);
+			List<ABLinkInfo.Info> spriteInfos = ABLinkInfo.GetInfo(objInfos, ABLinkInfo.TYPE.SPRITE);
 			
-			int cnt = 0;
-			foreach(SpriteRenderer spr in spr_arr) {
+			int spriteIndex = 0;
+			foreach(SpriteRenderer spr in spriteRenderers) {
 				if(spr.sprite != null) continue;
-				if(cnt >= infos3d.Count) break;
-				if(spr.name.Replace(CLONE_NAME, string.Empty) != infos3d[cnt].mObjName) continue;
+				if(spriteIndex >= spriteInfos.Count) break;
+				if(spr.name.Replace(CLONE_NAME, string.Empty) != spriteInfos[spriteIndex].mObjName) continue;
 
-				ABLinkInfo.Info info = infos3d[cnt];
+				ABLinkInfo.Info info = spriteInfos[spriteIndex];
 				Texture2D texture = null;
 				switch(info.mLinkTo) {
 				case ABLinkInfo.LINK_TO.RESOURCES:
@@ -806,7 +806,7 @@ public class ABLoader : MonoBehaviour {
 					Rect r = new Rect((float)info.mSprRect.mX, (float)info.mSprRect.mY, (float)info.mSprRect.mWidth, (float)info.mSprRect.mHeight);
 					Vector2 p = new Vector2(info.mSprPivot.mX, info.mSprPivot.mY);
 					spr.sprite = Sprite.Create(texture, r, p, info.mSprPixelsPerUnit);
-					b = true;
+					restored = true;
 				}
 				if(!string.IsNullOrEmpty(info.mSprMatPath)) {
 					Material material = null;
@@ -822,19 +822,19 @@ public class ABLoader : MonoBehaviour {
 						spr.sharedMaterial = material;
 					}
 				}
-				cnt++;
+				spriteIndex++;
 			}
 			//2dスプライト画像がロードされていない部位の画像を補填
-			UISprite[] sprite_arr = prefab.GetComponentsInChildren<UISprite>(true);
-			List<ABLinkInfo.Info> infos2d = ABLinkInfo.GetInfo(l, ABLinkInfo.TYPE.UI_SPRITE);
+			UISprite[] uiSprites = prefab.GetComponentsInChildren<UISprite>(true);
+			List<ABLinkInfo.Info> uiSpriteInfos = ABLinkInfo.GetInfo(objInfos, ABLinkInfo.TYPE.UI_SPRITE);
 
-			int cnt2 = 0;
-			foreach(UISprite sprite in sprite_arr) {
+			int uiSpriteIndex = 0;
+			foreach(UISprite sprite in uiSprites) {
 				if(sprite.atlas != null) continue;
-				if(cnt2 >= infos2d.Count) break;
-				if(sprite.name.Replace(CLONE_NAME, string.Empty) != infos2d[cnt2].mObjName) continue;
+				if(uiSpriteIndex >= uiSpriteInfos.Count) break;
+				if(sprite.name.Replace(CLONE_NAME, string.Empty) != uiSpriteInfos[uiSpriteIndex].mObjName) continue;
 
-				ABLinkInfo.Info info = infos2d[cnt2];
+				ABLinkInfo.Info info = uiSpriteInfos[uiSpriteIndex];
 				UIAtlas atlas = null;
 				switch(info.mLinkTo) {
 				case ABLinkInfo.LINK_TO.RESOURCES:
@@ -846,22 +846,22 @@ public class ABLoader : MonoBehaviour {
 				}
 				if(atlas != null) {
 					sprite.atlas = atlas;
-					b = true;
+					restored = true;
 				}
-				cnt2++;
+				uiSpriteIndex++;
 			}
 		}
 		if(infos.mIsCutFont) {
-			UILabel[] labels1 = prefab.GetComponentsInChildren<UILabel>(true);
-			List<ABLinkInfo.Info> infos1 = ABLinkInfo.GetInfo(l, ABLinkInfo.TYPE.FONT);
+			UILabel[] fontLabels = prefab.GetComponentsInChildren<UILabel>(true);
+			List<ABLinkInfo.Info> fontInfos = ABLinkInfo.GetInfo(objInfos, ABLinkInfo.TYPE.FONT);
 
-			int cnt = 0;
-			foreach(UILabel label in labels1) {
+			int fontIndex = 0;
+			foreach(UILabel label in fontLabels) {
 				if(label.trueTypeFont != null) continue;
-				if(cnt >= infos1.Count) break;
-				if(label.name.Replace(CLONE_NAME, string.Empty) != infos1[cnt].mObjName) continue;
+				if(fontIndex >= fontInfos.Count) break;
+				if(label.name.Replace(CLONE_NAME, string.Empty) != fontInfos[fontIndex].mObjName) continue;
 
-				ABLinkInfo.Info info = infos1[cnt];
+				ABLinkInfo.Info info = fontInfos[fontIndex];
 				Font font = null;
 				switch(info.mLinkTo) {
 				case ABLinkInfo.LINK_TO.RESOURCES:
@@ -873,21 +873,21 @@ public class ABLoader : MonoBehaviour {
 				}
 				if(font != null) {
 					label.trueTypeFont = font;
-					b = true;
+					restored = true;
 				}
-				cnt++;
+				fontIndex++;
 			}
 
-			UILabel[] labels2 = prefab.GetComponentsInChildren<UILabel>(true);
-			List<ABLinkInfo.Info> infos2 = ABLinkInfo.GetInfo(l, ABLinkInfo.TYPE.UI_FONT);
+			UILabel[] uiFontLabels = prefab.GetComponentsInChildren<UILabel>(true);
+			List<ABLinkInfo.Info> uiFontInfos = ABLinkInfo.GetInfo(objInfos, ABLinkInfo.TYPE.UI_FONT);
 
-			int cnt2 = 0;
-			foreach(UILabel label in labels2) {
+			int uiFontIndex = 0;
+			foreach(UILabel label in uiFontLabels) {
 				if(label.bitmapFont != null) continue;
-				if(cnt2 >= infos2.Count) break;
-				if(label.name.Replace(CLONE_NAME, string.Empty) != infos2[cnt2].mObjName) continue;
+				if(uiFontIndex >= uiFontInfos.Count) break;
+				if(label.name.Replace(CLONE_NAME, string.Empty) != uiFontInfos[uiFontIndex].mObjName) continue;
 
-				ABLinkInfo.Info info = infos2[cnt2];
+				ABLinkInfo.Info info = uiFontInfos[uiFontIndex];
 				UIFont font = null;
 				switch(info.mLinkTo) {
 				case ABLinkInfo.LINK_TO.RESOURCES:
@@ -899,23 +899,23 @@ public class ABLoader : MonoBehaviour {
 				}
 				if(font != null) {
 					label.bitmapFont = font;
-					b = true;
+					restored = true;
 				}
-				cnt2++;
+				uiFontIndex++;
 			}
 		}
 		if(infos.mIsCutButton) {
 			UIButton[] buttons = prefab.GetComponentsInChildren<UIButton>(true);
-			List<ABLinkInfo.Info> infos1 = ABLinkInfo.GetInfo(l, ABLinkInfo.TYPE.UI_BUTTON);
+			List<ABLinkInfo.Info> buttonInfos = ABLinkInfo.GetInfo(objInfos, ABLinkInfo.TYPE.UI_BUTTON);
 
-			int cnt = 0;
+			int buttonIndex = 0;
 			foreach(UIButton button in buttons) {
 				if(button.onClick.Count > 0) continue;
-				if(cnt >= infos1.Count) break;
-				if(button.name.Replace(CLONE_NAME, string.Empty) != infos1[cnt].mObjName) continue;
+				if(buttonIndex >= buttonInfos.Count) break;
+				if(button.name.Replace(CLONE_NAME, string.Empty) != buttonInfos[buttonIndex].mObjName) continue;
 
-				ABLinkInfo.Info info = infos1[cnt];
-				List<EventDelegate> l2 = new List<EventDelegate>();
+				ABLinkInfo.Info info = buttonInfos[buttonIndex];
+				List<EventDelegate> onClickDelegates = new List<EventDelegate>();
 				foreach(ABLinkInfo.Info.UIButtonData data in info.mUIButtonDatas) {
 					GameObject go = null;
 					switch(data.mLinkTo) {
@@ -927,17 +927,17 @@ public class ABLoader : MonoBehaviour {
 						break;
 					}
 					MonoBehaviour mb = go.GetComponent<MonoBehaviour>();
-					EventDelegate.Add(l2, new EventDelegate(mb, data.mMethod));
+					EventDelegate.Add(onClickDelegates, new EventDelegate(mb, data.mMethod));
 				}
-				if(l2.Count > 0) {
-					button.onClick = l2;
-					b = true;
+				if(onClickDelegates.Count > 0) {
+					button.onClick = onClickDelegates;
+					restored = true;
 				}
-				cnt++;
+				buttonIndex++;
 			}
 		}
 
-		return b;
+		return restored;
 	}
 
 

@@ -12,12 +12,12 @@ public class CEncrypt {
     static void generateKeyFromPassword(string password,int keySize,out byte[] key,int blockSize,out byte[] iv){
         byte[] saltBytes = System.Text.Encoding.UTF8.GetBytes (SALT_STRING);
         
-        Rfc2898DeriveBytes d = new Rfc2898DeriveBytes(password, saltBytes);
-        d.IterationCount = 1000;
+        Rfc2898DeriveBytes deriveBytes = new Rfc2898DeriveBytes(password, saltBytes);
+        deriveBytes.IterationCount = 1000;
         //キーを確率
-        key = d.GetBytes (keySize / 8);
+        key = deriveBytes.GetBytes (keySize / 8);
         //IVを生成する
-        iv = d.GetBytes (blockSize / 8);
+        iv = deriveBytes.GetBytes (blockSize / 8);
     }
 
     public static byte[] Encrypt(byte[] src_bytes,string password=CEncrypt.CONTENTS_PASSWORD){
@@ -34,31 +34,31 @@ public class CEncrypt {
         rijndael.IV = iv;
         //暗号化
         ICryptoTransform encryptor = rijndael.CreateEncryptor ();
-        byte[] dec_bytes = null;
+        byte[] enc_bytes = null;
         try{
-            dec_bytes = encryptor.TransformFinalBlock (src_bytes, 0, src_bytes.Length);
+            enc_bytes = encryptor.TransformFinalBlock (src_bytes, 0, src_bytes.Length);
         }catch(System.Exception e){
             Debug.LogWarning ("CEncrypt/Encrypt/Exception=["+e.ToString ()+"]");
         }
         encryptor.Dispose ();
         //nullだったら処理終了
-        if(dec_bytes == null) {
+        if(enc_bytes == null) {
             return null;
         }
         
-        return dec_bytes;
+        return enc_bytes;
     }
     public static string EncryptString(string src_str,string password=CEncrypt.CONTENTS_PASSWORD){
 		//UTF-16に変換
-		byte[] dec_bytes = null;
+		byte[] src_bytes = null;
 		try{
-			dec_bytes = System.Text.Encoding.Unicode.GetBytes (src_str); 
+			src_bytes = System.Text.Encoding.Unicode.GetBytes (src_str); 
 		}catch(System.Exception e){
 			Debug.LogWarning ("CEncrypt/EncryptString/Exception=["+e.ToString ()+"]");
 			return null;
 		}
 
-        return Convert.ToBase64String(Encrypt(dec_bytes, password));
+        return Convert.ToBase64String(Encrypt(src_bytes, password));
     }
 
     public static byte[] Decrypt(byte[] src_bytes,string password=CEncrypt.CONTENTS_PASSWORD){
@@ -73,15 +73,15 @@ public class CEncrypt {
         generateKeyFromPassword (password,rijndael.KeySize,out key,rijndael.BlockSize,out iv);
         rijndael.Key = key;
         rijndael.IV = iv;
-        ICryptoTransform encryptor = rijndael.CreateDecryptor();
+        ICryptoTransform decryptor = rijndael.CreateDecryptor();
         byte[] dec_bytes = null;
         try{
-            dec_bytes = encryptor.TransformFinalBlock(src_bytes, 0, src_bytes.Length);
+            dec_bytes = decryptor.TransformFinalBlock(src_bytes, 0, src_bytes.Length);
 
         }catch(System.Exception e){
 			Debug.LogWarning ("CEncrypt/DecryptString/Exception=["+e.ToString ()+"] Line:141");
 		}
-        encryptor.Dispose ();
+        decryptor.Dispose ();
         //nullだったら処理終了
         if(dec_bytes == null) {
             return null;
