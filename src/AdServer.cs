@@ -229,7 +229,7 @@ public class AdServer : MonoBehaviour {
 		
 		//パラメータ生成.
 		List<CWww.Param> param_list = new List<CWww.Param>();
-		param_list.Add(new CWww.Param("uid", (string)guid));
+		param_list.Add(new CWww.Param("uid", guid));
 		param_list.Add(new CWww.Param("play_count", play_count.ToString()));
 		CWww.Param[] param_array = param_list.ToArray();
 
@@ -345,7 +345,7 @@ public class AdServer : MonoBehaviour {
 		
 		//パラメータ生成.
 		List<CWww.Param> param_list = new List<CWww.Param>();
-		param_list.Add(new CWww.Param("uid", (string)guid));
+		param_list.Add(new CWww.Param("uid", guid));
 		CWww.Param[] param_array = param_list.ToArray();
 		
 		//送信.
@@ -426,7 +426,7 @@ public class AdServer : MonoBehaviour {
 		
 		//パラメータ生成.
 		List<CWww.Param> param_list = new List<CWww.Param>();
-		param_list.Add(new CWww.Param("uid", (string)guid));
+		param_list.Add(new CWww.Param("uid", guid));
 		CWww.Param[] param_array = param_list.ToArray();
 		
 		//送信.
@@ -519,7 +519,7 @@ public class AdServer : MonoBehaviour {
 		
 		//パラメータ生成.
 		List<CWww.Param> param_list = new List<CWww.Param>();
-		param_list.Add(new CWww.Param("uid", (string)guid));
+		param_list.Add(new CWww.Param("uid", guid));
 		// place and state are sent as their int values, so the MoviePlace and SelectState numbers
 		// must not be renumbered.
 		param_list.Add(new CWww.Param("place", ((int)place).ToString()));

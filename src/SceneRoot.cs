@@ -200,7 +200,7 @@ public class SceneRoot : GMonoBehaviour {
 	/// </summary>
 	public GameObject BlinderOpenPopup(string popupName , int depth = 50){
 		// Requires an object named Camera(90)Blinder in the scene; Find returns null otherwise.
-		GameObject go = GameObject.Find("Camera(90)Blinder").gameObject;
+		GameObject go = GameObject.Find("Camera(90)Blinder");
 		GameObject instObject = GL3UIUtility.LoadPrefab("Panels/" + popupName, go.transform, string.Format(panelNameFormat,depth,popupName));
 		// Layer 17 must be the layer the blinder camera renders.
 		instObject.layer = 17 ;

@@ -149,7 +149,7 @@ public class UserGacha : GMonoBehaviour {
 				IDictionary saveData = (IDictionary)Json.Deserialize(str);
 				if(saveData.Contains(SAVE_NAME_GACHA_RESULT))
 				{
-					IList saveDataGet = (IList)Json.Deserialize((string)saveData[SAVE_NAME_GACHA_RESULT].ToString());
+					IList saveDataGet = (IList)Json.Deserialize(saveData[SAVE_NAME_GACHA_RESULT].ToString());
 					if( saveDataGet != null ){
 						mGachaResults = new List<GachaTypes.GachaResultData>();
 						for(int i=0;i<saveDataGet.Count;i++){
@@ -177,7 +177,7 @@ public class UserGacha : GMonoBehaviour {
 				IDictionary saveData = (IDictionary)Json.Deserialize(str);
 				if(saveData.Contains(SAVE_NAME_GACHA_LOG))
 				{
-					IList list = (IList)Json.Deserialize((string)saveData[SAVE_NAME_GACHA_LOG].ToString());
+					IList list = (IList)Json.Deserialize(saveData[SAVE_NAME_GACHA_LOG].ToString());
 					for(int i=0;i<list.Count;i++){
 						mGachaLogs.Add(MiniJsonWrapper.ToObject<GachaLog>(list[i].ToString()));
 					}	
@@ -202,7 +202,7 @@ public class UserGacha : GMonoBehaviour {
 				IDictionary saveData = (IDictionary)Json.Deserialize(str);
 				if(saveData.Contains(SAVE_NAME_PASSED_TRACK_NUMBER))
 				{
-					mPassedTrackNumber = ((string)Json.Deserialize((string)saveData[SAVE_NAME_PASSED_TRACK_NUMBER].ToString()));
+					mPassedTrackNumber = ((string)Json.Deserialize(saveData[SAVE_NAME_PASSED_TRACK_NUMBER].ToString()));
 				}
 			}
 			catch(System.Exception e){

@@ -134,7 +134,7 @@ public class UserLogs
             string userLogData = CEncrypt.DecryptString(serialized, "ENCRYPTION_KEY_PLACEHOLDER");
             IDictionary log_dic = (IDictionary)Json.Deserialize(userLogData);
 
-            IList log_list = (IList)Json.Deserialize((string)log_dic[SAVE_DATA_NAME].ToString());
+            IList log_list = (IList)Json.Deserialize(log_dic[SAVE_DATA_NAME].ToString());
             mUserLogDatas.Clear();
             for (int i = 0; i < log_list.Count; i++)
             {
