@@ -853,10 +853,9 @@ public class User : GMonoBehaviour
 
 		int elapsedSeconds = (int)elapsed.TotalSeconds;
 
-		s_smoke_voice_time.Record[] smokevoiceTimeDatas = StaticDataLoader.GetSmokeVoiceTimeDatas();
 		int smokeCount = 0;
 
-		foreach (s_smoke_voice_time.Record voiceTimeRow in smokevoiceTimeDatas) {
+		foreach (s_smoke_voice_time.Record voiceTimeRow in StaticDataLoader.GetSmokeVoiceTimeDatas()) {
 			if (voiceTimeRow.time < elapsedSeconds) {
 				smokeCount = voiceTimeRow.num;
 			} else {

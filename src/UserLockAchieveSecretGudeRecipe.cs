@@ -53,9 +53,7 @@ public class UserLockAchieveSecretGudeRecipe
         List<int> openIds = lockRecipeIds.FindAll((recipe_id) =>
         {
             int sub_id = StaticDataLoader.GetRecipeDataByRecipeId(recipe_id).hidden_union_int;
-            bool isAchievement = StaticDataLoader.CheckAchievementbyId(sub_id);
-
-            return isAchievement;
+            return StaticDataLoader.CheckAchievementbyId(sub_id);
         });
 
         foreach (var id in openIds)
