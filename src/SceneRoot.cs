@@ -202,8 +202,8 @@ public class SceneRoot : GMonoBehaviour {
 		// Requires an object named Camera(90)Blinder in the scene; Find returns null otherwise.
 		GameObject go = GameObject.Find("Camera(90)Blinder");
 		GameObject instObject = GL3UIUtility.LoadPrefab("Panels/" + popupName, go.transform, string.Format(panelNameFormat,depth,popupName));
-		// Layer 17 must be the layer the blinder camera renders.
-		instObject.layer = 17 ;
+		// The BLINDER layer (17) must be the layer the blinder camera renders.
+		instObject.layer = (int)Common.eUserLayer.BLINDER ;
 		instObject.transform.localScale = Vector3.one;
 		UIPanel panel = instObject.GetComponent<UIPanel>();
 		panel.depth = depth;

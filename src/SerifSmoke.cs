@@ -180,7 +180,7 @@ public class SerifSmoke : GMonoBehaviour
         // 出現タイムリミットゲージの本数を取得
         int num = globalObject.user.GetTimeAdventSmokeCount();
         // ゲージの本数×定数(%)で判定
-        int feverTime = StaticDataLoader.GetConstantById(3) * num;
+        int feverTime = StaticDataLoader.GetConstantById((int)Constants.eConstants.FEVER_START_RATE_BY_SMOKE_TAP) * num;
         if (Random.Range(0, 100) <= feverTime)
         {
             // フィーバータイム状態にセットしてドロップで卵を出現させる

@@ -1367,9 +1367,9 @@ public class StaticDataLoader
 			if( recipe_id == data.recipe_id )
 			{
 				// アイテム獲得型の場合は持っているかを確認
-				if( is_have_item_check && data.open_type == 1 ) 
+				if( is_have_item_check && data.open_type == (int)Constants.eEggOpenType.HAVE_ITEM ) 
 				{
-					// Eggs unlocked by an item (open_type 1) are left out unless the user's
+					// Eggs unlocked by an item (open_type HAVE_ITEM) are left out unless the user's
 					// cookItemIds holds their open_id. Passing is_have_item_check false skips this
 					// filter.
 					if( globalObject.user.cookItemIds.Contains( data.open_id ) == false )

@@ -1083,7 +1083,7 @@ public class User : GMonoBehaviour
 				return true;
 			}
 			break;
-		case 9:
+		case (int)Constants.eShopOpenCategory.ACHIEVEMENT:
 			if (globalObject.userAchievement.CheckClear (shop_data.open_num)) {
 				return true;
 			}

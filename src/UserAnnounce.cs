@@ -355,7 +355,7 @@ public class UserAnnounce : GMonoBehaviour
 		case Constants.SHOP_CATEGORY.Okazu:    // 2, おかずショップ
 		case Constants.SHOP_CATEGORY.LunchBox: // 3, お弁当ショップ
 			s_lunchbox_objects.Record lunchData = StaticDataLoader.GetLunchboxDataByID(shop_data.id);
-			if (lunchData.open_type == 5) {
+			if (lunchData.open_type == (int)Constants.eLunchBoxObjectType.ACHIEVEMENT_CLEAR_SHOP_PURCHASE) {
 				announce.explain   = StaticDataLoader.GetShopContentsName((Constants.SHOP_CATEGORY)shop_data.category, shop_data.id) + StaticDataLoader.GetCommonTextByKey("purchase_announce_msg");
 			} else {
 				announce.explain   = StaticDataLoader.GetShopContentsName((Constants.SHOP_CATEGORY)shop_data.category, shop_data.id) + StaticDataLoader.GetCommonTextByKey("get_announce_msg");

@@ -110,7 +110,7 @@ public class UserItems : GMonoBehaviour
 	{
 		if (isLoaded) {return;}
 
-		for (int i = 1; i < 5; i++) 
+		for (int i = (int)Constants.CookWareType.Min; i < (int)Constants.CookWareType.Max; i++) 
 		{
 			string filePath = fileDirectory +"cookware"+i+ ".dat";
 
