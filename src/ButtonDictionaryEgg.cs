@@ -161,10 +161,10 @@ public class ButtonDictionaryEgg : GMonoBehaviour
 		}
 		
 		
-		GameObject dic = GameObject.Find( "DictionaryManager" );
+		GameObject dictionaryManagerObject = GameObject.Find( "DictionaryManager" );
 		// Without a DictionaryManager in the scene the state check is skipped and the popup opens
 		// directly.
-		if( dic != null ) {
+		if( dictionaryManagerObject != null ) {
 			if( dictionaryManager.State != DictionaryManager.eState.STANDBY ) {
 				return;
 			}

@@ -27,10 +27,10 @@ public class DictionaryEgg : MonoBehaviour {
 	
 	private void CreateSerifEffect( string serifName )
 	{
-		GameObject prefab = (GameObject)Object.Instantiate( serifEffectPrefab );
+		GameObject serifEffect = (GameObject)Object.Instantiate( serifEffectPrefab );
 		// Needs a sibling named SerifSpawn under the parent, or parenting fails.
-		prefab.transform.parent = transform.parent.FindChild( "SerifSpawn" );
-		prefab.transform.localScale = Vector3.one;
-		prefab.GetComponent<EggSerif>().InitDictionary( serifName );
+		serifEffect.transform.parent = transform.parent.FindChild( "SerifSpawn" );
+		serifEffect.transform.localScale = Vector3.one;
+		serifEffect.GetComponent<EggSerif>().InitDictionary( serifName );
 	}
 }

@@ -62,8 +62,8 @@ public class DictionaryEggCategories : GMonoBehaviour
             s_egg.Record[] egg_data = StaticDataLoader.GetEggDatasByCategoryId(value.achievement_category_id);
             // Both flags start true and any single egg can clear them, so a category with no eggs
             // shows the gold star.
-            bool all_serif = true;
-            bool is_black_par = true;
+            bool all_discovered = true;
+            bool all_voices_heard = true;
 
             // セルを入れる個別のグリッドを作る
             GameObject grid = Instantiate(gridLoad) as GameObject;
@@ -84,61 +84,61 @@ public class DictionaryEggCategories : GMonoBehaviour
                 button.transform.parent = grid_cmp.transform;
 
                 // 解放されているか
-                bool is_cell_black = false;
+                bool is_unlocked = false;
                 // egg_mstのid == 1は該当なし
                 // egg_mstのid == 0はデータなしの仕様
                 // レシピ0はデータなし
                 if (record.egg_id <= 1 ||
                     record.recipe_id <= 0)
                 {
-                    is_cell_black = true;
+                    is_unlocked = true;
                 }
                 else
                 {
                     s_cooking_recipes.Record recipe_data = StaticDataLoader.GetRecipeDataByRecipeId(record.recipe_id);
                     // cookWareDatas is zero-based while coock_ware starts at 1; a value of 0 would
                     // index -1.
-                    int cooking_ware_id = recipe_data.coock_ware - 1;
+                    int cook_ware_index = recipe_data.coock_ware - 1;
                     // Event recipes always count as true, whether or not the player has the
                     // cookware recipe.
                     if (recipe_data.is_event == 1)
                     {
-                        is_cell_black = true;
+                        is_unlocked = true;
                     }
                     else
                     {
-                        is_cell_black = globalObject.userItems.cookWareDatas[cooking_ware_id].unlock_recipe_ids.Contains(record.recipe_id);
+                        is_unlocked = globalObject.userItems.cookWareDatas[cook_ware_index].unlock_recipe_ids.Contains(record.recipe_id);
                     }
                 }
                 // The cell is built from the record found by id, not from the category record
                 // itself.
-                button.GetComponent<ButtonDictionaryEgg>().Init(StaticDataLoader.GetEggDataById(record.egg_id), is_cell_black);
+                button.GetComponent<ButtonDictionaryEgg>().Init(StaticDataLoader.GetEggDataById(record.egg_id), is_unlocked);
 
                 // 全パーツを探す
                 // 未発見が一つでもあればfalse
                 if(!globalObject.userDictionary.dicAdults.ContainsKey(record.egg_id))
                 {
-                    all_serif = false;
+                    all_discovered = false;
                 }
 
                 // セリフを探す
                 if (!globalObject.userDictionary.dicAdults.ContainsKey(record.egg_id)
                     || !globalObject.userDictionary.IsSayIdentitySerif( record.egg_id, record.unique_voice ) || !globalObject.userDictionary.IsSayIdentitySerif( record.egg_id, record.unique_rare_voice ) )
                 {
-                    is_black_par = false;
+                    all_voices_heard = false;
                 }
 
             }
 
             // 星マークチェック
-            if ( all_serif && is_black_par )
+            if ( all_discovered && all_voices_heard )
             {
                 grid.transform.FindChild("RecipeComp").gameObject.SetActive(true);
                 grid.transform.FindChild("RecipeComp").GetComponent<UISprite>().spriteName = SPR_NAME_COMP_GOLD;
             }
             else
             {
-                if ( all_serif && !is_black_par )
+                if ( all_discovered && !all_voices_heard )
                 {
                     grid.transform.FindChild("RecipeComp").gameObject.SetActive(true);
                     grid.transform.FindChild("RecipeComp").GetComponent<UISprite>().spriteName = SPR_NAME_COMP_SILVER;

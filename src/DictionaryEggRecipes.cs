@@ -59,8 +59,8 @@ public class DictionaryEggRecipes : GMonoBehaviour
         {
             // レシピ名称によってつかまれるセルのデータを用意
             s_egg.Record[] egg_data = StaticDataLoader.GetEggDatasByRecipeId(recipe.recipe_id, -1, false, false);
-            bool all_serif = true;
-            bool is_black_par = true;
+            bool all_discovered = true;
+            bool all_voices_heard = true;
 
             // セルを入れる個別のグリッドを作る
             GameObject grid = Instantiate(gridLoad) as GameObject;
@@ -85,37 +85,37 @@ public class DictionaryEggRecipes : GMonoBehaviour
                 button.transform.parent = grid_cmp.transform;
 
                 // 解放されているか
-                bool is_cell_black = false;
+                bool is_unlocked = false;
                 // The unlock check depends only on the recipe, so every egg in one grid gets the
                 // same value.
                 if (recipe.is_event == 1)
                 {
-                    is_cell_black = true;
+                    is_unlocked = true;
                 }
                 else
                 {
                     // coock_ware is one-based, the cookware array zero-based.
-                    is_cell_black = globalObject.userItems.cookWareDatas[recipe.coock_ware - 1].unlock_recipe_ids.Contains(recipe.recipe_id);
+                    is_unlocked = globalObject.userItems.cookWareDatas[recipe.coock_ware - 1].unlock_recipe_ids.Contains(recipe.recipe_id);
                 } 
-                button.GetComponent<ButtonDictionaryEgg>().Init(StaticDataLoader.GetEggDataById(record.egg_id), is_cell_black);
+                button.GetComponent<ButtonDictionaryEgg>().Init(StaticDataLoader.GetEggDataById(record.egg_id), is_unlocked);
 
                 // 全パーツを探す
                 // 未発見が一つでもあればfalse
                 if(!globalObject.userDictionary.dicAdults.ContainsKey(record.egg_id))
                 {
-                    all_serif = false;
+                    all_discovered = false;
                 }
 
                 // セリフを探す
                 if (!globalObject.userDictionary.dicAdults.ContainsKey(record.egg_id)
                     || !globalObject.userDictionary.IsSayIdentitySerif( record.egg_id, record.unique_voice ) || !globalObject.userDictionary.IsSayIdentitySerif( record.egg_id, record.unique_rare_voice ) )
                 {
-                    is_black_par = false;
+                    all_voices_heard = false;
                 }
             }
 
             // 星マークチェック
-            if ( all_serif && is_black_par )
+            if ( all_discovered && all_voices_heard )
             {
                 // Unlike the category tab, RecipeComp is never reactivated here; the prefab's own
                 // state decides whether gold or silver shows.
@@ -123,7 +123,7 @@ public class DictionaryEggRecipes : GMonoBehaviour
             }
             else
             {
-                if ( all_serif && !is_black_par )
+                if ( all_discovered && !all_voices_heard )
                 {
                     grid.transform.FindChild("RecipeComp").GetComponent<UISprite>().spriteName = SPR_NAME_COMP_SILVER;
                 }

@@ -83,14 +83,14 @@ public class DictionaryEggs : GMonoBehaviour
             else
             {
                 s_cooking_recipes.Record recipe_data = StaticDataLoader.GetRecipeDataByRecipeId(record.recipe_id);
-                int cooking_ware_id = recipe_data.coock_ware - 1;
+                int cook_ware_index = recipe_data.coock_ware - 1;
                 if (recipe_data.is_event == 1)
                 {
                     isClear = true;
                 }
                 else
                 {
-                    isClear = globalObject.userItems.cookWareDatas[cooking_ware_id].unlock_recipe_ids.Contains(record.recipe_id);
+                    isClear = globalObject.userItems.cookWareDatas[cook_ware_index].unlock_recipe_ids.Contains(record.recipe_id);
                 }
             }
 

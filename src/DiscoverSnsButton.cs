@@ -57,10 +57,10 @@ public class DiscoverSnsButton : GMonoBehaviour {
         BlinderPanel bp = this.blinder;
         bp.DeleteTapEffectAll();
         BannerManager.Instance.SetFooterBannerActive(false);
-        GameObject syumatu = this.transform.FindChild("ShareScreen").gameObject;
-        syumatu.SetActive(true);
+        GameObject shareScreen = this.transform.FindChild("ShareScreen").gameObject;
+        shareScreen.SetActive(true);
         s_egg.Record record = StaticDataLoader.GetEggDataById(this.m_eggId);
-        DiscoverEggShare share = syumatu.GetComponent<DiscoverEggShare>();
+        DiscoverEggShare share = shareScreen.GetComponent<DiscoverEggShare>();
         share.Init(record);
         CaptureScreen screen = this.transform.FindChild("CaptureScreen").GetComponent<CaptureScreen>();
         screen.ScreenShot(Constants.discoverCapturePath, new EventDelegate(), new EventDelegate(new EventDelegate.Callback(this.CaptureEnd)));
@@ -76,7 +76,7 @@ public class DiscoverSnsButton : GMonoBehaviour {
         // Only one share popup at a time; the reference is cleared again in CloseShareScreen.
         if( this.objectPopupDiscoverShare != null )   return;
         globalObject.blinderPanel.inputStealer.SetActive(false);
-        var dele_cansel = new EventDelegate(this, "CloseShareScreen");
+        var onClose = new EventDelegate(this, "CloseShareScreen");
 
         this.objectPopupDiscoverShare = Resources.Load<PopupDiscoverShare>("Panels/PopupDiscoverShare").OpenByChildAndGetInstance();
         int recipeId = StaticDataLoader.GetEggDataById(this.m_eggId).recipe_id;
@@ -89,7 +89,7 @@ public class DiscoverSnsButton : GMonoBehaviour {
         string cookwareText = StaticDataLoader.GetCookwareNameById(record.coock_ware);
         string eggName = StaticDataLoader.GetEggNameById(this.m_eggId);
         string sns_text = string.Format(StaticDataLoader.GetSystemTextByKey("sns_discover_egg"), cookwareText, eggName);
-        objectPopupDiscoverShare.GetComponent<PopupDiscoverShare>().Init(sns_text, Constants.discoverCapturePath, dele_cansel, (GDSns.ePlace.COOKING));
+        objectPopupDiscoverShare.GetComponent<PopupDiscoverShare>().Init(sns_text, Constants.discoverCapturePath, onClose, (GDSns.ePlace.COOKING));
 
     }
 

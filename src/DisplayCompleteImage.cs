@@ -5,11 +5,11 @@ public class DisplayCompleteImage : GMonoBehaviour
 
 	public void Init(Recipe recipe){
 		// Stays true for a recipe with no gudetama entries, so an empty recipe shows as complete.
-		bool isAllGuesam = true;
+		bool isAllDiscovered = true;
 		for (int i = 0; i < recipe.gudetama.Length; i++) {
 			//コンプリートチェック
 			if(!globalObject.userDictionary.dicAdults.ContainsKey(recipe.gudetama[i].eggId)){
-				isAllGuesam = false;
+				isAllDiscovered = false;
 				break;
 			}
 		}
@@ -17,7 +17,7 @@ public class DisplayCompleteImage : GMonoBehaviour
 
 		UISprite icon = transform.FindChild("CompleteImage").GetComponent<UISprite>();
 		// Shown only when every egg in the recipe has an adult entry in the user dictionary.
-		icon.gameObject.SetActive(isAllGuesam);
+		icon.gameObject.SetActive(isAllDiscovered);
 
 	}
 	

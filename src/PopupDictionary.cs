@@ -209,9 +209,9 @@ public class PopupDictionary : PopupController {
 		tableSetButton.SetActive (globalObject.user.cookItemIds.Contains (miniGudetamaData.id));
 
 		//たまご.
-		GameEggTable gameObject = transform.FindChild("TransformObject/Gudetama").GetComponent<GameEggTable>();
-		gameObject.Init(mEgg, false, false, false);
-		gameObject.SetDiscoverd(true);
+		GameEggTable eggTable = transform.FindChild("TransformObject/Gudetama").GetComponent<GameEggTable>();
+		eggTable.Init(mEgg, false, false, false);
+		eggTable.SetDiscoverd(true);
 
 		//それぞれのセリフの取得状況によってボタンを非表示.
 		if ( !globalObject.userDictionary.IsSayIdentitySerif( mEgg.egg_id, mEgg.unique_voice ) || mEgg.unique_voice <= 0 ) {
@@ -258,9 +258,9 @@ public class PopupDictionary : PopupController {
 		tableSetButton.SetActive (false);
 
 		//たまご.
-		GameEggTable gameObject = transform.FindChild("TransformObject/Gudetama").GetComponent<GameEggTable>();
-		gameObject.Init(mEgg, false, false, false);
-		gameObject.SetDiscoverd(false);
+		GameEggTable eggTable = transform.FindChild("TransformObject/Gudetama").GetComponent<GameEggTable>();
+		eggTable.Init(mEgg, false, false, false);
+		eggTable.SetDiscoverd(false);
 		
 		// Disabled as well as hidden so the button stays unusable if something reactivates it.
 		trans.FindChild("TransformObject/Menu/ButtonTableSet").GetComponent<UIButton>().isEnabled = false;
@@ -317,17 +317,17 @@ public class PopupDictionary : PopupController {
 		SoundManager sound = globalObject.soundManager;
 		// Voices are keyed by the voice id as a string, so both lines are stopped by the same ids
 		// used to play them.
-		string strMajiHajyi = mEgg.unique_voice.ToString();
-		string strGodKnight = mEgg.unique_rare_voice.ToString();
+		string uniqueVoiceName = mEgg.unique_voice.ToString();
+		string rareUniqueVoiceName = mEgg.unique_rare_voice.ToString();
 		
-		if( sound.isNowPlayingVoices(strMajiHajyi))
+		if( sound.isNowPlayingVoices(uniqueVoiceName))
 		{
-			sound.StopVoice(strMajiHajyi);
+			sound.StopVoice(uniqueVoiceName);
 		}
 		
-		if( sound.isNowPlayingVoices(strGodKnight))
+		if( sound.isNowPlayingVoices(rareUniqueVoiceName))
 		{
-			sound.StopVoice(strGodKnight);
+			sound.StopVoice(rareUniqueVoiceName);
 		}
 
 		// Cleared after stopping voices, because the voice ids above still need the record.

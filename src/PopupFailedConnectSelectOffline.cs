@@ -15,21 +15,21 @@ public class PopupFailedConnectSelectOffline : PopupController
 		// the fields are set elsewhere.
 		this.retryMethod = new PopupFailedConnectSelectOffline.Method(_retryMethod.Invoke);
 		this.offlineMethod = new PopupFailedConnectSelectOffline.Method(_offlineMethod.Invoke);
-		UILabel component = base.transform.FindChild("TransformObject/LabelTitle").GetComponent<UILabel>();
-		component.text = StaticDataLoader.GetSystemTextByKey("connection_error_title");
-		UILabel component2 = base.transform.FindChild("TransformObject/Explain/Label").GetComponent<UILabel>();
-		component2.text = StaticDataLoader.GetSystemTextByKey("connection_error_desc_offline");
+		UILabel titleLabel = base.transform.FindChild("TransformObject/LabelTitle").GetComponent<UILabel>();
+		titleLabel.text = StaticDataLoader.GetSystemTextByKey("connection_error_title");
+		UILabel explainLabel = base.transform.FindChild("TransformObject/Explain/Label").GetComponent<UILabel>();
+		explainLabel.text = StaticDataLoader.GetSystemTextByKey("connection_error_desc_offline");
 	}
 
 	public void InitUserLog(PopupFailedConnectSelectOffline.Method _retryMethod, PopupFailedConnectSelectOffline.Method _offlineMethod)
 	{
 		this.retryMethod = new PopupFailedConnectSelectOffline.Method(_retryMethod.Invoke);
 		this.offlineMethod = new PopupFailedConnectSelectOffline.Method(_offlineMethod.Invoke);
-		UILabel component = base.transform.FindChild("TransformObject/LabelTitle").GetComponent<UILabel>();
-		component.text = StaticDataLoader.GetSystemTextByKey("connection_error_title");
-		UILabel component2 = base.transform.FindChild("TransformObject/Explain/Label").GetComponent<UILabel>();
+		UILabel titleLabel = base.transform.FindChild("TransformObject/LabelTitle").GetComponent<UILabel>();
+		titleLabel.text = StaticDataLoader.GetSystemTextByKey("connection_error_title");
+		UILabel explainLabel = base.transform.FindChild("TransformObject/Explain/Label").GetComponent<UILabel>();
 		// Same as Init except for this explanation key, used for the cooking log case.
-		component2.text = StaticDataLoader.GetSystemTextByKey("connection_error_desc_offline_cooking");
+		explainLabel.text = StaticDataLoader.GetSystemTextByKey("connection_error_desc_offline_cooking");
 	}
 
 	public void OnClickRetry()

@@ -40,13 +40,13 @@ public class PopupHelpContents : PopupController
 		{
 			// オブジェクトを生成してHelpContents.csを起動する
 			// Set parent, position and scale. ( position and scale should be called after SetParent for override. )
-			GameObject component		= (GameObject)Instantiate(origin_obj);
+			GameObject contentObject	= (GameObject)Instantiate(origin_obj);
 			// The layout values are set after parenting, because reparenting would override the
 			// local position and scale.
-			HelpContent help_content	= component.GetComponent<HelpContent>();
-			component.transform.parent	= this.grid.gameObject.transform;
-			component.transform.localPosition = Vector3.zero;
-			component.transform.localScale = Vector3.one;
+			HelpContent help_content	= contentObject.GetComponent<HelpContent>();
+			contentObject.transform.parent	= this.grid.gameObject.transform;
+			contentObject.transform.localPosition = Vector3.zero;
+			contentObject.transform.localScale = Vector3.one;
 			float contentHeight			= help_content.Init(record.text_id, record.image_id);
 			// Every cell gets the height of the tallest item, so a record with no height of its
 			// own still lines up. For items 120 and 300 tall, each cell is 300.
