@@ -594,29 +594,29 @@ public class Common
 	public static float Degree3(Vector3 src_pos, Vector3 dst_pos)
 	{
 		// 数学座標系の角度（ラジアン, atan2用）
-		float deg_x = dst_pos.x - src_pos.x;
-		float deg_y = dst_pos.y - src_pos.y;
+		float dx = dst_pos.x - src_pos.x;
+		float dy = dst_pos.y - src_pos.y;
 		
 		// Atan2 returns radians in -PI..PI, so this result is in degrees in -180..180 and is not
 		// wrapped. 0 points along +x.
-		return Mathf.Atan2(deg_y, deg_x) * 57.29578f;
+		return Mathf.Atan2(dy, dx) * 57.29578f;
 	}
 	public static float DegreeXZ(Vector3 src_pos, Vector3 dst_pos)
 	{
 		// 上から見下ろせば同じ。
-		float deg_x = dst_pos.x - src_pos.x;
+		float dx = dst_pos.x - src_pos.x;
 		// z takes the place of y, so this is the angle on the ground plane seen from above.
-		float deg_y = dst_pos.z - src_pos.z;
+		float dy = dst_pos.z - src_pos.z;
 		
-		return Mathf.Atan2(deg_y, deg_x) * 57.29578f;
+		return Mathf.Atan2(dy, dx) * 57.29578f;
 	}
 	public static float Degree2(Vector2 src_pos, Vector2 dst_pos)
 	{
 		// 数学座標系の角度（ラジアン, atan2用）
-		float deg_x = dst_pos.x - src_pos.x;
-		float deg_y = dst_pos.y - src_pos.y;
+		float dx = dst_pos.x - src_pos.x;
+		float dy = dst_pos.y - src_pos.y;
 		
-		return Mathf.Atan2(deg_y, deg_x) * 57.29578f;
+		return Mathf.Atan2(dy, dx) * 57.29578f;
 	}
 
 	public static float Angle3(Vector3 src_pos, Vector3 dst_pos)

@@ -18,7 +18,7 @@ public class DebugMainCookWare : MonoBehaviour
 	private const string	NAME_POT				= "Pot";
 	private const string	NAME_MICROWAVE			= "Microwave";
 	
-	private const string	NAME_CHOP_BOARD_BUTTON	= "DebugButtonGetMainCookWare";
+	private const string	NAME_COOK_WARE_BUTTON	= "DebugButtonGetMainCookWare";
 	
 	//===================================================================================
 	//UI
@@ -80,7 +80,7 @@ public class DebugMainCookWare : MonoBehaviour
 		
 		
 		int idCount = 0;
-		Object prefab = Resources.Load( NAME_CHOP_BOARD_BUTTON );
+		Object prefab = Resources.Load( NAME_COOK_WARE_BUTTON );
 		foreach( ShopItemBase obj in objList )
 		{
 			GameObject prefObj = ((GameObject)Instantiate( prefab ));

@@ -675,7 +675,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		}
 
 		// ステートを進める
-		long asvaded_point = -1L;
+		long saved_point = -1L;
 		int gacha_course = -1;
 		mGoRewardPopup = null;
 		// Steps are advanced one reward at a time and stop at the first gacha reward, so each
@@ -688,7 +688,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 			// ステートが最後に追いついたら便宜上ポイントを最低ポイントへ
 			if(last_time_state >= mEventData.mRewardDataList.Count)
 			{
-				asvaded_point = mCurrentPoint;
+				saved_point = mCurrentPoint;
 			}
 
 			// 報酬コースがガチャじゃないなら何もしない
@@ -698,7 +698,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 			}
 
 			// ガチャ報酬なら、次回から取得しないように設定
-			asvaded_point = rd.mNeedPoint;
+			saved_point = rd.mNeedPoint;
 			gacha_course = rd.mGachaCourse;
 
 			// 報酬確認ポップアップを開く
@@ -707,7 +707,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		}
 
 		// 保存
-		if(globalObject.saveLoad.SetEventProgress(mEventInfo.mId, last_time_state, asvaded_point, gacha_course))
+		if(globalObject.saveLoad.SetEventProgress(mEventInfo.mId, last_time_state, saved_point, gacha_course))
 		{
 			// ローカルセーブもサーバーセーブも行う
 			globalObject.saveLoad.ReqServerSave(true, false, true);

@@ -159,7 +159,7 @@ public class LocalNotificationHelper : GMonoBehaviour {
 
 	private void SetLocalNotification(MyLocalNotification notice)
 	{
-		var soundNameArray = string.Empty;
+		var soundBaseName = string.Empty;
 		var isUseSound = false;
 		if (!string.IsNullOrEmpty(notice.soundName)) {
 			// Only the part before the first dot is passed on, so "bell.caf" becomes "bell".
@@ -168,7 +168,7 @@ public class LocalNotificationHelper : GMonoBehaviour {
 				Debug.LogError("プッシュ通知のファイル名がおかしい");
 				return;
 			}
-			soundNameArray = soundNames[0];
+			soundBaseName = soundNames[0];
 			isUseSound = true;
 		}
 
@@ -177,7 +177,7 @@ public class LocalNotificationHelper : GMonoBehaviour {
 		notification.title = notice.title;
 		notification.message = notice.message;
 		notification.useSound = isUseSound;
-		notification.soundName = soundNameArray;
+		notification.soundName = soundBaseName;
 		notification.setFireDate(notice.fireDate);
 		notification.send();
 	}

@@ -917,7 +917,7 @@ public class LunchBoxManager : GMonoBehaviour
 		// 入れかえ.
 		int index = 0;
 		s_lunchbox_colliders.Record[] records = StaticDataLoader.GetLunchBoxCollidersByID (mSelectingBoxId);
-		foreach ( var data1 in records)
+		foreach ( var colliderData in records)
 		{
 			// 当たり判定用オブジェクト作成.
 			GameObject obj = (GameObject)Instantiate (UnityEngine.Resources.Load ("Scenes/LunchBox/LunchBoxCollider"));
@@ -928,24 +928,24 @@ public class LunchBoxManager : GMonoBehaviour
 			obj.transform.localScale = Vector3.one;
 			// The collider position from the data is offset by the box's own local position,
 			// because the collider objects are children of the box.
-			obj.transform.localPosition = new Vector3 (data1.x, data1.y, 0) - lunchBoxObject.transform.localPosition;
-			obj.transform.localRotation = Quaternion.Euler (0, 0, data1.rot);
+			obj.transform.localPosition = new Vector3 (colliderData.x, colliderData.y, 0) - lunchBoxObject.transform.localPosition;
+			obj.transform.localRotation = Quaternion.Euler (0, 0, colliderData.rot);
 			
 			BoxCollider boxCollider = obj.GetComponent<BoxCollider> ();
 			
 			SphereCollider sphereCollider = obj.GetComponent<SphereCollider> ();
 			
 			// 値の代入.
-			if (data1.w > 0 && data1.h > 0) {
-				boxCollider.size = new Vector3 (data1.w, data1.h);
+			if (colliderData.w > 0 && colliderData.h > 0) {
+				boxCollider.size = new Vector3 (colliderData.w, colliderData.h);
 				boxCollider.isTrigger = true;
 				sphereCollider.GetComponent<SphereCollider> ().enabled = false;
 
 				obj.name = "Box" + index;
 			}
 
-			if (data1.r > 0) {//shapere 有効...ボックス無効
-				sphereCollider.radius = (float)data1.r;
+			if (colliderData.r > 0) {//shapere 有効...ボックス無効
+				sphereCollider.radius = (float)colliderData.r;
 				sphereCollider.isTrigger = true;
 				boxCollider.enabled = false;
 				

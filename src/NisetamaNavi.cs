@@ -15,11 +15,11 @@ public class NisetamaNavi : TextEventReceiver
 			if( mGameText == null )
 			{
 				// Includes inactive children, so the GameText is found even while it is hidden.
-				GameText[] gameText =  gameObject.transform.GetComponentsInChildren<GameText>(true);
-				if ( gameText == null ) UnityEngine.Debug.LogError( "GameTextないよ" );
-				if ( gameText.Length <= 0 ) UnityEngine.Debug.LogError( "GameTextないよ" );
+				GameText[] gameTexts =  gameObject.transform.GetComponentsInChildren<GameText>(true);
+				if ( gameTexts == null ) UnityEngine.Debug.LogError( "GameTextないよ" );
+				if ( gameTexts.Length <= 0 ) UnityEngine.Debug.LogError( "GameTextないよ" );
 				// Takes the first GameText found; with none, this throws after the error log.
-				mGameText = gameText[0];
+				mGameText = gameTexts[0];
 			}
 			return mGameText; 
 		}
