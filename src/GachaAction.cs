@@ -119,7 +119,7 @@ public class GachaAction : GMonoBehaviour
 			string prefabName = "GachaAnim"+mResultdata.performance;
 
 			HeaderAccessor.headerUIObject.SetActive(false);
-			GameObject resultAnim = ABLoader.Load<GameObject>("Event/"+mManager.GetCurrentCourse().prefab_name, prefabName) as GameObject;
+			GameObject resultAnim = ABLoader.Load<GameObject>("Event/"+mManager.GetCurrentCourse().prefab_name, prefabName);
 
 			Transform anim = resultAnim.transform;
 			anim.parent = AnimTransform;
