@@ -34,7 +34,7 @@ public class DictionaryEggRecipes : GMonoBehaviour
         mGridPos = START_DISPLACE_Y_POS;
         // Cookware ids 1 to 4 are each listed, in that order; each call adds its recipes below the
         // ones already placed.
-        for( int i = 1; i < 5; ++i )
+        for( int i = (int)Constants.CookWareType.Min; i < (int)Constants.CookWareType.Max; ++i )
         {
             CreateDictionaryButton(StaticDataLoader.GetReipeDatasByCookWareId(i, -1));            
         }

@@ -200,12 +200,12 @@ public class PopupDictionary : PopupController {
 		trans.FindChild("TransformObject/MakeCount/LabelMakeCount").GetComponent<UILabel>().text = makeCount;
 
 		//卓上にあるとき
-		s_item_lists.Record miniGudetamaData = StaticDataLoader.GetItemDataByEffectId (3);
+		s_item_lists.Record miniGudetamaData = StaticDataLoader.GetItemDataByEffectId ((int)Constants.eItemEffectType.OPEN_PUT_GUDETAMA);
 
 		//ミニテーブルがあったら制御する必要がある
 		GameObject tableSetButton = trans.FindChild ("TransformObject/Menu/ButtonTableSet").GetComponent<UIButton> ().gameObject;
-		// The table-set button only appears when the user owns the item whose effect id is 3; the
-		// later table-egg check relies on this active state.
+		// The table-set button only appears when the user owns the item whose effect is
+		// OPEN_PUT_GUDETAMA (3); the later table-egg check relies on this active state.
 		tableSetButton.SetActive (globalObject.user.cookItemIds.Contains (miniGudetamaData.id));
 
 		//たまご.
@@ -268,13 +268,13 @@ public class PopupDictionary : PopupController {
 		//サイズの鍵の位置を調整.
 		switch(mEgg.size)
 		{
-			case 0://小
+			case (int)Constants.eEggSize.SMALL://小
 				trans.FindChild("TransformObject/Lock").localPosition = new Vector3(0, 0, 0);
 				break;
-			case 1://中
+			case (int)Constants.eEggSize.MEDIUM://中
 				trans.FindChild("TransformObject/Lock").localPosition = new Vector3(0, -31, 0);
 				break;
-			case 2://大
+			case (int)Constants.eEggSize.LARGE://大
 				trans.FindChild("TransformObject/Lock").localPosition = new Vector3(0, -94, 0);
 				break;
 		}

@@ -70,7 +70,7 @@ public class PopupGachaAdMovie : PopupController {
 			return; 
 		}
 		//ムービー視聴Log有効であれば押下時LogサーバにSecondState送信する
-		if(UserServer.GetUserData().mMovieLogState >= 1) {
+		if(UserServer.GetUserData().mMovieLogState >= (int)AdServer.LogState.ENABLE_YES) {
 			AdServer.MovieLogRequest (globalObject.user.guid,AdServer.MoviePlace.GACHA,AdServer.SelectState.SELECT_YES);
 		}
 
@@ -107,7 +107,7 @@ public class PopupGachaAdMovie : PopupController {
 
 		Close();
 		//ムービー視聴Log有効であれば押下時LogサーバにSecondState送信する
-		if(UserServer.GetUserData().mMovieLogState >= 2 && bIsMovieCompleted == false) {
+		if(UserServer.GetUserData().mMovieLogState >= (int)AdServer.LogState.ENABLE_YES_NO && bIsMovieCompleted == false) {
 			AdServer.MovieLogRequest (globalObject.user.guid,AdServer.MoviePlace.GACHA,AdServer.SelectState.SELECT_NO);
 		}
 		TapJoyHelper.TrackEvent("GachaAdMovei" , "Close" , "" , "");

@@ -158,15 +158,15 @@ public class PopupGachaResult : PopupController {
             return;
         }
 
-        if (record.category == 8) {
+        if (record.category == (int)Constants.ITEM_CATEGORY.Gacha_Gudetama) {
             //レシピの場合
             mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_text_recipes"), itemName);
         }
-        else if (record.category == 9) {
-            // Category 9 needs a lunchbox record; this assumes the lookup finds one.
+        else if (record.category == (int)Constants.ITEM_CATEGORY.Gacha_LunchBoxObject) {
+            // Gacha_LunchBoxObject (9) needs a lunchbox record; this assumes the lookup finds one.
             s_lunchbox_objects.Record lunchboxData = StaticDataLoader.GetLunchboxDataByOpenGachaItemId(record.id);
 
-            if (lunchboxData.category == 1) {
+            if (lunchboxData.category == (int)eFOOD_CATEGORY.LUNCHBOX) {
                 //弁当箱の場合
                 mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_text"), itemName);
             }

@@ -178,9 +178,9 @@ public class PopupGetIdentitySerif : PopupController
     {
         switch (egg.size)
         {
-            case 0: return new Vector3(0, 37, 0);
-            case 1: return new Vector3(20, 62, 0);
-            case 2: return new Vector3(50, 188, 0);
+            case (int)Constants.eEggSize.SMALL: return new Vector3(0, 37, 0);
+            case (int)Constants.eEggSize.MEDIUM: return new Vector3(20, 62, 0);
+            case (int)Constants.eEggSize.LARGE: return new Vector3(50, 188, 0);
         }
         return Vector3.zero;
     }

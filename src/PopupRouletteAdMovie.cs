@@ -75,7 +75,7 @@ public class PopupRouletteAdMovie : PopupController
 		}
 
 		// 1:はい/いいえが選択されるまで
-		if(1 <= UserServer.GetUserData().mMovieLogState)
+		if((int)AdServer.LogState.ENABLE_YES <= UserServer.GetUserData().mMovieLogState)
 		{
 			AdServer.MovieLogRequest(globalObject.user.guid, AdServer.MoviePlace.ROULETTE, AdServer.SelectState.SELECT_YES);
 		}
@@ -125,9 +125,9 @@ public class PopupRouletteAdMovie : PopupController
 	
 		Close();
 
-		// The "no" log needs mMovieLogState of 2 or more, while the "yes" log in OnclickPlayMovie
-		// needs only 1 or more.
-		if (2 <= UserServer.GetUserData().mMovieLogState)
+		// The "no" log needs mMovieLogState of ENABLE_YES_NO (2) or more, while the "yes" log in
+		// OnclickPlayMovie needs only ENABLE_YES (1) or more.
+		if ((int)AdServer.LogState.ENABLE_YES_NO <= UserServer.GetUserData().mMovieLogState)
 		{
 			AdServer.MovieLogRequest(globalObject.user.guid, AdServer.MoviePlace.ROULETTE, AdServer.SelectState.SELECT_NO);
 		}

@@ -34,9 +34,9 @@ public class PopupUsefulItem : PopupController
 		mDuringCooking = _duringCooking;
 
 		m_eState = eState.IDLE;
-		// Builds one entry per item record under group 2. The entries are named UsefulItem00,
-		// UsefulItem01 and so on, in list order.
-		s_item_lists.Record[] items = StaticDataLoader.GetItemDatas( 2 );
+		// Builds one entry per item record of category Useful (2). The entries are named
+		// UsefulItem00, UsefulItem01 and so on, in list order.
+		s_item_lists.Record[] items = StaticDataLoader.GetItemDatas( ( int )Constants.ITEM_CATEGORY.Useful );
 		int nums = items.Length;
 
 		for ( int i = 0; i < nums; i++ )
