@@ -398,7 +398,7 @@ public class Diagnostication : GMonoBehaviour {
 			// union_int picks a kind from 1 to 8; the check passes when every other counted kind
 			// is zero. An empty box passes as well.
 			switch( diagnostication.union_int ) {
-				case 1:
+				case ( int )eKind.EGG_FRIED_FOOD:
 					if( mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
 						mDiagnosticationData.mOkazuSweetCount > 0 ||
@@ -410,7 +410,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 2:
+				case ( int )eKind.OKAZU_FRIED_FOOD:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
 						mDiagnosticationData.mOkazuSweetCount > 0 ||
@@ -422,7 +422,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 3:
+				case ( int )eKind.EGG_SWEET:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuSweetCount > 0 ||
@@ -434,7 +434,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 4:
+				case ( int )eKind.OKAZU_SWEET:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
@@ -446,7 +446,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 5:
+				case ( int )eKind.EGG_RICE:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
@@ -458,7 +458,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 6:
+				case ( int )eKind.OKAZU_RICE:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
@@ -470,7 +470,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 7:
+				case ( int )eKind.NOODLE:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||
@@ -482,7 +482,7 @@ public class Diagnostication : GMonoBehaviour {
 					}
 					return true;
 
-				case 8:
+				case ( int )eKind.SALTINESS:
 					if( mDiagnosticationData.mEggFryFoodCount > 0 ||
 						mDiagnosticationData.mOkazuFryFoodCount > 0 ||
 						mDiagnosticationData.mEggSweetCount > 0 ||

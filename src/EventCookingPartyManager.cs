@@ -771,9 +771,9 @@ public class EventCookingPartyManager : GMonoBehaviour
 		int recieve_ctr = 0;
 		foreach(var rd in mEventData.mRewardDataList)
 		{
-			// Content type 0 is excluded from claimable rewards. clearCanRecieveReward uses the
-			// same condition so the count shown matches the flags cleared.
-			if(rd.mContentType != 0 && mCurrentPoint >= rd.mNeedPoint && rd.mIsCanRecieve == true)
+			// Content type NONE (0) is excluded from claimable rewards. clearCanRecieveReward uses
+			// the same condition so the count shown matches the flags cleared.
+			if(rd.mContentType != (int)Present.eType.NONE && mCurrentPoint >= rd.mNeedPoint && rd.mIsCanRecieve == true)
 			{
 				recieve_ctr += 1;
 			}
@@ -1080,7 +1080,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 	{
 		foreach(var rd in mEventData.mRewardDataList)
 		{
-			if(rd.mContentType != 0 && mCurrentPoint >= rd.mNeedPoint && rd.mIsCanRecieve == true)
+			if(rd.mContentType != (int)Present.eType.NONE && mCurrentPoint >= rd.mNeedPoint && rd.mIsCanRecieve == true)
 			{
 				rd.mIsCanRecieve = false;
 			}

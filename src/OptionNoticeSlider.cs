@@ -32,9 +32,9 @@ public class OptionNoticeSlider : GMonoBehaviour
 
 	void Awake()
 	{
-		// The slider starts at an end stop, 1 for on and 0 for off, so the snap rule in
-		// SetNoticeFlag always meets a clean value.
-		slider.value = ( globalObject.user.isEnableNotice == true ) ? 1.0f : 0.0f;
+		// The slider starts at an end stop, MAX (1) for on and MIN (0) for off, so the snap rule
+		// in SetNoticeFlag always meets a clean value.
+		slider.value = ( globalObject.user.isEnableNotice == true ) ? MAX : MIN;
 	}
 
 	void SetNoticeFlag()
