@@ -105,7 +105,7 @@ public class ButtonDictionaryEgg : GMonoBehaviour
 			isCooling = true;
 		}
 		{
-			// D3-1238 クリア演出がない
+			// クリア演出がない
 			int clearNum = 0;
 			if (globalObject.userDictionary.dicAdults.ContainsKey( mEgg.egg_id ))
 			{

@@ -380,7 +380,7 @@ public class Common
 			sprite.atlas = atlas;
 		}
 		
-		List<UISpriteData> sprite_list = sprite.atlas.spriteList;		// ※2014.5.14指摘箇所
+		List<UISpriteData> sprite_list = sprite.atlas.spriteList;
 		if (sprite_list == null) return;
 
 		foreach (UISpriteData sprite_data in sprite_list)
