@@ -153,8 +153,8 @@ public class GameEggTable : GMonoBehaviour
 
 		if (bIsFerver)
 		{
-			// Fever multipliers start from constants FEVER_TAP_GP_RATE and 8 and are replaced only by a
-			// positive event value.
+			// Fever multipliers start from the constants FEVER_TAP_GP_RATE and id 8, and are replaced
+			// only by a positive event value.
 			mFeverTapGPRate = StaticDataLoader.GetConstantById ((int)Constants.eConstants.FEVER_TAP_GP_RATE);
 			EventServer.EventInfo feverEvent = EventServer.GetEnableEventInfo ( EventServer.eCategory.FEVER_TIME_TAP_GP );
 			if( feverEvent != null ){
