@@ -100,8 +100,8 @@ public class DictionaryEggs : GMonoBehaviour
             button.GetComponent<ButtonDictionaryEgg>().Init(record, isClear);
         }
 
-        // Reposition runs once after all cells are added, because Destroy of old cells is deferred
-        // until the frame ends.
+        // Reposition runs once after all cells are added. Destroy of old cells is deferred until
+        // the frame ends, so they were detached from the grid first and are not laid out.
         grid.Reposition();
     }
 
