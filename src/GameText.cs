@@ -141,6 +141,7 @@ public class GameText : GMonoBehaviour {
 
         gameObject.SetActive(true);
         page = 0;
+        textFrame = 0;
         isFinishDraw = false;
         textLabel.text = string.Empty;
         naviText = allTextDatas[textIndex];

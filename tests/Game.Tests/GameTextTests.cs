@@ -31,5 +31,11 @@ public class GameTextTests
         Assert.Equal("[ff0000]ab[-]", Reveal(Box("[ff0000]ab[-]"), 20));
         // "\n" written out in the data is one line break, and the letter after it is shown once.
         Assert.Equal("ab\ncd", Reveal(Box("ab\\ncd"), 20));
+        // Opened again after it was read and closed, the box types its text out again.
+        var box = Box("abc");
+        Reveal(box, 20);
+        box.Close();
+        box.Open();
+        Assert.Equal("abc", Reveal(box, 20));
     }
 }
