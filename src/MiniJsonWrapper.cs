@@ -568,14 +568,15 @@ public class MiniJsonWrapper
 
             return result;
         } else if (obj is IDictionary) {
-            IList result = new ArrayList ();
+            IDictionary result = new Dictionary<string, object> ();
             foreach (DictionaryEntry entry in (IDictionary)obj) {
                 object t = excValue (entry.Value);
 
                 if (t == null) {
-                    break;
+                    result.Add (entry.Key.ToString (), null);
+                    continue;
                 }
-                result.Add (t);
+                result.Add (entry.Key.ToString (), t);
             }
 
             return result;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class CryptoAndJsonTests
@@ -24,7 +25,7 @@ public class CryptoAndJsonTests
     }
 
     public class Inner { public int id; public string name; }
-    public class Outer { public int count; public bool on; public List<Inner> items; public Inner[] array; public Inner single; }
+    public class Outer { public int count; public bool on; public List<Inner> items; public Inner[] array; public Inner single; public Dictionary<string, int?> scores; }
 
     [Fact]
     public void MiniJsonWrapperMapsNestedClassesAndLists()
@@ -40,5 +41,9 @@ public class CryptoAndJsonTests
         Assert.Equal(new[] { "a", "b" }, back.items.ConvertAll(i => i.name).ToArray());
         Assert.Equal("e", back.array[0].name);
         Assert.Null(MiniJsonWrapper.ToObject<Outer>("[1,2]"));
+        // A dictionary goes out as an object under its keys, a null value kept.
+        o.scores = new Dictionary<string, int?> { ["a"] = 1, ["b"] = null, ["c"] = 3 };
+        var scores = (IDictionary<string, object>)((IDictionary<string, object>)MiniJSON.Json.Deserialize(MiniJsonWrapper.ToJson(o)))["scores"];
+        Assert.Equal(new object[] { 1L, null, 3L }, new[] { "a", "b", "c" }.Select(k => scores[k]).ToArray());
     }
 }
