@@ -90,8 +90,15 @@ public class SaveThreadManager : Singleton<SaveThreadManager>
 						removeKey = k;
 
 						// The write happens while holding the lock, so Save calls block until it
-						// finishes.
-						File.WriteAllText(removeKey,cryptData);
+						// finishes. A failed write drops that entry and the thread goes on.
+						try
+						{
+							File.WriteAllText(removeKey,cryptData);
+						}
+						catch(Exception e)
+						{
+							Debug.LogWarning("SaveThreadManager/SavingThreadFunc/Exception=[" + e.ToString() + "]");
+						}
 
 						break;
 					}

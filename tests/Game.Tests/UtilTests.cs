@@ -40,5 +40,13 @@ public class UtilTests
 
         recovered.DeleteSaveFile();
         Assert.False(File.Exists(path) || File.Exists(bk));
+
+        // On the save thread, a write that fails (its folder is gone) doesn't stop the saves after it.
+        var lost = new GameFlag(Path.Combine(dir, "gone", "gameFlags.dat"), bk);
+        lost["tutorial_cooking"] = 1;
+        Assert.True(lost.Save(true, false, false));
+        System.Threading.Thread.Sleep(300);
+        Assert.True(recovered.Save(true, false, true));
+        TestWorld.TickUntil(() => File.Exists(path), 5);
     }
 }
