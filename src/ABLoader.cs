@@ -143,7 +143,11 @@ public class ABLoader : MonoBehaviour {
 	/// <param name="ab_name">ダウンロードするファイルのアセットバンドル名</param>
 	/// <returns>ダウンロードするファイルのURL</returns>
 	private static string makeAssetBundleUrl(string ab_name) {
+#if UNITY_IPHONE
+		string platform_name = AB_PLATFORM_NAME_IOS;
+#else
 		string platform_name = AB_PLATFORM_NAME_ANDROID;
+#endif
 		return mServerPath + string.Format(AB_URL_FMT, platform_name, ab_name);
 	}
 
@@ -429,7 +433,9 @@ public class ABLoader : MonoBehaviour {
 		if(mAsyncOpeners.Count <= 0) return;
 
 		List<AsyncOpener> list = new List<AsyncOpener>();
-		foreach(AsyncOpener ao in mAsyncOpeners) {
+		// A callback below may start another open; it is kept for the next update.
+		AsyncOpener[] openers = mAsyncOpeners.ToArray();
+		foreach(AsyncOpener ao in openers) {
 			OpenList open_list = ao.mOpenList;
 			if(open_list == null || open_list.mABCR == null || open_list.mAssetBundle != null) continue;
 
@@ -449,6 +455,7 @@ public class ABLoader : MonoBehaviour {
 			}
 		}
 
+		list.AddRange(mAsyncOpeners.GetRange(openers.Length, mAsyncOpeners.Count - openers.Length));
 		if(mAsyncOpeners.Count != list.Count) {
 			mAsyncOpeners = list;
 		}
@@ -461,7 +468,9 @@ public class ABLoader : MonoBehaviour {
 		if(mAsyncLoaders.Count <= 0) return;
 
 		List<AsyncLoader> list = new List<AsyncLoader>();
-		foreach(AsyncLoader al in mAsyncLoaders) {
+		// A callback below may start another load; it is kept for the next update.
+		AsyncLoader[] loaders = mAsyncLoaders.ToArray();
+		foreach(AsyncLoader al in loaders) {
 			if(al.mABR == null) continue;
 
 			if(al.mABR.isDone) {
@@ -485,6 +494,7 @@ public class ABLoader : MonoBehaviour {
 			}
 		}
 
+		list.AddRange(mAsyncLoaders.GetRange(loaders.Length, mAsyncLoaders.Count - loaders.Length));
 		if(mAsyncLoaders.Count != list.Count) {
 			mAsyncLoaders = list;
 		}
@@ -516,7 +526,10 @@ public class ABLoader : MonoBehaviour {
 	/// OnDestroy
 	/// </summary>
 	private void OnDestroy() {
-		dispose();
+		// A duplicate destroyed in Awake leaves the working loader alone.
+		if(mInstance == this) {
+			dispose();
+		}
     }
 
 	/// <summary>

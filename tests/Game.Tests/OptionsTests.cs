@@ -383,23 +383,50 @@ public class OptionsTests
         Assert.Equal(end, World.RunBoot(w.Global));
     }
 
-    [Fact]
-    public void DeletingTheDownloadedDataRemovesThePacksAndRestarts()
+    /// <summary>A pack downloaded from the server (then taken off it, so that other tests' boots don't fetch it).</summary>
+    static string DownloadPack(string assets)
     {
-        using var w = new TestWorld();
-        // A pack downloaded from the server (then taken off it, so that other tests' boots don't fetch it).
         string name = "pack" + Guid.NewGuid().ToString("N").Substring(0, 8), onServer = Path.Combine(TestWorld.ServerFolder, "bundles", name + ".unity3d");
         Directory.CreateDirectory(Path.GetDirectoryName(onServer));
-        File.WriteAllText(onServer, "pack");
+        File.WriteAllText(onServer, assets);
         ABLoader.ReqDownload(name, 1);
         TestWorld.TickUntil(() => ABLoader.IsDoneDownload(name));
         ABLoader.FinishDownload(name);
         File.Delete(onServer);
+        return name;
+    }
+
+    [Fact]
+    public void DeletingTheDownloadedDataRemovesThePacksAndRestarts()
+    {
+        using var w = new TestWorld();
+        // A second loader put on another object goes away, and the first one keeps downloading.
+        new GameObject("SecondLoader").AddComponent<ABLoader>();
+        Engine.Tick();
+        string name = DownloadPack("pack");
         Assert.True(ABLoader.IsExist(name, 1));
         var popup = Open<PopupOptionAssetBundleDel>("PopupOptionAssetBundleDel", "TransformObject/LabelTitle", "TransformObject/TextBack/Text");
         popup.OnClickDelete();
         Assert.False(ABLoader.IsExist(name, 1));
         Restart(w);
+    }
+
+    [Fact]
+    public void APackOpenedOrLoadedFromTheCallbackOfAnotherStillCompletes()
+    {
+        using var w = new TestWorld();
+        string first = DownloadPack("{\"text\":\"one\"}"), second = DownloadPack("{\"text\":\"two\"}");
+        int errors = Debug.errors.Count;
+        var done = new System.Collections.Generic.List<string>();
+        ABLoader.OpenAsync(first, ab => { done.Add(ab); ABLoader.OpenAsync(second, done.Add); });
+        TestWorld.TickUntil(() => done.Count == 2);
+        ABLoader.LoadAsync<TextAsset>(first, "text", (ab, obj, o) => {
+            done.Add(((TextAsset)o).text);
+            ABLoader.LoadAsync<TextAsset>(second, "text", (ab2, obj2, o2) => done.Add(((TextAsset)o2).text));
+        });
+        for (int i = 0; i < 5; i++) Engine.Tick();
+        Assert.Equal(new[] { first, second, "one", "two" }, done);
+        Assert.Equal(errors, Debug.errors.Count);
     }
 
     [Fact]
