@@ -570,13 +570,7 @@ public class MiniJsonWrapper
         } else if (obj is IDictionary) {
             IDictionary result = new Dictionary<string, object> ();
             foreach (DictionaryEntry entry in (IDictionary)obj) {
-                object t = excValue (entry.Value);
-
-                if (t == null) {
-                    result.Add (entry.Key.ToString (), null);
-                    continue;
-                }
-                result.Add (entry.Key.ToString (), t);
+                result.Add (entry.Key.ToString (), excValue (entry.Value));
             }
 
             return result;
